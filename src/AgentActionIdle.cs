@@ -1,0 +1,10 @@
+/// <summary>
+/// Carries no data beyond the Type and Status in AgentAction.
+/// </summary>
+public class AgentActionIdle : AgentAction
+{
+    public AgentActionIdle()
+        : base(AgentActionFactory.Type.Idle)
+    {
+    }
+}

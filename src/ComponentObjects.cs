@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ComponentObjects : MonoBehaviour {
+
+	public void Activate()
+	{
+	}
+
+	public void Deactivate()
+	{
+	}
+}

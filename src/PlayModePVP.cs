@@ -1,0 +1,19 @@
+using UnityEngine;
+using Logic;
+
+
+public class PlayModePVP : ModeBase 
+{
+    public PlayModePVP()
+    {
+    }
+
+    public override void RegisterComponents()
+    {
+        AddComponent(new PVPBattleComp());
+        
+        AddComponent(new DropItemComp());
+        AddComponent(new CutSceneComp());
+        AddComponent(new BattleStatisComp());
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using ProtoBuf;
+
+public class ResBinData
+{
+
+    public ResBinData()
+    {
+
+    }
+
+    public void Initialize()
+    {
+        LoadBinConfig();
+    }
+
+    public void UnInitialize()
+    {
+
+    }
+
+
+    private void LoadBinConfig()
+    {
+    }
+
+}
