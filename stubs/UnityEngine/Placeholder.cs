@@ -1,2 +1,0 @@
-// Stand-in for the Unity engine: the namespace, until the engine's types are written here.
-namespace UnityEngine { }
