@@ -8,8 +8,12 @@
 //   Headless.Log                                    every Debug.Log* line ("Warning: ...", "Error: ...")
 //   Headless.Echo                                   optional writer that also gets each log line
 //   Headless.QuitRequested                          set by Application.Quit()
-// Other parts of the stand-in use Roots (the scene's root GameObjects, in order) and
-// UnloadScene() (destroys the roots not marked DontDestroyOnLoad).
+// Other parts of the stand-in use Roots (the scene's root GameObjects, in order),
+// UnloadScene() (destroys the roots not marked DontDestroyOnLoad), and three internal hooks for
+// engine systems that are not components: FrameStart (after time advances, before Start/Update:
+// e.g. input for this frame), FixedStep (after each round of FixedUpdate: e.g. physics and
+// trigger messages), FrameEnd (after end-of-frame destroys: e.g. clearing one-frame key presses).
+// Components of the stand-in that need per-frame work can simply declare Update/FixedUpdate.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +31,10 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> s_PendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly object s_LogLock = new object();
         [ThreadStatic] static int s_LogDepth;
+
+        internal static Action FrameStart;
+        internal static Action FixedStep;
+        internal static Action FrameEnd;
 
         public static void Init(string assetsPath, string persistentDataPath)
         {
@@ -52,6 +60,7 @@ namespace UnityEngine
         public static void Step()
         {
             Time.BeginFrame();
+            if (FrameStart != null) FrameStart();
             Component[] scripts = s_Scripts.ToArray();
 
             foreach (Component c in scripts)
@@ -64,7 +73,11 @@ namespace UnityEngine
             while (Time.NextFixedStep())
             {
                 Time.InFixedUpdate = true;
-                try { RunPhase(scripts, i => i.FixedUpdate); }
+                try
+                {
+                    RunPhase(scripts, i => i.FixedUpdate);
+                    if (FixedStep != null) FixedStep();
+                }
                 finally { Time.InFixedUpdate = false; }
             }
 
@@ -75,6 +88,7 @@ namespace UnityEngine
             Coroutines.RunEndOfFrame();
             RunDueDestroys();
             s_Scripts.RemoveAll(c => c.m_Destroyed);
+            if (FrameEnd != null) FrameEnd();
         }
 
         static bool Ready(Component c) { return !c.m_Destroyed && c.m_EnableCalled; }

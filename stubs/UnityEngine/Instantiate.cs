@@ -3,12 +3,14 @@
 // and its scripts get Awake (and OnEnable when active) at once, Start before their first Update.
 // Fields are copied as the engine serializes them:
 //  - game scripts: public fields and [SerializeField] fields, not [NonSerialized], not readonly;
-//  - the stand-ins' own components (this assembly): every instance field except delegates;
+//  - the stand-ins' own components (this assembly): every instance field except delegates and
+//    collections other than arrays and List<T>;
 //  - values and strings are copied; arrays, List<T> and [Serializable] plain classes are copied
 //    element by element; a reference to an engine object INSIDE the copied hierarchy points to
 //    its copy, one outside is kept; other references (dictionaries, delegates...) are not copied
 //    for scripts, which keep what their constructor set.
 // Any other Object (a material, a ScriptableObject...) is copied field by field, name + "(Clone)".
+#pragma warning disable SYSLIB0050
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -115,7 +117,7 @@ namespace UnityEngine
                 bool standIn = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (f.IsLiteral || f.IsNotSerialized) continue;
+                    if (f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                     if (!standIn && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))) continue;
                     object value = CopyValue(f.GetValue(from), map, standIn, 0);
                     if (value != Skip) f.SetValue(to, value);
@@ -157,7 +159,7 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            bool plainSerializable = vt.IsSerializable && !(value is IEnumerable)
+            bool plainSerializable = (vt.Attributes & TypeAttributes.Serializable) != 0 && !(value is IEnumerable)
                 && (vt.Namespace == null || !vt.Namespace.StartsWith("System", StringComparison.Ordinal));
             if (plainSerializable)
             {
@@ -167,14 +169,14 @@ namespace UnityEngine
                 for (Type t = vt; t != null && t != typeof(object); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(Fields))
                     {
-                        if (f.IsLiteral || f.IsNotSerialized) continue;
+                        if (f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                         if (!standIn && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))) continue;
                         object v = CopyValue(f.GetValue(value), map, standIn, depth + 1);
                         if (v != Skip) f.SetValue(copy, v);
                     }
                 return copy;
             }
-            return standIn ? value : Skip;
+            return standIn && !(value is IEnumerable) ? value : Skip;
         }
 
         /// <summary>Non-GameObject objects: a field-by-field copy (arrays copied), with a new identity.</summary>
