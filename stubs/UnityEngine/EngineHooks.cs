@@ -1,0 +1,20 @@
+// Part of the engine stand-in (no Unity counterpart): plugs the systems of this stand-in that are
+// not components into the frame loop's hooks (Headless.FrameStart / FixedStep), once, when the
+// assembly loads: input edges and pending scene loads at the start of each frame, the Android
+// SDK's answers on the frame after the call, trigger messages after each physics step.
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    internal static class EngineHooks
+    {
+        [ModuleInitializer]
+        internal static void Register()
+        {
+            Headless.FrameStart += Input.BeginFrame;
+            Headless.FrameStart += SceneManagement.SceneManager.RunPending;
+            Headless.FrameStart += AndroidJavaObject.DeliverAnswers;
+            Headless.FixedStep += Physics.StepTriggers;
+        }
+    }
+}
