@@ -58,8 +58,6 @@ namespace UnityEngine
 
         static string Root { get { return Application.dataPath + "/Resources"; } }
 
-        internal static void Reset() { s_Cache.Clear(); }
-
         /// <summary>Files in dir whose name without extension is name (case-insensitive).</summary>
         internal static List<string> Match(string dir, string name)
         {
@@ -219,8 +217,6 @@ namespace UnityEngine
         readonly Dictionary<string, Object> m_Built = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
         string m_Path;
 
-        internal static void Reset() { s_Loaded.Clear(); }
-
         /// <summary>Reads a bundle file; the bundle's name is the file's name.</summary>
         internal static AssetBundle FromText(string text, string path)
         {
@@ -228,6 +224,7 @@ namespace UnityEngine
             b.m_Path = path;
             b.name = Path.GetFileName(path);
             AssetText.Sections(text, b.m_Assets, b.m_Scenes, b.m_Order);
+            s_Loaded.RemoveAll(x => x == null);
             s_Loaded.Add(b);
             return b;
         }

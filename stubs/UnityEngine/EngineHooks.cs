@@ -8,6 +8,7 @@ namespace UnityEngine
 {
     internal static class EngineHooks
     {
+#pragma warning disable CA2255 // the stand-in registers its hooks when the assembly loads
         [ModuleInitializer]
         internal static void Register()
         {

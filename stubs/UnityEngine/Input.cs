@@ -47,12 +47,6 @@ namespace UnityEngine
             s_PendingDown.Clear(); s_PendingUp.Clear();
         }
 
-        internal static void Reset()
-        {
-            s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_PendingDown.Clear(); s_PendingUp.Clear();
-            mousePosition = Vector3.zero;
-        }
-
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key) || s_Up.Contains(key) && s_Down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }

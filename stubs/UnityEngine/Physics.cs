@@ -340,16 +340,21 @@ namespace UnityEngine
             s_Touching = now;
         }
 
+        /// <summary>To each collider's object, and to its Rigidbody's object when that is another one.</summary>
         static void Send((Collider, Collider) p, string message)
         {
-            if (p.Item1 != null && p.Item2 != null)
-            {
-                p.Item1.gameObject.SendMessage(message, p.Item2, SendMessageOptions.DontRequireReceiver);
-                if (p.Item2 != null && p.Item1 != null)
-                    p.Item2.gameObject.SendMessage(message, p.Item1, SendMessageOptions.DontRequireReceiver);
-            }
+            SendTo(p.Item1, p.Item2, message);
+            SendTo(p.Item2, p.Item1, message);
         }
 
-        internal static void Reset() { s_Touching.Clear(); }
+        static void SendTo(Collider self, Collider other, string message)
+        {
+            if (self == null || other == null) return;
+            self.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+            Rigidbody rb = self.attachedRigidbody;
+            if (rb != null && rb.gameObject != self.gameObject && other != null)
+                rb.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+        }
+
     }
 }

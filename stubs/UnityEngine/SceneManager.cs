@@ -39,12 +39,6 @@ namespace UnityEngine.SceneManagement
 
         static string Folder { get { return Application.dataPath + "/Scenes"; } }
 
-        internal static void Reset()
-        {
-            s_Active = default(Scene);
-            s_Pending.Clear();
-        }
-
         /// <summary>The scene names of the build list, in order.</summary>
         static List<string> BuildList()
         {
@@ -90,11 +84,13 @@ namespace UnityEngine.SceneManagement
         /// <summary>Frame loop, before the frame's scripts: carries out the loads asked for since the last frame.</summary>
         internal static void RunPending()
         {
-            while (s_Pending.Count > 0)
+            if (s_Pending.Count == 0) return;
+            var due = s_Pending.ToArray();
+            s_Pending.Clear();
+            foreach (var next in due)
             {
-                var next = s_Pending[0];
-                s_Pending.RemoveAt(0);
-                Load(next.Key);
+                try { Load(next.Key); }
+                catch (FormatException e) { Debug.LogException(e); }
                 next.Value.CompleteNow();
             }
         }
@@ -112,7 +108,7 @@ namespace UnityEngine.SceneManagement
             else
             {
                 foreach (AssetBundle b in AssetBundle.s_Loaded)
-                    if (b.m_Scenes.TryGetValue(sceneName, out lines)) { where = b.name + ": scene " + sceneName; break; }
+                    if (b != null && b.m_Scenes.TryGetValue(sceneName, out lines)) { where = b.name + ": scene " + sceneName; break; }
             }
             if (lines == null)
             {
