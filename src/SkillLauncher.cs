@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Skill;
-using Debugger;
 
 public class SkillLauncher : MonoBehaviour
 {

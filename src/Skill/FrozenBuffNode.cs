@@ -1,6 +1,5 @@
 using UnityEngine;
 using ConfigData;
-using Debugger;
 
 namespace Skill
 {

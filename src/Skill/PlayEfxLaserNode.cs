@@ -1,6 +1,5 @@
 using UnityEngine;
 using NodeInspector;
-using Debugger;
 
 namespace Skill
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debugger;
 
 namespace Skill
 {
