@@ -1,7 +1,8 @@
 // Stand-in for tolua's LuaClient, the MonoBehaviour the game's Client derives from. Its start
 // order: Awake installs the file loader, opens the Lua state and binds the project's wrap classes
-// (its generated LuaBinder.Bind, found in the derived class's assembly), then OnLoadFinished starts
-// the state and StartMain runs Main.lua and calls its Main function.
+// (the project's generated LuaBinder.Bind, looked up by name since the project is built after the
+// stand-ins), then OnLoadFinished starts the state and StartMain runs Main.lua and calls its Main.
+using System;
 using System.Reflection;
 using UnityEngine;
 
@@ -24,9 +25,19 @@ namespace LuaInterface
             Instance = this;
             InitLoader();
             luaState = new LuaState();
-            MethodInfo bind = GetType().Assembly.GetType("LuaBinder")?.GetMethod("Bind", new[] { typeof(LuaState) });
-            if (bind != null) bind.Invoke(null, new object[] { luaState });
+            Bind();
             OnLoadFinished();
+        }
+
+        void Bind()
+        {
+            Type binder = GetType().Assembly.GetType("LuaBinder");
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (binder == null) binder = a.GetType("LuaBinder");
+            }
+            MethodInfo bind = binder?.GetMethod("Bind", new[] { typeof(LuaState) });
+            if (bind != null) bind.Invoke(null, new object[] { luaState });
         }
 
         protected virtual void OnLoadFinished()

@@ -82,7 +82,6 @@ reg.funcs = {}
             gcFunction = Collect;
 
             L.NewTable();
-            L.PushCopy(-1);
             int regIndex = L.GetTop();
             if (L.LoadString(Core, "=tolua") != LuaStatus.OK) throw new Exception(L.ToString(-1));
             L.PushCopy(regIndex);
@@ -91,7 +90,7 @@ reg.funcs = {}
             L.GetField(regIndex, "class"); classRef = L.Ref(LuaRegistry.Index);
             L.GetField(regIndex, "link"); linkRef = L.Ref(LuaRegistry.Index);
             L.GetField(regIndex, "funcs"); funcsRef = L.Ref(LuaRegistry.Index);
-            L.Pop(2);
+            L.Pop(1);
             L.GetGlobal("debug"); L.GetField(-1, "traceback"); tracebackRef = L.Ref(LuaRegistry.Index); L.Pop(1);
             L.NewTable();
             L.NewTable(); L.PushString("v"); L.SetField(-2, "__mode"); L.SetMetaTable(-2);
