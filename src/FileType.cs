@@ -1,0 +1,6 @@
+/// <summary>
+/// The kind of file a SelectFile field picks.
+/// </summary>
+public enum FileType
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A service the client ticks once a frame from its Update, in service order.
+/// </summary>
+public interface IUpdateable
+{
+    void Update();
+}

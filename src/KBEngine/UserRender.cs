@@ -1,0 +1,9 @@
+namespace KBEngine
+{
+    /// <summary>
+    /// What UserUI keeps for a user, by hash.
+    /// </summary>
+    public class UserRender
+    {
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// An agent's side.
+/// </summary>
+public enum TeamType
+{
+    Good,
+}
