@@ -1,5 +1,5 @@
 using UnityEngine;
-using GoodsFactory;
+using static GoodsFactory;
 
 /// <summary>
 /// 无尽模式击杀敌人掉落的奖励

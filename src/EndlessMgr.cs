@@ -1,6 +1,6 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
-using GoodsFactory;
+using static GoodsFactory;
 using rallario;
 
 /// <summary>

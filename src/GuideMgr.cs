@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Sapi;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using XmlParser;
 using LuaInterface;
 
 public class MovieAction : GuideBaseAction

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using rallario;
 using Net;
-using Net.HttpHelper;
+using static Net.HttpHelper;
 
 public class PVPMatchingMgr
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using rallario;
-using Configs;
 
 /// <summary>
 /// 背包界面

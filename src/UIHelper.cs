@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using LuaInterface;
-using UdpPacket;
 
 
 public class UIHelper

@@ -1,4 +1,3 @@
-using Configs;
 using Net;
 using rallario;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using rallario;
 using System.Collections.Generic;
 using UnityEngine;
-using Configs;
 using Net;
 
 /// <summary>

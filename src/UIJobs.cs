@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debugger;
 
 public class UIJobs : UIBase
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using rallario;
-using Extension.DataStatistics;
 
 public class UIMainMenu : UIBase
 {

@@ -1,4 +1,3 @@
-using strTable;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnitTest;
 
 public class UIPVPKillItem : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Configs;
 using Net;
 using System.Collections.Generic;
 using rallario;

@@ -1,4 +1,3 @@
-using strTable;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Data;
 using DG.Tweening;
 using LuaInterface;
 using System.Collections.Generic;

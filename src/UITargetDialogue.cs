@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnitTest;
 
 //流程说明
 //1.先执行 SetContent
