@@ -9,7 +9,7 @@ public static class HttpConfig
     /// <summary>
     /// Seconds a request may take.
     /// </summary>
-    public static int TimeOut = 10;
+    public static float TimeOut = 10f;
 
     /// <summary>
     /// Redeems a gift code; the query "?key=..." follows.
