@@ -1,9 +1,0 @@
-namespace KBEngine
-{
-    /// <summary>
-    /// What UserUI keeps for a user, by hash.
-    /// </summary>
-    public class UserRender
-    {
-    }
-}
