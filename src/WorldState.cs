@@ -242,3 +242,123 @@ public class WorldStateProperty
 		return !(prop == other);
 	}
 }
+
+/// <summary>
+/// An agent's (or a planner node's) world state: at most one property per key. Properties come
+/// from WorldStatePropertyFactory and go back to it when replaced or reset; a property set from
+/// another state is copied, never shared.
+/// </summary>
+public class WorldState
+{
+	private WorldStateProperty[] m_Props = new WorldStateProperty[(int)PropertyKey.Count];
+
+	public void SetProperty(PropertyKey key, bool state)
+	{
+		Put(key, WorldStatePropertyFactory.Create(key, state));
+	}
+
+	public void SetProperty(PropertyKey key, int state)
+	{
+		Put(key, WorldStatePropertyFactory.Create(key, state));
+	}
+
+	public void SetProperty(PropertyKey key, float state)
+	{
+		Put(key, WorldStatePropertyFactory.Create(key, state));
+	}
+
+	public void SetProperty(PropertyKey key, Vector3 state)
+	{
+		Put(key, WorldStatePropertyFactory.Create(key, state));
+	}
+
+	public void SetProperty(PropertyKey key, AgentHuman state)
+	{
+		Put(key, WorldStatePropertyFactory.Create(key, state));
+	}
+
+	public void SetProperty(PropertyKey key, EventTypes state)
+	{
+		Put(key, WorldStatePropertyFactory.Create(key, state));
+	}
+
+	/// <summary>
+	/// Copies the property's key, type and value.
+	/// </summary>
+	public void SetProperty(WorldStateProperty prop)
+	{
+		switch (prop.Type)
+		{
+			case PropertyType.Bool:
+				SetProperty(prop.Key, prop.Bool);
+				break;
+			case PropertyType.Int:
+				SetProperty(prop.Key, prop.Int);
+				break;
+			case PropertyType.Float:
+				SetProperty(prop.Key, prop.Float);
+				break;
+			case PropertyType.Vector:
+				SetProperty(prop.Key, prop.Vector);
+				break;
+			case PropertyType.Agent:
+				SetProperty(prop.Key, prop.Agent);
+				break;
+			case PropertyType.Event:
+				SetProperty(prop.Key, prop.Event);
+				break;
+		}
+	}
+
+	/// <summary>
+	/// Null when the key is not set; Count is never set.
+	/// </summary>
+	public WorldStateProperty GetProperty(PropertyKey key)
+	{
+		return key < PropertyKey.Count ? m_Props[(int)key] : null;
+	}
+
+	public bool IsPropertySet(PropertyKey key)
+	{
+		return GetProperty(key) != null;
+	}
+
+	public void Reset()
+	{
+		for (int i = 0; i < m_Props.Length; i++)
+		{
+			if (m_Props[i] != null)
+			{
+				WorldStatePropertyFactory.Collect(m_Props[i]);
+				m_Props[i] = null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// How many of this state's properties the other state lacks or holds with another value.
+	/// </summary>
+	public int GetNumUnsatisfiedWorldStateProps(WorldState other)
+	{
+		int count = 0;
+		for (int i = 0; i < m_Props.Length; i++)
+		{
+			if (m_Props[i] != null && m_Props[i] != other.m_Props[i])
+			{
+				count++;
+			}
+		}
+		return count;
+	}
+
+	private void Put(PropertyKey key, WorldStateProperty prop)
+	{
+		// The factory leaves Key unset on some new properties; the slot decides it.
+		prop.Key = key;
+		if (m_Props[(int)key] != null)
+		{
+			WorldStatePropertyFactory.Collect(m_Props[(int)key]);
+		}
+		m_Props[(int)key] = prop;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Shape of a warning marker on the ground. The value indexes EarlyWarningManager's effect list.
+/// </summary>
+public enum EarlyWarningType
+{
+	Circle = 0
+}

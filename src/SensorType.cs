@@ -1,0 +1,11 @@
+/// <summary>
+/// Sensors SensorFactory creates.
+/// </summary>
+public enum SensorType
+{
+	EyesAi = 0,
+	EyesPlayer,
+	Positions,
+	EyesAiRange,
+	EyesAiRobot
+}
