@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PigeonCoopToolkit.Utillities;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using PigeonCoopToolkit.Utillities;
 
 /// <summary>
 /// Walks to random points at patrolRadius around the spot where the owner was first activated.
