@@ -7,7 +7,7 @@ using DG.Tweening;
 using LuaInterface;
 
 [RequireComponent(typeof(AudioSource))]
-public abstract class Agent : MonoBehaviour ,IHitZoneOwner{
+public abstract partial class Agent : MonoBehaviour ,IHitZoneOwner{
     private object realiveTimer;
 
     public AgentBlackBoard BlackBoard = new AgentBlackBoard();

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the factory that creates the actors' GameObjects (ActorFactory).
+/// </summary>
+public interface IActorFactory
+{
+}
