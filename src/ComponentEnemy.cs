@@ -3,8 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The AI of a shooting enemy. Start registers its senses and its GOAP actions and goals (the
 /// enemy kinds override it with their own); Activate, sent when it is spawned, takes the combat
-/// settings from its EnemyAi row (sight range and angle, weapon range); each frame it aims at the
-/// target it sees.
+/// settings (UpdateCombatSetting); each frame it aims at the target it sees.
 /// </summary>
 public class ComponentEnemy : MonoBehaviour
 {
@@ -32,6 +31,15 @@ public class ComponentEnemy : MonoBehaviour
     }
 
     protected virtual void Activate()
+    {
+        UpdateCombatSetting();
+    }
+
+    /// <summary>
+    /// Sight range and angle and weapon range from the model's EnemyAi row; a model without an
+    /// aiId, or a missing row, keeps the blackboard's values.
+    /// </summary>
+    protected virtual void UpdateCombatSetting()
     {
         RoleAttr model = Owner.BlackBoard.ModelData;
         if (model == null || model.EAttr == null || model.EAttr.aiId == 0)
