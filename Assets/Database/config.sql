@@ -1,0 +1,172 @@
+-- The configuration database as SQL text: SimpleSQLManager runs it into a working SQLite file
+-- under persistentDataPath on the first start. Schema: one table per configuration class of
+-- src/ (the class's tableName, its fields as columns, the [PrimaryKey] id).
+
+CREATE TABLE AccountInfo (id INTEGER PRIMARY KEY, heroId INTEGER, gold INTEGER, diamond INTEGER, weapon1 INTEGER, weapon2 INTEGER, weapon3 INTEGER, weapon4 INTEGER, items1Num INTEGER, items2Num INTEGER, items3Num INTEGER, sensitivity INTEGER, music INTEGER, soundEffect INTEGER, unlockLevel INTEGER, guide INTEGER, aim INTEGER, fire INTEGER);
+CREATE TABLE AppearLensInfo (id INTEGER PRIMARY KEY, anim TEXT, discript TEXT);
+CREATE TABLE chapterReward (id INTEGER PRIMARY KEY, chapterId INTEGER, difficultyId INTEGER, levelName TEXT, rewardId INTEGER);
+CREATE TABLE CommonConfig (id INTEGER PRIMARY KEY, param1 TEXT, param2 TEXT);
+CREATE TABLE Cost (id INTEGER PRIMARY KEY, describe TEXT, totalNum INTEGER, type1 INTEGER, id1 INTEGER, num1 INTEGER, type2 INTEGER, id2 INTEGER, num2 INTEGER, type3 INTEGER, id3 INTEGER, num3 INTEGER, type4 INTEGER, id4 INTEGER, num4 INTEGER, type5 INTEGER, id5 INTEGER, num5 INTEGER);
+CREATE TABLE CutSceneAttr (id INTEGER PRIMARY KEY, levelId INTEGER, name TEXT, groupId INTEGER, flockId INTEGER, time REAL, isLevelOver INTEGER, bgrMusic TEXT);
+CREATE TABLE DropConfig (id INTEGER PRIMARY KEY, describe TEXT, type1 INTEGER, id1 INTEGER, num1 INTEGER, weight1 INTEGER, type2 INTEGER, id2 INTEGER, num2 INTEGER, weight2 INTEGER, type3 INTEGER, id3 INTEGER, num3 INTEGER, weight3 INTEGER, type4 INTEGER, id4 INTEGER, num4 INTEGER, weight4 INTEGER, type5 INTEGER, id5 INTEGER, num5 INTEGER, weight5 INTEGER);
+CREATE TABLE EnemyAi (id INTEGER PRIMARY KEY, aiPath INTEGER, attackRange REAL, guardRange REAL, attackInterval TEXT, attackTime TEXT, reload REAL, patrolStayPoint TEXT, patrolStayTime TEXT, viewFOV REAL);
+CREATE TABLE EnemyAttr (id INTEGER PRIMARY KEY, modelId INTEGER, type INTEGER, name TEXT, boss INTEGER, level INTEGER, hp INTEGER, defense INTEGER, runSpeed REAL, walkSpeed REAL, weaponIds TEXT, aiId INTEGER, itemId INTEGER, itemPower INTEGER, itemIntervalTime INTEGER, dropId INTEGER, points INTEGER, dropBlessId INTEGER, attack INTEGER, hitProbability INTEGER, pic TEXT, skillSeq INTEGER);
+CREATE TABLE EnemyCloseup (id INTEGER PRIMARY KEY, enemyDesc TEXT, name TEXT, type TEXT);
+CREATE TABLE ExpConfig (id INTEGER PRIMARY KEY, level INTEGER, exp INTEGER);
+CREATE TABLE Goods (id INTEGER PRIMARY KEY, showType INTEGER, describe TEXT, wordDescribe TEXT, buyLimit INTEGER, unit INTEGER, price REAL, priceZfb REAL, priceWx REAL, SdkBuy TEXT, rewardId INTEGER);
+CREATE TABLE GuideAttr (id INTEGER PRIMARY KEY, guideStep INTEGER, guideSubStep INTEGER, startMode TEXT, activeCondition TEXT, condition TEXT, actionType TEXT, angle INTEGER, actionParam TEXT, blackType INTEGER, blueBgType INTEGER, maskType INTEGER, triggerFinish TEXT, save INTEGER, preActionType TEXT, preActionParam TEXT, postActionType TEXT, postActionParam TEXT, guideContentType INTEGER, guideContentPosition TEXT, guideContent TEXT, guideContentSize TEXT, arrowType INTEGER, fingerPosition TEXT, guideReminderType INTEGER, guideReminderSize TEXT, guideReminderContent TEXT, isNextIndex INTEGER);
+CREATE TABLE Hero (id INTEGER PRIMARY KEY, heroLevel INTEGER, heroExp INTEGER);
+CREATE TABLE HonorShop (id INTEGER PRIMARY KEY, name TEXT, objectFrame TEXT, pic TEXT, goodsType INTEGER);
+CREATE TABLE Inactive (id INTEGER PRIMARY KEY, inactive INTEGER, rewardId INTEGER);
+CREATE TABLE Items (id INTEGER PRIMARY KEY, type INTEGER, name TEXT, describe TEXT, get TEXT, pic TEXT, price TEXT, popup INTEGER);
+CREATE TABLE ItemsUse (id TEXT PRIMARY KEY, name TEXT, range TEXT, damage TEXT);
+CREATE TABLE LevelAttr (id INTEGER PRIMARY KEY, levelType INTEGER, chapter INTEGER, difficultyId INTEGER, sceneName TEXT, levelDataName TEXT, name TEXT, sceneIcon TEXT, lifeTimeInS INTEGER, reviveMaxCount INTEGER, levelDescription TEXT, loadingPic TEXT, bgMscName TEXT, rewardGold INTEGER, rewardExp INTEGER, randomReward INTEGER, unlock1 INTEGER, unlock2 INTEGER, mission1 INTEGER, mission1Parm TEXT, mission1explain TEXT, mission2 INTEGER, mission2Parm TEXT, mission2explain TEXT, mission3 INTEGER, mission3Parm TEXT, mission3explain TEXT, victoryCondition TEXT, victoryParm1 TEXT, victoryParm2 TEXT, levelTrigger TEXT, triggerID TEXT, nextLevel INTEGER, showWaveTips INTEGER, guideIndex INTEGER);
+CREATE TABLE LevelEndless (id INTEGER PRIMARY KEY, levelId INTEGER, wave INTEGER, round INTEGER, enemyNumber INTEGER, spawnDelay REAL, enemy TEXT, birthPoint INTEGER);
+CREATE TABLE LevelTarget (id INTEGER PRIMARY KEY, levelID INTEGER, triggerType TEXT, triggerParam1 TEXT, triggerParam2 TEXT, behaviorType TEXT, behaviorParam1 TEXT, behaviorParam2 TEXT);
+CREATE TABLE Mission (id TEXT PRIMARY KEY, missionType TEXT, missionTypeDescribe TEXT, missionTypeSub TEXT, missionDescribe TEXT, missionParmA TEXT, missionParmB TEXT);
+CREATE TABLE MissionConfig (id INTEGER PRIMARY KEY, nextid INTEGER, preid INTEGER, levelcondition INTEGER, missionType INTEGER, initState INTEGER, missionComplete INTEGER, missionMainType INTEGER, missionDescribe TEXT, missionCompleteType INTEGER, missionCompleteNum INTEGER, rewardId INTEGER, inactive INTEGER, goopenui TEXT, "order" INTEGER);
+CREATE TABLE MissionDay (id INTEGER PRIMARY KEY, missionType INTEGER, missionComplete INTEGER, missionMainType INTEGER, missionDescribe TEXT, missionCompleteType INTEGER, missionCompleteNum INTEGER, rewardId INTEGER, inactive INTEGER);
+CREATE TABLE ModelRes (id INTEGER PRIMARY KEY, name TEXT, resPath TEXT);
+CREATE TABLE PlayerAttr (id INTEGER PRIMARY KEY, heroModel INTEGER, heroName TEXT, heroDescribe TEXT, pic TEXT, heroExtra TEXT, heroCombat INTEGER, heroHp INTEGER, runSpeed REAL, walkSpeed REAL, heroDef INTEGER, heroSex INTEGER, hpExtra INTEGER, defExtra INTEGER, skillSeq INTEGER);
+CREATE TABLE PushGunConfig (id INTEGER PRIMARY KEY, step INTEGER, gunid INTEGER, describe TEXT, level INTEGER, batch INTEGER);
+CREATE TABLE PvpEnemyAi (id INTEGER PRIMARY KEY, aiPath INTEGER, attackRange REAL, attackInterval TEXT, attackTime TEXT, reload REAL, rotateShootRate INTEGER, rotateRadius INTEGER, rotateShootTime INTEGER, hitRate INTEGER, maxDevAngle INTEGER, MoveHitRate INTEGER, MoveMaxDevAngle INTEGER, fightBackRate INTEGER, fightBackMaxangle INTEGER, fightBackDis INTEGER, fightBackCD INTEGER, pvpSightFov INTEGER, pvpSightDis INTEGER, findVisibleEnemy INTEGER, RobotCDTime REAL);
+CREATE TABLE PVPGrad (id INTEGER PRIMARY KEY, pointDown INTEGER, pointUp INTEGER, gradName TEXT, gradIcon TEXT, rewardId INTEGER);
+CREATE TABLE PVPGradReward (id INTEGER PRIMARY KEY, pointDown INTEGER, pointUp INTEGER, gradName TEXT, gradIcon TEXT, reward INTEGER);
+CREATE TABLE PVPMatching (id INTEGER PRIMARY KEY, scoreCondition TEXT, enemyIds TEXT);
+CREATE TABLE PVPMate (id INTEGER PRIMARY KEY, num INTEGER, pointDowm INTEGER, pointUp INTEGER, pointDownAi INTEGER, pointUpAi INTEGER, hpDown INTEGER, hpUp INTEGER, damageDowm INTEGER, damageUp INTEGER, lvDowm INTEGER, lvUp INTEGER, aiId TEXT, gun TEXT, rolePolice TEXT, roleBandit TEXT);
+CREATE TABLE Reward (id INTEGER PRIMARY KEY, describe TEXT, totalNum INTEGER, type1 INTEGER, id1 INTEGER, num1 INTEGER, type2 INTEGER, id2 INTEGER, num2 INTEGER, type3 INTEGER, id3 INTEGER, num3 INTEGER, type4 INTEGER, id4 INTEGER, num4 INTEGER, type5 INTEGER, id5 INTEGER, num5 INTEGER);
+CREATE TABLE Shop (id INTEGER PRIMARY KEY, type INTEGER, name TEXT, shopType INTEGER, maxPower TEXT, price REAL, objectFrame TEXT, pic TEXT, describe TEXT, dataId INTEGER, goodsId INTEGER, notsaleIcon INTEGER, notsaleDescribe TEXT, maxFighting INTEGER);
+CREATE TABLE SignIn (id INTEGER PRIMARY KEY, rewardDay INTEGER, rewardId INTEGER, rewardPic TEXT, text TEXT);
+CREATE TABLE SkillItem (id INTEGER PRIMARY KEY, graphData TEXT, des TEXT, impactType INTEGER, impactValue REAL, raiseCondition TEXT, weight INTEGER, cd REAL);
+CREATE TABLE SkillSeq (id INTEGER PRIMARY KEY, skills TEXT, seq TEXT, delay TEXT, des TEXT);
+CREATE TABLE SwitchAttr (id INTEGER PRIMARY KEY, model TEXT, active INTEGER, notifyId INTEGER, notifyManner TEXT, param1 TEXT, param2 TEXT);
+CREATE TABLE TankConfig (id INTEGER PRIMARY KEY, tankName TEXT, tankType INTEGER, tankIcon INTEGER, tankPic TEXT, tankIntroduce TEXT, tankModel TEXT, soundReload TEXT, soundFire TEXT, fireEffect TEXT, trajectoryRffect TEXT, meshEffect TEXT, cameraX REAL, cameraY REAL, cameraZ REAL);
+CREATE TABLE TankData (id INTEGER PRIMARY KEY, tankId INTEGER, tankLv INTEGER, tankLvUpCostId INTEGER, tankSpeedNomal REAL, tankSpeedTurn REAL, range REAL, firePower INTEGER, penetrate REAL, crit REAL, fireRate INTEGER, magazineSize INTEGER, reloadSpeed REAL, accuracy REAL, recoil REAL, critDamage REAL, headshotDamage REAL, tankPenetrate REAL, bulletNum INTEGER, accuracyAngle REAL, stabilityAngle REAL, maxUpValue REAL, upValue REAL, downValue REAL, shakeValue REAL, backSpeed REAL, aimFov REAL, aimAngle REAL, diffuseRatio REAL, skewRatio REAL, increaseSpped REAL, decreaseSpeed REAL, ballisticId REAL, buffId INTEGER, accuracyShoot INTEGER);
+CREATE TABLE TankDataEnemy (id INTEGER PRIMARY KEY, tankId INTEGER, tankLv INTEGER, tankLvUpCostId INTEGER, tankSpeedNomal REAL, tankSpeedTurn REAL, range REAL, firePower INTEGER, penetrate REAL, crit REAL, fireRate INTEGER, magazineSize INTEGER, reloadSpeed REAL, accuracy REAL, recoil REAL, critDamage REAL, headshotDamage REAL, tankPenetrate REAL, bulletNum INTEGER, accuracyAngle REAL, stabilityAngle REAL, maxUpValue REAL, upValue REAL, downValue REAL, shakeValue REAL, backSpeed REAL, aimFov REAL, aimAngle REAL, diffuseRatio REAL, skewRatio REAL, increaseSpped REAL, decreaseSpeed REAL, ballisticId REAL, buffId INTEGER, accuracyShoot INTEGER);
+CREATE TABLE WeaponConfig (id INTEGER PRIMARY KEY, weaponType INTEGER, projectileType INTEGER, weaponOrder INTEGER, weaponQuality INTEGER, weaponPieces INTEGER, typeName TEXT, weaponName TEXT, weaponShow INTEGER, weaponIcon TEXT, weaponPic TEXT, goodsId INTEGER, weaponIntroduce TEXT, weaponModel TEXT, trajectoryRffect TEXT, cameraX REAL, cameraY REAL, cameraZ REAL, uiCameraX REAL, uiCameraY REAL, skillId INTEGER, cameraInfo TEXT, radius INTEGER, maxAngleParam REAL, precision REAL, timesSpreadAgle REAL, retractTime REAL, ridiusParam REAL, fireActionType TEXT, sightType TEXT, maxUp REAL, maxLr REAL, timeUpAngel REAL, timeLrAngel REAL, combat REAL);
+CREATE TABLE WeaponData (id INTEGER PRIMARY KEY, weaponId INTEGER, weaponLv INTEGER, weaponLvUpCostId INTEGER, firePower REAL, penetrate REAL, crit REAL, fireRate REAL, magazineSize INTEGER, reloadTime REAL, accuracy REAL, recoil REAL, critDamage REAL, headshotDamage REAL, weaponPenetrate REAL, bulletNum INTEGER, accuracyAngle REAL, stabilityAngle REAL, maxUpValue REAL, upValue REAL, downValue REAL, shakeValue REAL, backSpeed REAL, aimFov REAL, aimAngle REAL, diffuseRatio REAL, skewRatio REAL, increaseSpped REAL, decreaseSpeed REAL, accuracyShoot INTEGER, speed REAL, impactRange REAL, ballisticId INTEGER, buffId INTEGER);
+CREATE TABLE WeaponDataEnemy (id INTEGER PRIMARY KEY, weaponId INTEGER, weaponLv INTEGER, weaponLvUpCostId INTEGER, firePower REAL, penetrate REAL, crit REAL, fireRate REAL, magazineSize INTEGER, reloadTime REAL, accuracy REAL, recoil REAL, critDamage REAL, headshotDamage REAL, weaponPenetrate REAL, bulletNum INTEGER, accuracyAngle REAL, stabilityAngle REAL, maxUpValue REAL, upValue REAL, downValue REAL, shakeValue REAL, backSpeed REAL, aimFov REAL, aimAngle REAL, diffuseRatio REAL, skewRatio REAL, increaseSpped REAL, decreaseSpeed REAL, accuracyShoot INTEGER, speed REAL, impactRange REAL, ballisticId INTEGER, buffId INTEGER);
+CREATE TABLE WeaponInitial (id INTEGER PRIMARY KEY, weaponId INTEGER, weaponOrder INTEGER, weaponQuality INTEGER, weaponName TEXT, weaponQualityCostNum INTEGER, firePower INTEGER, penetrate REAL, crit REAL, fireRate REAL, magazineSize INTEGER, reloadSpeed REAL, accuracy REAL, recoil REAL, critDamage REAL, headshotDamage INTEGER, weaponPenetrate REAL, bulletNum INTEGER, accuracyAngle REAL, stabilityAngle REAL, maxUpValue REAL, upValue REAL, downValue REAL, shakeValue REAL, backSpeed REAL, aimFov REAL, aimAngle REAL, diffuseRatio REAL, skewRatio REAL, increaseSpped REAL, decreaseSpeed REAL, ballisticId INTEGER, buffId INTEGER, buffChance REAL, accuracyShoot INTEGER, speed REAL, impactRange REAL);
+CREATE TABLE WeaponLvupCost (id INTEGER PRIMARY KEY, level INTEGER, cost INTEGER);
+CREATE TABLE WeaponPromote (id INTEGER PRIMARY KEY, weaponId INTEGER, weaponOrder INTEGER, weaponQuality INTEGER, weaponName TEXT, firePower REAL, penetrate REAL, crit REAL, fireRate REAL, magazineSize REAL, reloadSpeed REAL, accuracy REAL, recoil REAL);
+
+-- Rows: the plainest that let the start and the main menu run. Ids follow the code's rules:
+-- a weapon's stats row (WeaponInitial, WeaponPromote) has id = weaponId*1000 + order*100 + grade,
+-- AccountInfo.weapon1 packs the starting gun the same way, ModelRes ids are hero ids, ExpConfig
+-- ids are player levels, WeaponLvupCost ids are weapon levels. Goods/Reward/Cost types are
+-- GoodsFactory.Types (1 diamond, 2 gold, 3 gun, 4 item, 5 role, 7 VIP, 8 RMB).
+
+INSERT INTO AccountInfo VALUES (1, 1, 5000, 200, 1101100, -1, -1, -1, 0, 0, 0, 1, 1, 1, 1, 0, 1, 1);
+
+INSERT INTO PlayerAttr VALUES (1, 1, 'Ranger', 'A soldier of the front line.', 'UI/Texture/Hero/hero_1', '', 1100, 1000, 5.0, 2.5, 10, 1, 20, 1, 0);
+INSERT INTO PlayerAttr VALUES (2, 2, 'Scout', 'Fast and light.', 'UI/Texture/Hero/hero_2', '', 1150, 900, 5.5, 2.8, 25, 2, 18, 2, 0);
+
+INSERT INTO ModelRes VALUES (1, 'Hero_1', 'Prefabs/Actor/Player/Hero_1');
+INSERT INTO ModelRes VALUES (2, 'Hero_2', 'Prefabs/Actor/Player/Hero_2');
+
+INSERT INTO Hero VALUES (1, 1, 0);
+
+INSERT INTO ExpConfig VALUES (1, 1, 100);
+INSERT INTO ExpConfig VALUES (2, 2, 300);
+INSERT INTO ExpConfig VALUES (3, 3, 600);
+INSERT INTO ExpConfig VALUES (4, 4, 1000);
+
+INSERT INTO WeaponConfig (id, weaponType, projectileType, weaponOrder, weaponQuality, weaponPieces, typeName, weaponName, weaponShow, weaponIcon, weaponPic, goodsId, weaponIntroduce, weaponModel, trajectoryRffect, cameraX, cameraY, cameraZ, uiCameraX, uiCameraY, skillId, cameraInfo, radius, maxAngleParam, precision, timesSpreadAgle, retractTime, ridiusParam, fireActionType, sightType, maxUp, maxLr, timeUpAngel, timeLrAngel, combat)
+VALUES (1101, 1, 1, 1, 0, 501, 'Rifle', 'Rifle R1', 1, 'UI/Texture/Weapon/icon_1101', 'UI/Texture/Weapon/pic_1101', 0, 'A plain assault rifle.', 'Prefabs/Gun/Gun_1101', '', 0, 0, 0, 0, 0, 0, '', 10, 1.0, 1.0, 0.5, 0.2, 1.0, 'Auto', 'Red', 3.0, 1.0, 0.1, 0.1, 1.0);
+INSERT INTO WeaponConfig (id, weaponType, projectileType, weaponOrder, weaponQuality, weaponPieces, typeName, weaponName, weaponShow, weaponIcon, weaponPic, goodsId, weaponIntroduce, weaponModel, trajectoryRffect, cameraX, cameraY, cameraZ, uiCameraX, uiCameraY, skillId, cameraInfo, radius, maxAngleParam, precision, timesSpreadAgle, retractTime, ridiusParam, fireActionType, sightType, maxUp, maxLr, timeUpAngel, timeLrAngel, combat)
+VALUES (1201, 2, 1, 2, 0, 502, 'Shotgun', 'Shotgun S1', 1, 'UI/Texture/Weapon/icon_1201', 'UI/Texture/Weapon/pic_1201', 0, 'Short range, wide spread.', 'Prefabs/Gun/Gun_1201', '', 0, 0, 0, 0, 0, 0, '', 10, 1.0, 1.0, 0.5, 0.2, 1.0, 'Single', 'Red', 5.0, 2.0, 0.2, 0.2, 1.2);
+
+INSERT INTO WeaponInitial (id, weaponId, weaponOrder, weaponQuality, weaponName, weaponQualityCostNum, firePower, penetrate, crit, fireRate, magazineSize, reloadSpeed, accuracy, recoil, critDamage, headshotDamage, weaponPenetrate, bulletNum, accuracyAngle, stabilityAngle, maxUpValue, upValue, downValue, shakeValue, backSpeed, aimFov, aimAngle, diffuseRatio, skewRatio, increaseSpped, decreaseSpeed, ballisticId, buffId, buffChance, accuracyShoot, speed, impactRange)
+VALUES (1101100, 1101, 1, 0, 'Rifle R1', 511, 30, 0.1, 0.05, 10, 30, 2.0, 0.8, 0.3, 1.5, 20, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 0, 0, 0, 1, 0, 0);
+INSERT INTO WeaponInitial (id, weaponId, weaponOrder, weaponQuality, weaponName, weaponQualityCostNum, firePower, penetrate, crit, fireRate, magazineSize, reloadSpeed, accuracy, recoil, critDamage, headshotDamage, weaponPenetrate, bulletNum, accuracyAngle, stabilityAngle, maxUpValue, upValue, downValue, shakeValue, backSpeed, aimFov, aimAngle, diffuseRatio, skewRatio, increaseSpped, decreaseSpeed, ballisticId, buffId, buffChance, accuracyShoot, speed, impactRange)
+VALUES (1201200, 1201, 2, 0, 'Shotgun S1', 512, 90, 0.1, 0.05, 2, 8, 3.0, 0.5, 0.6, 1.5, 30, 0, 8, 6.0, 2.0, 5.0, 0.6, 0.5, 0.4, 1.0, 45, 2.0, 0.3, 0.1, 1.0, 1.0, 0, 0, 0, 8, 0, 0);
+
+INSERT INTO WeaponPromote VALUES (1101100, 1101, 1, 0, 'Rifle R1', 2, 0.005, 0.002, 0.1, 0.2, -0.02, 0.005, -0.005);
+INSERT INTO WeaponPromote VALUES (1201200, 1201, 2, 0, 'Shotgun S1', 5, 0.005, 0.002, 0.02, 0, -0.03, 0.005, -0.005);
+
+INSERT INTO WeaponLvupCost VALUES (1, 1, 100);
+INSERT INTO WeaponLvupCost VALUES (2, 2, 150);
+INSERT INTO WeaponLvupCost VALUES (3, 3, 200);
+INSERT INTO WeaponLvupCost VALUES (4, 4, 300);
+
+INSERT INTO Items VALUES (1001, 1, 'Starter supply', 'Supplies for a new recruit.', 'Reward', 'UI/Texture/Item/item_1001', '0', 1);
+INSERT INTO Items VALUES (1002, 2, 'Medkit', 'Restores health in battle.', 'Shop', 'UI/Texture/Item/item_1002', '100', 0);
+INSERT INTO Items VALUES (2101, 3, 'Rifle parts', 'Parts to build a rifle.', 'Battle', 'UI/Texture/Item/item_2101', '0', 0);
+INSERT INTO Items VALUES (2201, 3, 'Shotgun parts', 'Parts to build a shotgun.', 'Battle', 'UI/Texture/Item/item_2201', '0', 0);
+INSERT INTO Items VALUES (3001, 4, 'Upgrade core', 'Raises a weapon''s grade.', 'Battle', 'UI/Texture/Item/item_3001', '0', 0);
+
+INSERT INTO Cost VALUES (501, 'Rifle parts x30', 1, 4, 2101, 30, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Cost VALUES (502, 'Shotgun parts x30', 1, 4, 2201, 30, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Cost VALUES (511, 'Upgrade core x10', 1, 4, 3001, 10, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Cost VALUES (512, 'Upgrade core x20', 1, 4, 3001, 20, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+
+INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
+ (110101, 1, 1, 1, 'Level_1', 'level_110101', 'Outpost', 'UI/Texture/Level/icon_110101', 300, 1, 'Clear the outpost.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 200, 50, 0, -1, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 110102, 0, 1),
+ (110102, 1, 1, 1, 'Level_1', 'level_110102', 'Bridge', 'UI/Texture/Level/icon_110102', 300, 1, 'Hold the bridge.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 220, 60, 0, 110101, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 110103, 0, 0),
+ (110103, 1, 1, 1, 'Level_1', 'level_110103', 'Depot', 'UI/Texture/Level/icon_110103', 300, 1, 'Take the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 250, 70, 0, 110102, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 0, 0, 0),
+ (140101, 2, 1, 1, 'Level_2', 'level_140101', 'Endless', 'UI/Texture/Level/icon_140101', 0, 0, 'Survive the waves.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'Wave', '', '', '', '', 0, 1, 0),
+ (150101, 6, 1, 1, 'Level_2', 'level_150101', 'Challenge', 'UI/Texture/Level/icon_150101', 180, 0, 'Beat the clock.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 0, 110102, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAll', '', '', '', '', 0, 0, 0),
+ (160101, 3, 1, 1, 'Level_3', 'level_160101', 'Arena', 'UI/Texture/Level/icon_160101', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAll', '', '', '', '', 0, 0, 0);
+
+INSERT INTO chapterReward VALUES (1, 1, 1, 'Chapter 1', 301);
+INSERT INTO chapterReward VALUES (2, 1, 2, 'Chapter 1 hard', 302);
+
+INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
+ (1, 2, 0, 0, 2, 1, 1, 1, 'Own 2 guns', 1, 2, 101, -1, 'StorageUI', 1),
+ (2, 0, 1, 0, 2, 0, 8, 1, 'Reach player level 5', 1, 5, 102, -1, 'UIStoryLevelUI', 2),
+ (3, 0, 0, 0, 1, 1, 6, 2, 'Defeat 20 enemies today', 1, 20, 103, 20, 'UIStoryLevelUI', 3),
+ (4, 0, 0, 0, 1, 1, 104, 2, 'Upgrade a gun today', 1, 1, 104, 20, 'StorageUI', 4);
+
+INSERT INTO Inactive VALUES (1, 20, 201);
+INSERT INTO Inactive VALUES (2, 40, 202);
+INSERT INTO Inactive VALUES (3, 100, 203);
+
+INSERT INTO Reward VALUES (9, 'Gold pack', 1, 2, 0, 10000, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (17, 'VIP gift', 2, 7, 0, 1, 1, 0, 300, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (18, 'Starter gift', 3, 1, 0, 100, 2, 0, 5000, 4, 1002, 5, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (26, 'Diamond pack', 1, 1, 0, 600, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (27, 'Core crate', 1, 4, 3001, 20, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (28, 'Parts crate', 1, 4, 2101, 30, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (35, 'Shotgun gift', 1, 3, 1201200, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (36, 'Hero gift', 1, 5, 2, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (101, 'Task: own 2 guns', 1, 2, 0, 1000, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (102, 'Task: level 5', 1, 1, 0, 50, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (103, 'Daily: defeat 20', 1, 2, 0, 500, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (104, 'Daily: upgrade', 1, 2, 0, 300, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (201, 'Activity 20', 1, 2, 0, 500, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (202, 'Activity 40', 1, 1, 0, 20, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (203, 'Activity 100', 1, 4, 1002, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (301, 'Chapter 1', 1, 1, 0, 50, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (302, 'Chapter 1 hard', 1, 1, 0, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (401, 'Sign day 1', 1, 2, 0, 500, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (402, 'Sign day 2', 1, 1, 0, 10, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (403, 'Sign day 3', 1, 4, 1002, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+
+INSERT INTO Goods VALUES (9, 1, 'Gold pack', '10000 gold', -1, 8, 6, 6, 6, 'P009', 9);
+INSERT INTO Goods VALUES (17, 2, 'VIP gift', 'Monthly VIP and 300 diamonds', 1, 8, 30, 30, 30, 'P017', 17);
+INSERT INTO Goods VALUES (18, 2, 'Starter gift', 'Diamonds, gold and medkits', 1, 8, 6, 6, 6, 'P018', 18);
+INSERT INTO Goods VALUES (26, 1, 'Diamond pack', '600 diamonds', -1, 8, 6, 6, 6, 'P026', 26);
+INSERT INTO Goods VALUES (27, 2, 'Core crate', '20 upgrade cores', -1, 8, 12, 12, 12, 'P027', 27);
+INSERT INTO Goods VALUES (28, 2, 'Parts crate', '30 rifle parts', -1, 8, 12, 12, 12, 'P028', 28);
+INSERT INTO Goods VALUES (35, 2, 'Shotgun gift', 'The shotgun S1', 1, 8, 18, 18, 18, 'P035', 35);
+INSERT INTO Goods VALUES (36, 2, 'Hero gift', 'The hero Scout', 1, 8, 18, 18, 18, 'P036', 36);
+INSERT INTO Goods VALUES (40, 3, 'Medkit', 'One medkit', -1, 2, 100, 0, 0, 'P040', 203);
+
+INSERT INTO Shop VALUES (1, 1, 'Medkit', 1, '', 100, 'UI/Texture/Frame/frame_1', 'UI/Texture/Item/item_1002', 'Restores health in battle.', 1002, 40, -1, '', 0);
+INSERT INTO Shop VALUES (2, 1, 'Starter gift', 2, '', 6, 'UI/Texture/Frame/frame_2', 'UI/Texture/Item/item_1001', 'Diamonds, gold and medkits', 1001, 18, 1, 'Sold out', 0);
+INSERT INTO Shop VALUES (3, 2, 'Rifle R1', 1, '500', 0, 'UI/Texture/Frame/frame_1', 'UI/Texture/Weapon/pic_1101', 'A plain assault rifle.', 1101, 0, -1, '', 500);
+INSERT INTO Shop VALUES (4, 2, 'Shotgun S1', 1, '800', 18, 'UI/Texture/Frame/frame_2', 'UI/Texture/Weapon/pic_1201', 'Short range, wide spread.', 1201, 35, -1, '', 800);
+
+INSERT INTO SignIn VALUES (1, 1, 401, 'UI/Texture/Item/gold', 'Day 1');
+INSERT INTO SignIn VALUES (2, 2, 402, 'UI/Texture/Item/diamond', 'Day 2');
+INSERT INTO SignIn VALUES (3, 3, 403, 'UI/Texture/Item/item_1002', 'Day 3');
+INSERT INTO SignIn VALUES (4, 4, 401, 'UI/Texture/Item/gold', 'Day 4');
+INSERT INTO SignIn VALUES (5, 5, 402, 'UI/Texture/Item/diamond', 'Day 5');
+INSERT INTO SignIn VALUES (6, 6, 403, 'UI/Texture/Item/item_1002', 'Day 6');
+INSERT INTO SignIn VALUES (7, 7, 402, 'UI/Texture/Item/diamond', 'Day 7');
+
+INSERT INTO CommonConfig VALUES (1, '1002', '1');
+
+INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, condition, actionType, angle, actionParam, blackType, blueBgType, maskType, triggerFinish, save, preActionType, preActionParam, postActionType, postActionParam, guideContentType, guideContentPosition, guideContent, guideContentSize, arrowType, fingerPosition, guideReminderType, guideReminderSize, guideReminderContent, isNextIndex) VALUES
+ (1, 1, 1, 'UI', '', '', 'Click', 0, 'MainMenu/Container/btn_story', 1, 0, 1, '', 0, '', '', '', '', 1, '0,200,0', 'Tap here to start the story.', '400,120', 1, '0,0,0', 0, '', '', 1),
+ (2, 1, 2, 'UI', '', '', 'Click', 0, 'StoryLevel/btn_start', 1, 0, 1, '', 1, '', '', '', '', 1, '0,200,0', 'Tap to fight.', '400,120', 1, '0,0,0', 0, '', '', 0);
