@@ -1,9 +1,10 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass) and the Android SDK
 // behind it. There is no Java VM: every call is written to the log ("AndroidJava: Class.method(args)"),
-// calls that return a value return the type's empty value (an empty string, a new object), and
-// the SDK's answers to the requests that expect one come back on the next frame the way the real
-// SDK answers: UnitySendMessage to the game's receiver, here the method "AndroidCallBack" of
-// every live object that has one, with the "kind|..." string the SDK sends:
+// and calls that return a value return the type's empty value (an empty string, a new object).
+// The requests made to the game's activity (UnityPlayer.currentActivity) that expect an answer
+// get it on the next frame the way the real SDK answers: UnitySendMessage to the game's receiver,
+// here the method "AndroidCallBack" of every live object that has one, with the "kind|..." string
+// the SDK sends:
 //   pay(pointId, ...)            -> "pay|<pointId>|0|0|none|1"   (not paid)
 //   zennebexShow(pointId, where, level, ...) / zennebexPU(where, level, points)
 //                                -> "ui_push|0|<pointId or points>|<where>_<level>" (nothing bought)
@@ -50,7 +51,7 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args)
         {
             Log(m_Class + "." + methodName, args);
-            Answer(methodName, args);
+            if (m_Class.EndsWith(".currentActivity")) Answer(methodName, args);
         }
 
         public T Call<T>(string methodName, params object[] args)

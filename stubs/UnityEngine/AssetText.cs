@@ -303,7 +303,7 @@ namespace UnityEngine
         {
             if (v == "null") return null;
             if (v.StartsWith("@")) return ResolveRef(ctx, v, t);
-            if (v.StartsWith("res(") && v.EndsWith(")")) return Resources.Load(v.Substring(4, v.Length - 5), typeof(Object) == t ? typeof(Object) : t);
+            if (v.StartsWith("res(") && v.EndsWith(")")) return Resources.Load(v.Substring(4, v.Length - 5), t);
             if (v.StartsWith("asset(") && v.EndsWith(")"))
             {
                 if (ctx.AssetLookup == null) throw new FormatException(ctx.Where + ": asset() outside a bundle");
