@@ -61,6 +61,7 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Vector2 mainTextureOffset { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         /// <summary>Every material has _MainTex and _Color; other properties once set.</summary>
