@@ -78,6 +78,7 @@ namespace UnityEngine
         /// <summary>Queues the SDK's answer to the requests the game waits on.</summary>
         static void Answer(string methodName, object[] args)
         {
+            EngineHooks.CheckWorld();
             switch (methodName)
             {
                 case "pay": s_Answers.Add("pay|" + Arg(args, 0) + "|0|0|none|1"); break;
@@ -86,6 +87,8 @@ namespace UnityEngine
                 case "dialog_Exit": s_Answers.Add("dialog_Exit|1"); break;
             }
         }
+
+        internal static void DropAnswers() { s_Answers.Clear(); }
 
         /// <summary>Frame loop: sends the queued answers (UnitySendMessage "AndroidCallBack").</summary>
         internal static void DeliverAnswers()

@@ -24,7 +24,16 @@ namespace UnityEngine
         internal Vector3 m_Point, m_Normal;
         internal float m_Distance;
         public Collider collider { get { return m_Collider; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
+        /// <summary>The Transform of the hit collider's Rigidbody, or of the collider when it has none.</summary>
+        public Transform transform
+        {
+            get
+            {
+                if (m_Collider == null) return null;
+                Rigidbody rb = m_Collider.attachedRigidbody;
+                return rb != null ? rb.transform : m_Collider.transform;
+            }
+        }
         public Vector3 point { get { return m_Point; } set { m_Point = value; } }
         public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
@@ -301,6 +310,8 @@ namespace UnityEngine
         // ---- triggers -------------------------------------------------------------------------
 
         static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
+
+        internal static void DropTouching() { s_Touching.Clear(); }
 
         static bool Overlap(Bounds a, Bounds b)
         {

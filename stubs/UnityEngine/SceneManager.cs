@@ -76,10 +76,13 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
+            EngineHooks.CheckWorld();
             var op = new AsyncOperation();
             s_Pending.Add(new KeyValuePair<string, AsyncOperation>(sceneName, op));
             return op;
         }
+
+        internal static void DropPending() { s_Pending.Clear(); }
 
         /// <summary>Frame loop, before the frame's scripts: carries out the loads asked for since the last frame.</summary>
         internal static void RunPending()
