@@ -18,9 +18,7 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; internal set; } = 1f;
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
     }
 
     public sealed class AnimationState
@@ -43,11 +41,6 @@ namespace UnityEngine
         {
             get { return length > 0 ? time / length : 0f; }
             set { time = value * length; }
-        }
-        public float normalizedSpeed
-        {
-            get { return length > 0 ? speed / length : 0f; }
-            set { speed = value * length; }
         }
 
         public void AddMixingTransform(Transform mix) { AddMixingTransform(mix, true); }
@@ -75,7 +68,6 @@ namespace UnityEngine
         public AnimationClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
         public AnimationCullingType cullingType { get; set; }
 
         List<AnimationState> States
@@ -100,16 +92,12 @@ namespace UnityEngine
             }
         }
 
-        public int GetClipCount() { return States.Count; }
-
-        public void AddClip(AnimationClip clip, string newName)
+        void AddClip(AnimationClip clip, string newName)
         {
             List<AnimationState> states = m_States ?? States;
             states.RemoveAll(s => s.name == newName);
             states.Add(new AnimationState { m_Owner = this, name = newName, clip = clip, weight = 0f });
         }
-
-        public void RemoveClip(string clipName) { States.RemoveAll(s => s.name == clipName); }
 
         public bool isPlaying
         {
@@ -191,9 +179,6 @@ namespace UnityEngine
             else Start(s, targetWeight);
         }
 
-        public AnimationState PlayQueued(string animation) { return CrossFadeQueued(animation, 0f, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-        public AnimationState PlayQueued(string animation, QueueMode queue) { return CrossFadeQueued(animation, 0f, queue, PlayMode.StopSameLayer); }
-        public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode) { return CrossFadeQueued(animation, 0f, queue, mode); }
         public AnimationState CrossFadeQueued(string animation) { return CrossFadeQueued(animation, 0.3f, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
         public AnimationState CrossFadeQueued(string animation, float fadeLength) { return CrossFadeQueued(animation, fadeLength, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
         public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return CrossFadeQueued(animation, fadeLength, queue, PlayMode.StopSameLayer); }
@@ -257,11 +242,6 @@ namespace UnityEngine
             foreach (AnimationState s in States) s.time = 0f;
         }
 
-        public void Rewind(string name)
-        {
-            foreach (AnimationState s in States) if (s.name == name) s.time = 0f;
-        }
-
         /// <summary>Applies the current pose: there is none to apply here.</summary>
         public void Sample() { }
 
@@ -289,9 +269,5 @@ namespace UnityEngine
     }
 
     /// <summary>The Mecanim component: state only.</summary>
-    public class Animator : Behaviour
-    {
-        public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
-    }
+    public class Animator : Behaviour { }
 }

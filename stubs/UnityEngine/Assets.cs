@@ -229,12 +229,6 @@ namespace UnityEngine
             return b;
         }
 
-        public static AssetBundle LoadFromFile(string path)
-        {
-            if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
-            return FromText(File.ReadAllText(path), path);
-        }
-
         /// <summary>The key of an asset by its full name or its short name (no folder, no extension).</summary>
         string Key(string name)
         {
@@ -293,8 +287,6 @@ namespace UnityEngine
             return r;
         }
 
-        public string[] GetAllScenePaths() { return new List<string>(m_Scenes.Keys).ToArray(); }
-
         /// <summary>Frees the bundle; with true, also destroys the assets loaded from it.</summary>
         public void Unload(bool unloadAllLoadedObjects)
         {
@@ -311,20 +303,16 @@ namespace UnityEngine
     public class AssetBundleManifest : Object
     {
         readonly Dictionary<string, string[]> m_Direct = new Dictionary<string, string[]>();
-        readonly List<string> m_Order = new List<string>();
 
         internal void ReadLine(string line)
         {
             int colon = line.IndexOf(':');
             string bundle = (colon < 0 ? line : line.Substring(0, colon)).Trim();
             string rest = colon < 0 ? "" : line.Substring(colon + 1);
-            if (!m_Direct.ContainsKey(bundle)) m_Order.Add(bundle);
             m_Direct[bundle] = rest.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
-        public string[] GetAllAssetBundles() { return m_Order.ToArray(); }
-
-        public string[] GetDirectDependencies(string assetBundleName)
+        string[] GetDirectDependencies(string assetBundleName)
         {
             string[] deps;
             return m_Direct.TryGetValue(assetBundleName, out deps) ? (string[])deps.Clone() : new string[0];

@@ -1,23 +1,14 @@
 // Stand-in for Unity's audio and particles, which keep their state and make no sound or
 // particles: AudioClip (a named placeholder with a length), AudioSource (plays for the clip's
-// length, or until stopped when looping), AudioRolloffMode, AudioListener, ParticleSystem.
+// length, or until stopped when looping), AudioRolloffMode, ParticleSystem.
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
         public float length { get; internal set; } = 1f;
-        public int frequency { get { return 44100; } }
-        public int channels { get { return 2; } }
-        public int samples { get { return (int)(length * frequency); } }
     }
 
     public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-    }
 
     public class AudioSource : Behaviour
     {
@@ -39,7 +30,6 @@ namespace UnityEngine
         public bool isPlaying { get { return enabled && gameObject.activeInHierarchy && !m_Paused && (m_Playing || m_OneShots.Count > 0); } }
 
         public void Play() { if (clip == null) return; m_Playing = true; m_Paused = false; time = 0f; }
-        public void Play(ulong delay) { Play(); }
         public void Stop() { m_Playing = false; m_Paused = false; time = 0f; m_OneShots.Clear(); }
         public void Pause() { if (m_Playing) m_Paused = true; }
         public void UnPause() { m_Paused = false; }
@@ -72,15 +62,12 @@ namespace UnityEngine
         bool m_Playing;
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get { return m_Playing && gameObject.activeInHierarchy; } }
-        public bool isStopped { get { return !m_Playing; } }
         public int particleCount { get { return 0; } }
 
         public void Play() { Play(true); }
         public void Play(bool withChildren) { Each(withChildren, p => p.m_Playing = true); }
         public void Stop() { Stop(true); }
         public void Stop(bool withChildren) { Each(withChildren, p => p.m_Playing = false); }
-        public void Clear() { }
-        public void Clear(bool withChildren) { }
 
         void Each(bool withChildren, System.Action<ParticleSystem> act)
         {

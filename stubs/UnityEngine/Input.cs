@@ -56,10 +56,8 @@ namespace UnityEngine
         static KeyCode Mouse(int button) { return (KeyCode)((int)KeyCode.Mouse0 + button); }
         public static bool GetMouseButton(int button) { return GetKey(Mouse(button)); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(Mouse(button)); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(Mouse(button)); }
 
         public static bool anyKey { get { return s_Held.Count > 0; } }
-        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
 
         /// <summary>Drops every held key and edge, as if all were released without an up event.</summary>
         public static void ResetInputAxes()

@@ -19,9 +19,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
         static readonly Dictionary<string, object> s_Globals = new Dictionary<string, object>();
 
-        public int maximumLOD { get; set; }
-        public bool isSupported { get { return true; } }
-
         /// <summary>Shaders are known by name: Find gives the same placeholder shader for a name each time.</summary>
         public static Shader Find(string name)
         {
@@ -37,9 +34,6 @@ namespace UnityEngine
 
         public static void SetGlobalFloat(string name, float value) { s_Globals[name] = value; }
         public static void SetGlobalTexture(string name, Texture value) { s_Globals[name] = value; }
-        public static void SetGlobalColor(string name, Color value) { s_Globals[name] = value; }
-        public static void SetGlobalVector(string name, Vector4 value) { s_Globals[name] = value; }
-        public static float GetGlobalFloat(string name) { object v; return s_Globals.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
         /// <summary>Nothing to compile headless.</summary>
         public static void WarmupAllShaders() { }
     }
@@ -122,7 +116,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
-        public int sortingOrder { get; set; }
         /// <summary>Drawn if it would be: enabled on an active object.</summary>
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         /// <summary>A unit box around the transform, scaled by it.</summary>
@@ -145,11 +138,6 @@ namespace UnityEngine
         {
             get { MakeOwn(); return Shared[0]; }
             set { Shared[0] = value; m_Own = true; }
-        }
-        public Material[] materials
-        {
-            get { MakeOwn(); return (Material[])Shared.Clone(); }
-            set { sharedMaterialsField = value ?? new Material[0]; m_Own = true; }
         }
 
         [NonSerialized] bool m_Own;
@@ -191,7 +179,6 @@ namespace UnityEngine
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         /// <summary>The viewport, normalized (0..1) on the screen.</summary>
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 
@@ -215,16 +202,6 @@ namespace UnityEngine
                 foreach (Camera c in Object.FindObjectsOfType<Camera>())
                     if (c.enabled && c.CompareTag("MainCamera")) return c;
                 return null;
-            }
-        }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                var list = new List<Camera>();
-                foreach (Camera c in Object.FindObjectsOfType<Camera>()) if (c.enabled) list.Add(c);
-                return list.ToArray();
             }
         }
 
@@ -277,14 +254,6 @@ namespace UnityEngine
 
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            Vector3 origin = orthographic ? near : transform.position;
-            return new Ray(origin, orthographic ? transform.forward : near - origin);
-        }
-        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
     }
 
     public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
@@ -302,10 +271,7 @@ namespace UnityEngine
     {
         public Font() { }
         public Font(string name) { this.name = name; }
-        public Material material { get; set; }
         public int fontSize { get; set; } = 16;
-        public bool dynamic { get { return true; } }
-        public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal) { }
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size = 0, FontStyle style = FontStyle.Normal)
         {
             int s = size > 0 ? size : fontSize;
@@ -317,7 +283,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text { get; set; } = "";
-        public Font font { get; set; }
         public int fontSize { get; set; }
         public FontStyle fontStyle { get; set; }
         public float characterSize { get; set; } = 1f;
@@ -340,7 +305,5 @@ namespace UnityEngine
     {
         public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
         public static float ambientIntensity { get; set; } = 1f;
-        public static bool fog { get; set; }
-        public static Color fogColor { get; set; } = Color.gray;
     }
 }
