@@ -51,6 +51,7 @@ public class AssetFileMgrTests : IDisposable
     {
         mgr.Dispose();
         foreach (string f in written) File.Delete(f);
+        Directory.Delete(Application.persistentDataPath, true);
     }
 
     [Fact]
