@@ -14,9 +14,10 @@
 //   Values: numbers, true/false, "strings" (\" and \\ escapes), enum names (A|B for flags),
 //     vectors and quaternions (x,y[,z[,w]]), colours (r,g,b[,a]) or #RRGGBB[AA], arrays and
 //     lists [v, v, ...], null, and references:
-//       @path        the GameObject at that path below the asset's root (@ alone: the root;
-//                    in a scene the path starts with a root's name); a Transform or component
-//                    field gets that object's transform / component of the field's type
+//       @path        the GameObject at that path below the asset's root (@ alone: the root),
+//                    else the path from a root object, starting with the root's name (as in a
+//                    scene); a Transform or component field gets that object's transform /
+//                    component of the field's type
 //       @path:Type   that object's component of the named type
 //       res(Path)    Resources.Load(Path) of the field's type
 //       asset(Name)  another asset of the same bundle
@@ -421,8 +422,8 @@ namespace UnityEngine
             if (path.Length == 0) return ctx.Roots[0];
             if (ctx.Roots.Count == 1)
             {
-                Transform found = ctx.Roots[0].transform.Find(path);
-                return found == null ? null : found.gameObject;
+                Transform below = ctx.Roots[0].transform.Find(path);
+                if (below != null) return below.gameObject;
             }
             int slash = path.IndexOf('/');
             string first = slash < 0 ? path : path.Substring(0, slash);
