@@ -15,7 +15,6 @@ namespace UnityEngine
         public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
         public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
         public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-        public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
     }
 
     public struct RaycastHit
@@ -112,24 +111,19 @@ namespace UnityEngine
         internal override Vector3 LocalSize { get { return size; } }
     }
 
-    /// <summary>An upright capsule; Move moves the transform (no collision response).</summary>
+    /// <summary>An upright capsule; Move moves the transform (no collision response, so no flags).</summary>
     public class CharacterController : Collider
     {
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public Vector3 center { get; set; }
-        public Vector3 velocity { get; private set; }
-        public bool isGrounded { get; private set; }
         internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return new Vector3(radius * 2, Mathf.Max(height, radius * 2), radius * 2); } }
 
         public CollisionFlags Move(Vector3 motion)
         {
             transform.position = transform.position + motion;
-            float dt = Time.deltaTime;
-            velocity = dt > 0 ? motion / dt : Vector3.zero;
-            isGrounded = motion.y <= 0;
-            return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
+            return CollisionFlags.None;
         }
     }
 
@@ -142,12 +136,10 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
-        public float density { get; private set; } = 1f;
-        public bool IsSleeping { get; private set; }
-        public void SetDensity(float d) { density = d; }
-        public void WakeUp() { IsSleeping = false; }
-        public void Sleep() { IsSleeping = true; }
+        internal float m_Density = 1f;
+        public void SetDensity(float density) { m_Density = density; }
+        /// <summary>Nothing is simulated, so nothing sleeps.</summary>
+        public void WakeUp() { }
     }
 
     public static class Physics
