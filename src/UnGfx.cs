@@ -4,9 +4,10 @@ using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Helpers on transforms, components, assets and vectors.
+/// Helpers on transforms, components, assets and vectors; FindNode and Must also read as methods
+/// of a Transform or GameObject.
 /// </summary>
-public class UnGfx
+public static class UnGfx
 {
     /// <summary>
     /// A shared buffer for non-allocating ray casts.
@@ -42,7 +43,7 @@ public class UnGfx
     /// <summary>
     /// The first node of that name at or below root, depth first; null when there is none.
     /// </summary>
-    public static Transform FindNode(Transform root, string name)
+    public static Transform FindNode(this Transform root, string name)
     {
         if (root.name == name)
         {
@@ -95,6 +96,14 @@ public class UnGfx
             c = go.AddComponent<T>();
         }
         return c;
+    }
+
+    /// <summary>
+    /// GetSafeComponent as a method of the GameObject.
+    /// </summary>
+    public static T Must<T>(this GameObject go) where T : Component
+    {
+        return GetSafeComponent<T>(go);
     }
 
     public static void SetLayerRecursively(Transform root, int layer)
@@ -213,22 +222,18 @@ public class UnGfx
         float s = denom > Mathf.Epsilon ? (b * e - c * d) / denom : 0f;
         return a0 + u * Mathf.Clamp01(s);
     }
-
-    /// <summary>
-    /// A server time stamp (seconds since 1970, UTC) as local time.
-    /// </summary>
-    public static DateTime ConvertIntDateTime(double seconds)
-    {
-        return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(seconds).ToLocalTime();
-    }
 }
 
 namespace Extension.CommonGfx
 {
-    /// <summary>
-    /// UnGfx under the name the main menu calls it by.
-    /// </summary>
-    public class UnGfx : global::UnGfx
+    public static class UnGfx
     {
+        /// <summary>
+        /// A server time stamp (seconds since 1970, UTC) as local time.
+        /// </summary>
+        public static DateTime ConvertIntDateTime(double seconds)
+        {
+            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(seconds).ToLocalTime();
+        }
     }
 }
