@@ -308,7 +308,7 @@ public class AgentHuman : Agent
         BlackBoard.Desires.WeaponTriggerOn = false;
         EnableCollisions(false);
 
-        if (Animation != null)
+        if (Animation != null && Animation["Death"] != null)
         {
             Animation.CrossFade("Death", 0.1f, PlayMode.StopAll);
         }

@@ -6,8 +6,10 @@ using UnityEngine;
 /// WeaponConfig.weaponModel and linked under hand. Only the current weapon is shown, and the
 /// blackboard's GunData is always the current weapon's data. A weapon with an id of 9900 or more
 /// is thrown (a grenade) and becomes throwLauncher.
-/// This base fires and reloads on the AI's Attack and Reload actions; the player's
-/// ComponentWeaponsOwner does that itself. Both end WeaponChange and UseItem actions.
+/// For the AI this base turns a held trigger (Desires.WeaponTriggerOn) into Attack actions aimed
+/// from FireShotPos at FireTargetPlace, whenever the weapon in hand is loaded and not busy, and
+/// fires and reloads on the Attack and Reload actions; the player's ComponentWeaponsOwner does
+/// that itself. Both end WeaponChange and UseItem actions.
 /// </summary>
 public class ComponentWeapons : MonoBehaviour
 {
@@ -173,9 +175,13 @@ public class ComponentWeapons : MonoBehaviour
         return Time.timeSinceLevelLoad >= Owner.BlackBoard.ReloadEndTime;
     }
 
+    /// <summary>
+    /// The animation states may already have ended an attack or reload they play; only a failed
+    /// action is ignored.
+    /// </summary>
     private void HandleWeaponAction(AgentAction action)
     {
-        if (!action.IsActive())
+        if (action.IsFailed())
             return;
 
         switch (action.Type)
@@ -260,6 +266,23 @@ public class ComponentWeapons : MonoBehaviour
         }
         throwAction = action;
         throwTime = Time.timeSinceLevelLoad + action.ActionCallTime;
+    }
+
+    void LateUpdate()
+    {
+        if (!handlesFire || !Owner.IsAlive || !Owner.BlackBoard.Desires.WeaponTriggerOn)
+            return;
+
+        WeaponBase wp = GetCurrentWeapon();
+        if (wp == null || wp.ClipAmmo == 0 || wp.IsBusy())
+            return;
+
+        AgentActionAttack a = AgentActionFactory.Create(AgentActionFactory.Type.Attack) as AgentActionAttack;
+        a.FromPos = Owner.BlackBoard.Desires.FireShotPos;
+        a.TargetPos = Owner.BlackBoard.Desires.FireTargetPlace;
+        Vector3 dir = a.TargetPos - a.FromPos;
+        a.AttackDir = dir == Vector3.zero ? Owner.Forward : dir.normalized;
+        Owner.BlackBoard.ActionAdd(a);
     }
 
     void Update()
