@@ -592,7 +592,7 @@ public class ConsoleMgr : ICmd
             
                 try
                 {
-                    object result = toI.Invoke(cmdSets.ToArray());                   
+                    toI.Invoke(cmdSets.ToArray());                   
                 }
                 catch (Exception e)
                 {

@@ -52,6 +52,11 @@ public class GoodsFactory
 
         Count,
     }
+    //特殊物品的类型（道具配置的 type）
+    public enum SpecialType
+    {
+        TFire_AssistWeapon = 5, //辅助武器
+    }
     //项目物品
     public struct GoodsStandard
     {

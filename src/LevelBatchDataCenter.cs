@@ -93,11 +93,11 @@ public class LevelBatchDataCenter
         Agent resAgent = null;
         if (isHero)
         {
-            resAgent = m_ActorObjectMgr.CreateHero(roleID);
+            resAgent = m_ActorObjectMgr.CreateHero(roleID, null);
         }
         else
         {
-            resAgent = m_ActorObjectMgr.CreatePlayer(0, roleID);
+            resAgent = m_ActorObjectMgr.CreatePlayer(0, roleID, null);
         }
 
         if (resAgent == null)

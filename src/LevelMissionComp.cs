@@ -59,7 +59,7 @@ public class LevelMissionComp : ModeCompBase
     {
         for (int i = 0; i < missionList.Count; i++)
         {
-            if (missionList[i].conditionID == missionID)
+            if ((int)missionList[i].conditionID == missionID)
             {
                 return missionList[i].number >= missionList[i].finishNumber;
             }

@@ -32,8 +32,8 @@ public class LevelTargetComp : ModeCompBase
                 behaviorParamList.Add(levelTargetList[i].behaviorParam1);
                 behaviorParamList.Add(levelTargetList[i].behaviorParam2);
 
-                LevelTargetItem item = new LevelTargetItem((int)levelTargetList[i].triggerType, triggerParamList,
-                    (int)levelTargetList[i].behaviorType, behaviorParamList);
+                LevelTargetItem item = new LevelTargetItem(levelTargetList[i].triggerType, triggerParamList,
+                    levelTargetList[i].behaviorType, behaviorParamList);
                 targetItemList.Add(item);
             }
         }

@@ -355,7 +355,7 @@ using Net;
             PVPBattleData pvpBattleData;
             if (agentDict.TryGetValue(agent, out pvpBattleData))
             {
-                m_pvpBattleMgr.AddKill(pvpBattleData);
+                m_pvpBattleMgr.AddKill(pvpBattleData, 1);
             }
         }
 

@@ -12,6 +12,12 @@ using Debug = LuaInterface.Debugger;
 /// a progress bar.
 /// </summary>
 public class SceneMgr {
+    /// <summary>Build indices of the scenes: the Main scene holds the hall and its level selection.</summary>
+    public static class LevelID
+    {
+        public const int SELECT_LEVEL_ID = 2;
+    }
+
     public static SceneMgr Instance { get; private set; }
     private List<GameObject> autoDestroy = new List<GameObject>();
     private int curLevel = 0;

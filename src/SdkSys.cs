@@ -144,7 +144,7 @@ public class SdkSys
         jvObject.Call("zennebexPU", where, level, points);
     }
 
-    public void RequestPop(string pointID, string position, string level, int type)
+    public void RequestPop(string pointID, string position, string level, int type = 0)
     {
         if (Debug.isDebugBuild)
         {

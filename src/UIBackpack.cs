@@ -179,7 +179,7 @@ public class UIBackpack : UIBase
         gridDown.Reposition();
         gridDown.transform.parent.GetComponent<UIScrollView>().ResetPosition();
         //如果装备栏不点装备
-        if (BackpackMgr.Instance.CurType != BackpackMgr.BagType.Weapon)
+        if (BackpackMgr.Instance.CurType != BackpackMgr.BackPackType.Gun)
         {
             Show(itemList[0].gameObject);
         }
@@ -218,7 +218,7 @@ public class UIBackpack : UIBase
         curBagItem = go.GetComponent<UIBagItem>();
         curBagItem.GetComponent<UIToggle>().Set(true, true);
 
-        if (BackpackMgr.Instance.CurType == BackpackMgr.BagType.Weapon)
+        if (BackpackMgr.Instance.CurType == BackpackMgr.BackPackType.Gun)
         {
             weaponInfo.gameObject.SetActive(true);
             SetSomeUIState(false);

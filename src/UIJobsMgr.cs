@@ -87,7 +87,7 @@ public class UIJobsMgr
     {
         CloseSelf();
         UIRewardMgr.Instance.Close();
-		HallSys.Instance.ShowMainUI ();
+		HallSys.Instance.ShowMainUI (true);
     }
 
     void AddEvent()
