@@ -1,5 +1,5 @@
-// Stand-in for NGUI's TweenAlpha: fades the alpha of the widget or panel on the object from `from`
-// to `to`.
+// Stand-in for NGUI's TweenAlpha: fades the alpha of the widget or panel on the object (or, if it
+// has none, the first one below it) from `from` to `to`.
 using UnityEngine;
 
 public class TweenAlpha : UITweener
@@ -13,14 +13,22 @@ public class TweenAlpha : UITweener
     {
         get
         {
-            if (mRect == null) mRect = GetComponent<UIRect>();
-            return mRect != null ? mRect.alpha : 1f;
+            UIRect rect = Rect();
+            return rect != null ? rect.alpha : 1f;
         }
         set
         {
-            if (mRect == null) mRect = GetComponent<UIRect>();
-            if (mRect != null) mRect.alpha = value;
+            UIRect rect = Rect();
+            if (rect != null) rect.alpha = value;
         }
+    }
+
+    // The widget or panel on the object, else the first one below it.
+    UIRect Rect()
+    {
+        if (mRect == null) mRect = GetComponent<UIRect>();
+        if (mRect == null) mRect = GetComponentInChildren<UIRect>();
+        return mRect;
     }
 
     protected override void OnUpdate(float factor, bool isFinished)
