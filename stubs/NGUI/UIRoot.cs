@@ -6,7 +6,11 @@ public class UIRoot : MonoBehaviour
 {
     public static List<UIRoot> list = new List<UIRoot>();
 
-    void OnEnable() { list.Add(this); }
+    void OnEnable()
+    {
+        list.RemoveAll(r => r == null);
+        list.Add(this);
+    }
 
     void OnDisable() { list.Remove(this); }
 }
