@@ -15,6 +15,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -27,6 +28,8 @@ static class Program
             : Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(persistent);
 
+        // The game's scripts (Unity's Assembly-CSharp), loaded before any scene names their types.
+        Assembly.Load("Game");
         Headless.Echo = Console.Error;
         Headless.Init(FindAssets(), persistent);
         SceneManager.LoadScene(0);
