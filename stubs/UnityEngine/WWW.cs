@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.WWW: reads a local file (a plain path or a file:// URL) at once, or
+// Stand-in for UnityEngine.WWW: reads a local file (a plain path or a file:// URL) at once but,
+// as the player's loads do, reports it done from the next frame only; or
 // fetches an http(s) URL in the background with HttpClient; a coroutine yielding it resumes when
 // it is done. assetBundle reads the result as a bundle file (AssetText format).
 using System;
@@ -20,6 +21,7 @@ namespace UnityEngine
         Task m_Task;
         AssetBundle m_Bundle;
         bool m_BundleRead;
+        int m_DoneFrame;
 
         public WWW(string url)
         {
@@ -29,6 +31,7 @@ namespace UnityEngine
                 m_Task = Fetch(url);
                 return;
             }
+            m_DoneFrame = Time.frameCount + 1;
             string path = url;
             if (path.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) path = Uri.UnescapeDataString(path.Substring(7));
             try { m_Bytes = File.ReadAllBytes(path); }
@@ -56,7 +59,7 @@ namespace UnityEngine
         }
 
         public string url { get { return m_Url; } }
-        public bool isDone { get { return m_Task == null || m_Task.IsCompleted; } }
+        public bool isDone { get { return m_Task == null ? Time.frameCount >= m_DoneFrame : m_Task.IsCompleted; } }
         public float progress { get { return isDone ? 1f : 0f; } }
         public override bool keepWaiting { get { return !isDone; } }
 
