@@ -10,7 +10,8 @@
 //   dump [path]         print the tree under path (every root without one)
 //   quit                quit as the player does: OnApplicationQuit, then every object destroyed
 // A path starts at any object of that name ("(Clone)" left out), e.g. MainMenu/base/btn_shop.
-// The game's log goes to standard error, dumps and action errors to standard output. The end
+// The persistent folder's path and the game's log go to standard error, dumps and action errors
+// to standard output. The end
 // of the input, or the game calling Application.Quit, also quits.
 using System;
 using System.Collections.Generic;
@@ -27,6 +28,7 @@ static class Program
         string persistent = args.Length > 0 ? Path.GetFullPath(args[0])
             : Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(persistent);
+        Console.Error.WriteLine("persistent data: " + persistent);
 
         // The game's scripts (Unity's Assembly-CSharp), loaded before any scene names their types.
         Assembly.Load("Game");
