@@ -11,8 +11,7 @@
 //   quit                quit as the player does: OnApplicationQuit, then every object destroyed
 // A path starts at any object of that name ("(Clone)" left out), e.g. MainMenu/base/btn_shop.
 // The persistent folder's path and the game's log go to standard error, dumps and action errors
-// to standard output. The end
-// of the input, or the game calling Application.Quit, also quits.
+// to standard output. The end of the input, or the game calling Application.Quit, also quits.
 using System;
 using System.Collections.Generic;
 using System.IO;
