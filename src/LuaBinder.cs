@@ -11,6 +11,7 @@ public static class LuaBinder
 		L.BeginModule(null);
 		AssetFileMgrWrap.Register(L);
 		AssetFileWrap.Register(L);
+		HallSysWrap.Register(L);
 		SceneMgrWrap.Register(L);
 		L.EndModule();
 	}
