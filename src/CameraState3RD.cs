@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class CameraState3RD : CameraState
 {
-    public const float Distance = 3.5f;
-    public const float Height = 2.0f;
+    private const float Distance = 3.5f;
+    private const float Height = 2.0f;
 
     private Transform offsetTransform;
     private Transform pivot;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CameraStateDeath : CameraState
 {
-    public const float Height = 4.0f;
+    private const float Height = 4.0f;
 
     private Transform offsetTransform;
     private Vector3 bodyPosition;

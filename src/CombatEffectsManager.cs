@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CombatEffectsManager
 {
-    public const float EffectTime = 2f;
+    private const float EffectTime = 2f;
 
     private static CombatEffectsManager instance;
     private ExplosionCache ownCache = new ExplosionCache();

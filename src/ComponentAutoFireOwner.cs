@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class ComponentAutoFireOwner : MonoBehaviour
 {
-    public const float SightDistance = 100f;
+    private const float SightDistance = 100f;
 
     private Agent owner;
     private CVar enableAutoFire;

@@ -9,8 +9,8 @@ using UnityEngine;
 /// </summary>
 public class ComponentPlayerLocal : ComponentPlayer
 {
-    public const float MaxPitch = 60f;
-    public const float AimDistance = 1000f;
+    private const float MaxPitch = 60f;
+    private const float AimDistance = 1000f;
 
     public PlayerControlStates Controls;
 

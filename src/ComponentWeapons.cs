@@ -13,7 +13,7 @@ using UnityEngine;
 /// </summary>
 public class ComponentWeapons : MonoBehaviour
 {
-    public const int ThrownWeaponID = 9900;
+    private const int ThrownWeaponID = 9900;
 
     public Transform hand;
 
@@ -242,8 +242,8 @@ public class ComponentWeapons : MonoBehaviour
     }
 
     /// <summary>
-    /// A throw leaves from the grenade launcher (or the weapon in hand) ActionCallTime seconds
-    /// after the action starts; an action without a throw ends at once.
+    /// A throw leaves from the grenade launcher ActionCallTime seconds after the action starts
+    /// (it fails without one); an action without a throw ends at once.
     /// </summary>
     private void UseItem(AgentActionUseItem action)
     {
@@ -253,8 +253,7 @@ public class ComponentWeapons : MonoBehaviour
             return;
         }
 
-        WeaponBase launcher = throwLauncher != null ? throwLauncher : GetCurrentWeapon();
-        if (launcher == null)
+        if (throwLauncher == null)
         {
             action.SetFailed();
             return;
@@ -295,16 +294,15 @@ public class ComponentWeapons : MonoBehaviour
         if (!action.IsActive())
             return;
 
-        WeaponBase launcher = throwLauncher != null ? throwLauncher : GetCurrentWeapon();
-        if (!Owner.IsAlive || launcher == null)
+        if (!Owner.IsAlive)
         {
             action.SetFailed();
             return;
         }
 
         // One item is one throw: the launcher's clip is set to that single round.
-        launcher.SetAmmo(1, launcher.WeaponAmmo);
-        launcher.Fire(action.ThrowFromPos, action.ThrowDir, action.ThrowTarPos);
+        throwLauncher.SetAmmo(1, throwLauncher.WeaponAmmo);
+        throwLauncher.Fire(action.ThrowFromPos, action.ThrowDir, action.ThrowTarPos);
         Owner.BlackBoard.KeepMotion = false;
         action.SetSuccess();
     }

@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class LaunchingStation : MonoBehaviour, ILaunching
 {
-    public const float Gravity = 9.81f;
+    private const float Gravity = 9.81f;
 
     private Vector3 velocity;
     private float gravity;

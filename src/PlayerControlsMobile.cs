@@ -11,10 +11,10 @@ public static class PlayerControlsMobile
     /// <summary>
     /// Degrees of view turn per unit of rocker drag.
     /// </summary>
-    public const float DragSensitivity = 0.1f;
+    private const float DragSensitivity = 0.1f;
 
-    public const int MedkitItemID = 1001;
-    public const int GrenadeItemID = 1002;
+    private const int MedkitItemID = 1001;
+    private const int GrenadeItemID = 1002;
 
     private static PlayerControlStates states;
 
@@ -119,9 +119,9 @@ public static class PlayerControlsMobile
     }
 
     /// <summary>
-    /// The bomb button throws a grenade toward the aim point, any other button uses a medkit,
-    /// which restores full health. Either takes one item from the bag and does nothing without
-    /// one.
+    /// The bomb button throws a grenade toward the aim point (with the agent's grenade launcher),
+    /// any other button uses a medkit, which restores full health. Either takes one item from the
+    /// bag and does nothing without one.
     /// </summary>
     public static void UseItem(GameObject go)
     {
@@ -130,6 +130,9 @@ public static class PlayerControlsMobile
             return;
 
         bool grenade = go != null && go.name == "btn_bomb";
+        if (grenade && (owner.WeaponComponent == null || owner.WeaponComponent.throwLauncher == null))
+            return;
+
         int itemID = grenade ? GrenadeItemID : MedkitItemID;
         if (!ItemMgr.Instance.UseItem(itemID, 1))
             return;
