@@ -29,11 +29,13 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key)
         {
+            EngineHooks.CheckWorld();
             if (s_Held.Add(key)) s_PendingDown.Add(key);
         }
 
         public static void ReleaseKey(KeyCode key)
         {
+            EngineHooks.CheckWorld();
             if (s_Held.Remove(key)) s_PendingUp.Add(key);
         }
 
@@ -54,10 +56,8 @@ namespace UnityEngine
         static KeyCode Mouse(int button) { return (KeyCode)((int)KeyCode.Mouse0 + button); }
         public static bool GetMouseButton(int button) { return GetKey(Mouse(button)); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(Mouse(button)); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(Mouse(button)); }
 
         public static bool anyKey { get { return s_Held.Count > 0; } }
-        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
 
         /// <summary>Drops every held key and edge, as if all were released without an up event.</summary>
         public static void ResetInputAxes()
