@@ -3,10 +3,11 @@ using UnityEngine;
 /// <summary>
 /// The Agent of the player and the human enemies. Each action added to its blackboard goes to the
 /// current animation state first; an action that state does not take starts the state made for
-/// its type (idle, move, injury, roll, crouch), and the states end the actions they hold. Actions
-/// no state plays (attack or reload while rolling, jump, death...) end here, except the weapon
-/// change and item use, which ComponentWeapons ends. The agent's AI (UpdateAgent) runs in
-/// LateUpdate.
+/// its type (idle, move, injury, roll, crouch), and the states end the actions they hold; a
+/// finished state gives way to idle. A Goto walks the NavMeshAgent there and succeeds on arrival
+/// (fails without one), a PlayAnim lasts its clip, a Death plays out here. Other actions no state
+/// takes end at once, except the weapon change and item use, which ComponentWeapons ends. The
+/// agent's AI (UpdateAgent) runs in LateUpdate while it lives.
 /// </summary>
 public class AgentHuman : Agent
 {
