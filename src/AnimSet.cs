@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Names the animation clips an agent's states play. The name is built from the current weapon's
-/// animation prefix (WeaponConfig.fireActionType, "Rifle" when the gun names none), the motion and
-/// the hit part, e.g. "RifleRunForward", "RifleFire", "InjuryHead", "RollLeft".
+/// type name (WeaponConfig.typeName, e.g. "Rifle" or "Shotgun"; DefaultWeaponPrefix when the agent
+/// holds no gun), the motion and the hit part, e.g. "RifleRunForward", "ShotgunFire",
+/// "InjuryHead", "RollLeft".
 /// </summary>
 public class AnimSet : MonoBehaviour
 {
@@ -21,9 +22,9 @@ public class AnimSet : MonoBehaviour
         get
         {
             GunData gun = owner != null ? owner.BlackBoard.GunData : null;
-            if (gun != null && gun.WeaponConfig != null && !string.IsNullOrEmpty(gun.WeaponConfig.fireActionType))
+            if (gun != null && gun.WeaponConfig != null && !string.IsNullOrEmpty(gun.WeaponConfig.typeName))
             {
-                return gun.WeaponConfig.fireActionType;
+                return gun.WeaponConfig.typeName;
             }
             return DefaultWeaponPrefix;
         }

@@ -1,13 +1,13 @@
 /// <summary>
-/// WeaponConfig.projectileType holds these values, and ProjectileManager.prefabs is indexed by
-/// them.
+/// WeaponConfig.projectileType holds these values (the guns' rows give 1, a bullet), and
+/// ProjectileManager.prefabs is indexed by them.
 /// </summary>
 public enum ProjectileType
 {
-    Bullet = 0,
-    Mgl = 1,
-    Plasma = 2,
-    Laser = 3,
-    Flame = 4,
-    Boss1Laser = 5,
+    Bullet = 1,
+    Mgl = 2,
+    Plasma = 3,
+    Laser = 4,
+    Flame = 5,
+    Boss1Laser = 6,
 }
