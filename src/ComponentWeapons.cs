@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -26,8 +27,6 @@ public class ComponentWeapons : MonoBehaviour
     protected Agent Owner { get; private set; }
 
     private bool handlesFire;
-    private AgentActionUseItem throwAction;
-    private float throwTime;
 
     protected virtual void Awake()
     {
@@ -243,7 +242,8 @@ public class ComponentWeapons : MonoBehaviour
 
     /// <summary>
     /// A throw leaves from the grenade launcher ActionCallTime seconds after the action starts
-    /// (it fails without one); an action without a throw ends at once.
+    /// (it fails without one, or when the agent dies first); an action without a throw ends at
+    /// once.
     /// </summary>
     private void UseItem(AgentActionUseItem action)
     {
@@ -259,14 +259,32 @@ public class ComponentWeapons : MonoBehaviour
             return;
         }
 
-        if (throwAction != null && throwAction.IsActive())
-        {
-            throwAction.SetFailed();
-        }
-        throwAction = action;
-        throwTime = Time.timeSinceLevelLoad + action.ActionCallTime;
+        StartCoroutine(Throw(action));
     }
 
+    private IEnumerator Throw(AgentActionUseItem action)
+    {
+        yield return new WaitForSeconds(action.ActionCallTime);
+
+        if (!action.IsActive())
+            yield break;
+
+        if (!Owner.IsAlive)
+        {
+            action.SetFailed();
+            yield break;
+        }
+
+        // One item is one throw: the launcher's clip is set to that single round.
+        throwLauncher.SetAmmo(1, throwLauncher.WeaponAmmo);
+        throwLauncher.Fire(action.ThrowFromPos, action.ThrowDir, action.ThrowTarPos);
+        Owner.BlackBoard.KeepMotion = false;
+        action.SetSuccess();
+    }
+
+    /// <summary>
+    /// The AI's trigger (ComponentWeaponsOwner has its own LateUpdate).
+    /// </summary>
     void LateUpdate()
     {
         if (!handlesFire || !Owner.IsAlive || !Owner.BlackBoard.Desires.WeaponTriggerOn)
@@ -282,28 +300,5 @@ public class ComponentWeapons : MonoBehaviour
         Vector3 dir = a.TargetPos - a.FromPos;
         a.AttackDir = dir == Vector3.zero ? Owner.Forward : dir.normalized;
         Owner.BlackBoard.ActionAdd(a);
-    }
-
-    void Update()
-    {
-        if (throwAction == null || Time.timeSinceLevelLoad < throwTime)
-            return;
-
-        AgentActionUseItem action = throwAction;
-        throwAction = null;
-        if (!action.IsActive())
-            return;
-
-        if (!Owner.IsAlive)
-        {
-            action.SetFailed();
-            return;
-        }
-
-        // One item is one throw: the launcher's clip is set to that single round.
-        throwLauncher.SetAmmo(1, throwLauncher.WeaponAmmo);
-        throwLauncher.Fire(action.ThrowFromPos, action.ThrowDir, action.ThrowTarPos);
-        Owner.BlackBoard.KeepMotion = false;
-        action.SetSuccess();
     }
 }
