@@ -84,7 +84,7 @@ public static class PlayerControlsMobile
     }
 
     /// <summary>
-    /// Asks for a reload unless the clip is full or the weapon is busy.
+    /// Asks for a reload unless the clip is full or a reload is under way.
     /// </summary>
     public static void OnReload(GameObject go)
     {
@@ -93,7 +93,7 @@ public static class PlayerControlsMobile
             return;
 
         WeaponBase weapon = owner.WeaponComponent.GetCurrentWeapon();
-        if (weapon == null || weapon.IsFullyLoaded || weapon.IsBusy())
+        if (weapon == null || weapon.IsFullyLoaded || Time.timeSinceLevelLoad < owner.BlackBoard.ReloadEndTime)
             return;
 
         owner.BlackBoard.ActionAdd(AgentActionFactory.Create(AgentActionFactory.Type.Reload));
