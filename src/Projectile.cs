@@ -37,9 +37,10 @@ public class Projectile : MonoBehaviour
     public bool SpawnHitEffects { get; set; }
 
     /// <summary>
-    /// The crit multiplier rolled at launch: the gun's critDamage with chance curAttr.crit, else 1.
+    /// The crit multiplier rolled at launch: the gun's critDamage with chance curAttr.crit, else 1
+    /// (always 1 for a beam, which keeps its own ProjectileInit).
     /// </summary>
-    public float CritDamage { get; private set; }
+    public float CritDamage { get; private set; } = 1f;
 
     public Agent Agent { get { return Settings.agent; } }
     public GunData Gundata { get { return Settings.gunData; } }
