@@ -1,0 +1,98 @@
+extern alias server;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using BestHTTP;
+using BestHTTP.JSON;
+using Net;
+using rallario;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The game's network jobs through HttpHelper against the stand-in server, started in-process on
+/// a free port that HttpConfig.URL points at. Answers arrive on the engine's main loop.
+/// </summary>
+public class ServerTests : IDisposable
+{
+    readonly string root = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
+    readonly server::GameServer.Server gameServer = new server::GameServer.Server();
+
+    public ServerTests()
+    {
+        Headless.Init(Path.Combine(root, "Assets"), Path.Combine(root, "persistent"));
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        gameServer.Start(port);
+        HttpConfig.URL = "http://127.0.0.1:" + port + "/";
+        // The launch arguments the Android SDK hands the game.
+        SdkSys.ChannelID = "1";
+        SdkSys.GameVersion = "1.0";
+        SdkSys.UserID = "device";
+        new UIBlocking();
+    }
+
+    public void Dispose()
+    {
+        gameServer.Stop();
+        Directory.Delete(root, true);
+    }
+
+    static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); i++)
+        {
+            Headless.Step();
+            System.Threading.Thread.Sleep(5);
+        }
+        Assert.True(done());
+    }
+
+    static T Ask<T>(CSCmdType cmd, ProtoBuf.IExtensible body) where T : class
+    {
+        T answer = null;
+        HttpHelper.HandlerDelegate listener = msg => answer = msg.Body<T>();
+        HttpHelper.HH.AddListener(cmd + 1, listener);
+        HttpHelper.HH.SendMsg(cmd, body);
+        RunUntil(() => answer != null);
+        HttpHelper.HH.RemoveListener(cmd + 1, listener);
+        return answer;
+    }
+
+    [Fact]
+    public void ARoleMadeOnTheServerRanksByTheWaveScoreItUploads()
+    {
+        var role = Ask<CSCreateRoleRes>(CSCmdType.CS_CREATE_ROLE_REQ, new CSCreateRoleReq { Name = "Ann" });
+        Assert.Equal("Ann", role.RoleData.Name);
+        UserMgr.Instance.SetUID(role.RoleData.Uid);
+        Assert.False(UserMgr.Instance.IsNewUser());
+
+        Ask<CSUploadScoreRes>(CSCmdType.CS_UPLOAD_SCORE_REQ,
+            new CSUploadScoreReq { rank_type = (int)RankType.RT_WAVE, score = 500, wave_num = 7 });
+        var rank = Ask<CSQueryRankRes>(CSCmdType.CS_QUERY_RANK_REQ,
+            new CSQueryRankReq { rank_type = (int)RankType.RT_ENDLESS, start = 1, end = 5 });
+
+        Assert.Equal((int)RankType.RT_ENDLESS, rank.rank_type);
+        Assert.Equal(new[] { "Ann" }, rank.query_rank_list.ConvertAll(r => r.name));
+        Assert.Equal(1, rank.my_rank.rank);
+        Assert.Equal(500, rank.my_rank.score);
+        Assert.Equal(7, rank.my_rank.wave_num);
+    }
+
+    [Fact]
+    public void TheGiftCodeServerRefusesACode()
+    {
+        string reply = null;
+        HttpHelper.HH.SendGetMsg("?key=" + Uri.EscapeDataString("{\"cdkey\":\"GIFT1\"}"),
+            (request, response) => reply = response.DataAsText, false, HttpConfig.CdKey_Get_URL);
+        RunUntil(() => reply != null);
+
+        var answer = (Dictionary<string, object>)Json.Decode(reply);
+        Assert.NotEqual("0", answer["errno"].ToString());
+        Assert.False(string.IsNullOrEmpty(answer["errmsg"].ToString()));
+    }
+}
