@@ -19,6 +19,9 @@ public class ServerTests : IDisposable
 {
     readonly string root = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
     readonly server::GameServer.Server gameServer = new server::GameServer.Server();
+    // The game's storage singletons outlive Headless.Init: the uid a test sets is given back.
+    readonly StorageModel uid = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_UID);
+    readonly string uidBefore;
 
     public ServerTests()
     {
@@ -34,11 +37,13 @@ public class ServerTests : IDisposable
         SdkSys.GameVersion = "1.0";
         SdkSys.UserID = "device";
         new UIBlocking();
+        uidBefore = uid.SaveValue;
     }
 
     public void Dispose()
     {
         gameServer.Stop();
+        uid.SaveValue = uidBefore;
         Directory.Delete(root, true);
     }
 
