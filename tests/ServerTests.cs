@@ -32,10 +32,8 @@ public class ServerTests : IDisposable
         probe.Stop();
         gameServer.Start(port);
         HttpConfig.URL = "http://127.0.0.1:" + port + "/";
-        // The launch arguments the Android SDK hands the game.
-        SdkSys.ChannelID = "1";
-        SdkSys.GameVersion = "1.0";
-        SdkSys.UserID = "device";
+        // The SDK reads the launch arguments the Android activity hands the game.
+        new SdkSys();
         new UIBlocking();
         uidBefore = uid.SaveValue;
     }

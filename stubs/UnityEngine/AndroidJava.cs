@@ -9,6 +9,8 @@
 //   zennebexShow(pointId, where, level, ...) / zennebexPU(where, level, points)
 //                                -> "ui_push|0|<pointId or points>|<where>_<level>" (nothing bought)
 //   dialog_Exit()                -> "dialog_Exit|1" (the player stays in the game)
+// The activity's launch arguments (androidArgs(name)) come from LaunchArgs, the settings of this
+// stand-in device; a name not set there is "".
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -18,6 +20,13 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         static readonly List<string> s_Answers = new List<string>();
+
+        /// <summary>The launch arguments the activity hands the game (androidArgs), by name.</summary>
+        public static readonly Dictionary<string, string> LaunchArgs = new Dictionary<string, string>
+        {
+            { "channelid", "0" }, { "gameid", "0" }, { "gameversion", "1.0" }, { "userid", "headless" },
+            { "channelname", "headless" }, { "screenwidth", "1280" }, { "screenheight", "720" },
+        };
         readonly string m_Class;
 
         public AndroidJavaObject(string className, params object[] args)
@@ -57,6 +66,9 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args)
         {
             Log(m_Class + "." + methodName, args);
+            string value;
+            if (typeof(T) == typeof(string) && methodName == "androidArgs" && LaunchArgs.TryGetValue(Arg(args, 0), out value))
+                return (T)(object)value;
             return Empty<T>(m_Class + "." + methodName);
         }
 
