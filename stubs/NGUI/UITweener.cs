@@ -1,7 +1,8 @@
 // Stand-in for NGUI's UITweener: the base of the tweens. While enabled, each frame moves a factor
 // from 0 to 1 (or back, when played in reverse) over `duration` seconds of real time after `delay`,
 // and has the tween apply from + (to - from) * factor. Once: stops at the end, disables itself and
-// runs onFinished. Loop: starts over. PingPong: turns around at each end.
+// runs onFinished, then the legacy finish message (callWhenFinished sent to eventReceiver, as a
+// view may set them). Loop: starts over. PingPong: turns around at each end.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,6 +18,8 @@ public abstract class UITweener : MonoBehaviour
     public float duration = 1f;
     public bool ignoreTimeScale = true;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
+    public GameObject eventReceiver;
+    public string callWhenFinished;
 
     float mFactor;
     int mDirection = 1;
@@ -60,7 +63,12 @@ public abstract class UITweener : MonoBehaviour
             enabled = false;
             UITweener previous = current;
             current = this;
-            try { EventDelegate.Execute(onFinished); }
+            try
+            {
+                EventDelegate.Execute(onFinished);
+                if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
+                    eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
+            }
             finally { current = previous; }
             return;
         }
