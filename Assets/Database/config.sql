@@ -170,3 +170,11 @@ INSERT INTO CommonConfig VALUES (1, '1002', '1');
 INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, condition, actionType, angle, actionParam, blackType, blueBgType, maskType, triggerFinish, save, preActionType, preActionParam, postActionType, postActionParam, guideContentType, guideContentPosition, guideContent, guideContentSize, arrowType, fingerPosition, guideReminderType, guideReminderSize, guideReminderContent, isNextIndex) VALUES
  (1, 1, 1, 'UI', '', '', 'Click', 0, 'MainMenu/Container/btn_story', 1, 0, 1, '', 0, '', '', '', '', 1, '0,200,0', 'Tap here to start the story.', '400,120', 1, '0,0,0', 0, '', '', 1),
  (2, 1, 2, 'UI', '', '', 'Click', 0, 'StoryLevel/btn_start', 1, 0, 1, '', 1, '', '', '', '', 1, '0,200,0', 'Tap to fight.', '400,120', 1, '0,0,0', 0, '', '', 0);
+
+-- Shop, weapon and equipment screens: goods bought with gold, with diamonds, and one paid gift.
+INSERT INTO Reward VALUES (701, 'Medkit', 1, 4, 1002, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Goods VALUES (701, 3, 'Medkit', 'Buy a medkit for 100 gold?', -1, 2, 100, 0, 0, 'P701', 701);
+INSERT INTO Goods VALUES (702, 3, 'Core crate', 'Buy 20 upgrade cores for 20 diamonds?', -1, 1, 20, 0, 0, 'P702', 27);
+INSERT INTO Shop VALUES (701, 3, 'Medkit', 1, '', -1, 'UI/Texture/Weapon/pic_1101', 'UI/Texture/Weapon/pic_1101', 'Restores health in battle.', 1002, 701, -1, '', 0);
+INSERT INTO Shop VALUES (702, 3, 'Core crate', 1, '', -1, 'UI/Texture/Weapon/pic_1101', 'UI/Texture/Weapon/pic_1101', '20 upgrade cores.', 3001, 702, -1, '', 0);
+INSERT INTO Shop VALUES (703, 6, 'Core crate', 1, '', -1, 'UI/Texture/Weapon/pic_1201', 'UI/Texture/Weapon/pic_1201', '20 upgrade cores.', 3001, 27, -1, '', 0);
