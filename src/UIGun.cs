@@ -23,7 +23,7 @@ public class UIGun
         {
             PreLoadPool.Despawn(itr.Current.Value.transform, PreLoadPool.transform);
             var item = itr.Current;
-            item.Value.GetComponentInChildren<MeshRenderer>().transform.localEulerAngles = new Vector3(0, -90, -90);
+            item.Value.GetComponentInChildren<MeshRenderer>(true).transform.localEulerAngles = new Vector3(0, -90, -90);
             itr.Current.Value.transform.localPosition = Vector3.zero;
         }
     }
