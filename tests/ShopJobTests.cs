@@ -1,0 +1,118 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// The main menu's shop, weapon and equipment buttons, played by the player program (player/) in
+/// a process of its own on a fresh persistent folder, so the account is the seeded one (5000 gold,
+/// 200 diamonds, the rifle R1 at level 1) and the game's singletons of this process stay untouched.
+/// A closed window lingers 20 s before it is destroyed, hence the long waits before a path is used
+/// again.
+/// </summary>
+public class ShopJobTests : IDisposable
+{
+    readonly string persistent = Path.Combine(Path.GetTempPath(), "shopjob-" + Guid.NewGuid().ToString("N"));
+
+    public void Dispose()
+    {
+        if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
+    }
+
+    /// <summary>Runs the player on the script and returns its dumps.</summary>
+    string Play(params string[] lines)
+    {
+        DirectoryInfo repo = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(repo.FullName, "Game.sln"))) repo = repo.Parent;
+        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = repo.FullName, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+        info.ArgumentList.Add(persistent);
+        using (Process p = Process.Start(info))
+        {
+            p.ErrorDataReceived += (s, e) => { };
+            p.BeginErrorReadLine();
+            p.StandardInput.Write("wait 300\n" + string.Join("\n", lines) + "\nquit\n");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+            Assert.DoesNotContain("error:", output);
+            return output;
+        }
+    }
+
+    [Fact]
+    public void BuyingAMedkitWithGoldSpendsItsPriceAndPutsTheMedkitInTheBackpack()
+    {
+        string dump = Play(
+            "click MainMenu/base/btn_shop", "wait 30",
+            "click Shop/left_tool/btn_item", "wait 5",
+            "click Shop/right_tab/scroll/Grid/701/btn_dress", "wait 10",
+            "click Buy/Container/btn_yes", "wait 10",
+            "dump Shop/top/Sprite/spr_gold",
+            "click Shop/top/return", "wait 1300",
+            "click MainMenu/base/btn_equipment", "wait 30",
+            "click Weapon/btns_left/btn_item", "wait 5",
+            "dump Weapon/down_scrollview/down_grid");
+
+        Assert.Matches("spr_gold[^\n]*\n +Label label=\"4900\"", dump);
+        Assert.Contains("lbl_name label=\"Medkit * 1\"", dump);
+    }
+
+    [Fact]
+    public void APaidGiftGoesToTheSdkAndStaysUnbought()
+    {
+        string dump = Play(
+            "click MainMenu/base/btn_shop", "wait 30",
+            "click Shop/right_tab/scroll/Grid/703/btn_dress", "wait 10",
+            "click Buy/Container/btn_yes", "wait 30",
+            "click Shop/top/return", "wait 1300",
+            "click MainMenu/base/btn_equipment", "wait 30",
+            "click Weapon/btns_left/btn_item", "wait 5",
+            "dump Weapon/down_scrollview/down_grid");
+
+        // The SDK stand-in answers "not paid": the backpack holds the starter items and no cores.
+        Assert.Contains("lbl_name label=\"Starter supply * 1\"", dump);
+        Assert.DoesNotContain("Upgrade core", dump);
+    }
+
+    [Fact]
+    public void UpgradingTheRifleSpendsItsGoldCostAndRaisesItsLevel()
+    {
+        string dump = Play(
+            "click MainMenu/base/btn_weapon", "wait 30",
+            "dump Storage/info/underInfo/price/lbl_num",
+            "click Storage/info/underInfo/afterBuy/levelup/Ubtn_noob", "wait 10",
+            "dump Storage/show_item/lbl_levelup",
+            "dump Storage/top/Sprite/spr_gold",
+            "dump Storage/info/underInfo/price/lbl_num");
+
+        // Level 1 -> 2 costs 100 gold (WeaponLvupCost 1); level 2 -> 3 then asks 150.
+        Assert.Matches("lbl_num label=\"100\"(.|\n)*lbl_levelup label=\"Lv.2\"", dump);
+        Assert.Matches("spr_gold[^\n]*\n +Label label=\"4900\"", dump);
+        Assert.Matches("lbl_levelup label=\"Lv.2\"(.|\n)*lbl_num label=\"150\"", dump);
+    }
+
+    [Fact]
+    public void EquippingABoughtShotgunMakesItTheCarriedHeavyGun()
+    {
+        string dump = Play(
+            "click MainMenu/base/btn_shop", "wait 30",
+            "click Shop/left_tool/btn_weapon", "wait 5",
+            "click Shop/right_tab/scroll/Grid/704/btn_dress", "wait 10",
+            "click Buy/Container/btn_yes", "wait 1300",
+            "click Buy/Container/btn_no", "wait 10",
+            "click Shop/top/return", "wait 1300",
+            "click MainMenu/base/btn_equipment", "wait 30",
+            "dump Weapon/show_item/type_two",
+            "click Weapon/up_grid/3", "wait 5",
+            "click Weapon/down_scrollview/down_grid/2/btn_dress", "wait 5",
+            "dump Weapon/show_item/type_two",
+            "dump Weapon/fight");
+
+        // The shotgun (a heavy gun) is bought with 100 diamonds but not carried until dressed;
+        // then it fills the heavy slot and adds its 123 combat to the 1280 shown before.
+        Assert.Matches("type_two\n +sub_item \\(inactive\\)(.|\n)*type_two\n +sub_item\n +lbl_name label=\"Shotgun S1\"", dump);
+        Assert.Contains("Label label=\"1403\"", dump);
+    }
+}
