@@ -183,3 +183,7 @@ INSERT INTO WeaponInitial (id, weaponId, weaponOrder, weaponQuality, weaponName,
 INSERT INTO WeaponPromote VALUES (1101101, 1101, 1, 1, 'Rifle R1+', 2, 0.005, 0.002, 0.1, 0.2, -0.02, 0.005, -0.005);
 INSERT INTO Goods VALUES (703, 2, 'Shotgun S1', 'Buy the shotgun S1 for 100 diamonds?', 1, 1, 100, 0, 0, 'P703', 35);
 INSERT INTO Shop VALUES (704, 2, 'Shotgun S1', 2, '800', -1, 'UI/Texture/Weapon/pic_1201', 'UI/Texture/Weapon/pic_1201', 'Short range, wide spread.', 1201, 703, -1, '', 800);
+INSERT INTO Goods VALUES (15, 1, 'One-key upgrade', 'Upgrade this gun to the top level?', -1, 8, 12, 12, 12, 'P015', 0);
+INSERT INTO Goods VALUES (16, 1, 'One-key promote', 'Promote this gun to the top grade?', -1, 8, 12, 12, 12, 'P016', 0);
+INSERT INTO Items VALUES (1101, 2, 'Rifle R1', 'Where the rifle''s parts drop.', '110101,110102', 'UI/Texture/Weapon/pic_1101', '0', 0);
+INSERT INTO Items VALUES (1201, 2, 'Shotgun S1', 'Where the shotgun''s parts drop.', '110102,110103', 'UI/Texture/Weapon/pic_1201', '0', 0);
