@@ -1,0 +1,260 @@
+extern alias server;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The main menu's role, task, sign-in, settings and gift buttons. Jobs played by clicks alone run
+/// in the player program (player/) in a process of its own on a fresh persistent folder, so the
+/// account is the seeded one (5000 gold, 200 diamonds, the Ranger and the rifle R1 at level 1).
+/// Jobs that need the stand-in server, or a hero the test hands over, run in-process; the game's
+/// storage singletons outlive Headless.Init, so those give back what their job changed.
+/// A closed window lingers 20 s before it is destroyed, hence the long waits before a path is used
+/// again.
+/// </summary>
+public class HallJobTests : IDisposable
+{
+    readonly string persistent = Path.Combine(Path.GetTempPath(), "hall-" + Guid.NewGuid().ToString("N"));
+    server::GameServer.Server gameServer;
+
+    public void Dispose()
+    {
+        if (gameServer != null)
+        {
+            Headless.Quit();
+            gameServer.Stop();
+        }
+        if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
+    }
+
+    static string Repo()
+    {
+        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
+        return d.FullName;
+    }
+
+    /// <summary>Runs the player on the script and returns its dumps.</summary>
+    string Play(params string[] lines)
+    {
+        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = Repo(), RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+        info.ArgumentList.Add(persistent);
+        using (Process p = Process.Start(info))
+        {
+            p.ErrorDataReceived += (s, e) => { };
+            p.BeginErrorReadLine();
+            p.StandardInput.Write("wait 300\n" + string.Join("\n", lines) + "\nquit\n");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+            Assert.DoesNotContain("error:", output);
+            return output;
+        }
+    }
+
+    /// <summary>The in-process start, against the stand-in server on a free port; the main menu.</summary>
+    Transform Boot()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        gameServer = new server::GameServer.Server();
+        gameServer.Start(port);
+        HttpConfig.URL = "http://127.0.0.1:" + port + "/";
+        Headless.Init(Path.Combine(Repo(), "Assets"), persistent);
+        SceneManager.LoadScene(0);
+        Headless.RunFrames(300);
+        return HallSys.Instance.GetUIMainMenu().transform;
+    }
+
+    /// <summary>Frames, with a little real time for the server's answers, until found gives something.</summary>
+    static T RunUntil<T>(Func<T> found) where T : class
+    {
+        T result = found();
+        for (int i = 0; i < 600 && result == null; i++)
+        {
+            Headless.Step();
+            System.Threading.Thread.Sleep(5);
+            result = found();
+        }
+        Assert.NotNull(result);
+        return result;
+    }
+
+    /// <summary>The window once it has started (a player cannot click it before).</summary>
+    static Transform Window<T>() where T : Component
+    {
+        Transform window = RunUntil(() => UnityEngine.Object.FindObjectOfType<T>()).transform;
+        Headless.RunFrames(2);
+        return window;
+    }
+
+    /// <summary>A click once input is no longer blocked (it is while a request waits for its answer).</summary>
+    static void Click(Transform root, string path)
+    {
+        GameObject go = root.Find(path).gameObject;
+        RunUntil(() => UICamera.Click(go) ? go : null);
+        Headless.Step();
+    }
+
+    static bool Shown(Transform root, string path)
+    {
+        return root.Find(path).gameObject.activeInHierarchy;
+    }
+
+    static string Text(Transform root, string path)
+    {
+        return root.Find(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void DressingAnOwnedHeroEquipsItAndTheMenuShowsItsCombat()
+    {
+        Transform menu = Boot();
+        int combat = int.Parse(Text(menu, "fight/Sprite/Label"));
+        // The hero gift is paid: here the test hands the Scout (hero 2) over as its reward would.
+        GoodsFactory.AddGoods(new GoodsFactory.GoodsStandard { GoodsType = GoodsFactory.Types.TFire_Role, GoodsID = 2, Number = 1 });
+        try
+        {
+            Click(menu, "base/btn_role");
+            Transform role = Window<UIRole>();
+            Assert.True(Shown(role, "role_info/showbg/equipped"));
+            Click(role, "up_grid/2");
+            Transform scout = role.Find("down_scrollview/down_grid/2");
+            Assert.Equal("Scout", Text(scout, "lbl_name"));
+            Assert.Equal("Fast and light.", Text(role, "role_info/infobg/describe"));
+            Assert.False(Shown(role, "role_info/showbg/equipped"));
+
+            Click(scout, "btn_dress");
+            Assert.True(RoleMgr.Instance.isEquipRole(2));
+            Assert.True(Shown(scout, "btn_undress"));
+            Assert.False(Shown(scout, "btn_dress"));
+            Assert.True(Shown(role, "role_info/showbg/equipped"));
+
+            Click(role, "Top/return");
+            Headless.RunFrames(60);
+            menu = HallSys.Instance.GetUIMainMenu().transform;
+            // The Scout's 900 hp + 25 defence x 10 against the Ranger's 1000 + 10 x 10.
+            Assert.Equal(combat + 50, int.Parse(Text(menu, "fight/Sprite/Label")));
+        }
+        finally
+        {
+            RoleMgr.Instance.UseRole(1);
+        }
+    }
+
+    [Fact]
+    public void ClaimingTheDaysUpgradeTaskPaysItsRewardAndTheActivityReward()
+    {
+        string dump = Play(
+            "click MainMenu/base/btn_weapon", "wait 30",
+            "click Storage/info/underInfo/afterBuy/levelup/Ubtn_noob", "wait 10",
+            "click Storage/top/return", "wait 1300",
+            "dump MainMenu/base/btn_task",
+            "click MainMenu/base/btn_task", "wait 30",
+            "click Jobs/LeftBtns/btnDay", "wait 5",
+            "dump Jobs/RightContent/JobsScrollDaily/Grid/Day0",
+            "click Jobs/RightContent/JobsScrollDaily/Grid/Day0/btnGet", "wait 10",
+            "dump Jobs/RightContent/JobsScrollDaily/Grid/Day1",
+            "dump Jobs/Top/Sprite/spr_gold",
+            "dump Award/Grid");
+
+        // The upgrade (100 gold) finishes the day's upgrade task: the menu's dot, then its get button.
+        Assert.Matches("btn_task[^\n]*\n +dot sprite", dump);
+        Assert.Matches("Day0[^\n]*\n +lblDes label=\"Upgrade a gun today\"(.|\n)*?btnGet sprite", dump);
+        // Claimed, it goes last, finished; reward 104 (300 gold) and, its 20 activity reaching
+        // Inactive 1, reward 201 (500 gold).
+        Assert.Matches("Day1[^\n]*\n +lblDes label=\"Upgrade a gun today\"(.|\n)*?btnGet \\(inactive\\)(.|\n)*?btnFinish sprite", dump);
+        Assert.Matches("spr_gold[^\n]*\n +Label label=\"5700\"", dump);
+        Assert.Contains("content label=\"金币*300\"", dump);
+    }
+
+    [Fact]
+    public void SigningInPaysTheDaysRewardOnceADay()
+    {
+        Transform menu = Boot();
+        float gold = (float)CurrencyMgr.Instance.Gold;
+        StorageModel day = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_SignDay);
+        StorageModel time = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_SignTime);
+        string dayBefore = day.SaveValue, timeBefore = time.SaveValue;
+        try
+        {
+            Click(menu, "GiftGrid/btn_sign");
+            Transform sign = Window<UISign>();
+            Assert.False(Shown(sign, "Container/btn_done"));
+            Click(sign, "Container/btn_enter");
+            // Day 1 is reward 401: 500 gold.
+            Assert.Equal(gold + 500, (float)CurrencyMgr.Instance.Gold);
+            Assert.True(Shown(sign, "Container/btn_done"));
+            Assert.False(Shown(sign, "Container/btn_enter"));
+            Assert.True(Shown(sign, "Container/reward1/get"));
+            Assert.Equal("1", day.SaveValue);
+
+            Click(sign, "Container/btn_close");
+            Click(menu, "GiftGrid/btn_sign");
+            sign = RunUntil(() => SignMgr.Instance.sign).transform;
+            Assert.True(Shown(sign, "Container/btn_done"));
+            Assert.False(Shown(sign, "Container/btn_enter"));
+        }
+        finally
+        {
+            CurrencyMgr.Instance.UseGold((float)CurrencyMgr.Instance.Gold - gold);
+            day.SaveValue = dayBefore;
+            day.Save();
+            time.SaveValue = timeBefore;
+            time.Save();
+            SignMgr.Instance.Close();
+        }
+    }
+
+    [Fact]
+    public void TheSettingsSwitchesTurnMusicAndSoundOffAndKeepIt()
+    {
+        string dump = Play(
+            "click MainMenu/btn_setting", "wait 10",
+            "dump SettingPanel/main_setting/switch1",
+            "click SettingPanel/main_setting/switch1", "wait 30",
+            "click SettingPanel/main_setting/switch2/sprite_thumb", "wait 30",
+            "dump SettingPanel/main_setting",
+            "click SettingPanel/main_setting/btn_close", "wait 1300",
+            "click MainMenu/btn_setting", "wait 10",
+            "dump SettingPanel/main_setting");
+
+        // On, the thumb sits at the tween's far end (label_off shown); a click slides it back.
+        Assert.Matches("switch1[^\n]*\n[^\n]*\n +label_on \\(inactive\\)", dump);
+        string[] after = dump.Split("main_setting\n");
+        Assert.Equal(3, after.Length);
+        foreach (string panel in new[] { after[1], after[2] })
+            Assert.Matches("switch1(.|\n)*label_off \\(inactive\\)(.|\n)*switch2(.|\n)*label_off \\(inactive\\)", panel);
+        string cvars = File.ReadAllText(Path.Combine(persistent, "CVar.xml"));
+        Assert.Matches("EnableMusic</name>\\s*<value>False", cvars);
+        Assert.Matches("EnableSound</name>\\s*<value>False", cvars);
+    }
+
+    [Fact]
+    public void TheGiftButtonsAskTheSdkAndGrantNothingUnpaid()
+    {
+        string dump = Play(
+            "click MainMenu/GiftGrid/btnVipGift", "wait 5",
+            "click MainMenu/GiftGrid/btnNewGift", "wait 5",
+            "click MainMenu/GiftGrid/btnQiangshen", "wait 5",
+            "click MainMenu/GiftGrid/btnLeishen", "wait 5",
+            "click MainMenu/GiftGrid_2/btnHeilong", "wait 5",
+            "click MainMenu/GiftGrid_2/btnJiatelin", "wait 5",
+            "dump MainMenu");
+
+        Assert.Matches("spr_gold[^\n]*\n +Label label=\"5000\"", dump);
+        Assert.Matches("spr_diamond[^\n]*\n +Label label=\"200\"", dump);
+        Assert.Contains("VIP (inactive)", dump);
+        Assert.Matches("GiftGrid\n +btn_sign[^\n]*\n +btnVipGift[^\n(]*\n +btnNewGift[^\n(]*\n +btnQiangshen[^\n(]*\n +btnLeishen[^\n(]*\n +GiftGrid_2\n +btnHeilong[^\n(]*\n +btnJiatelin[^\n(]*\n", dump);
+        Assert.Contains("label=\"1280\"", dump);
+    }
+}
