@@ -11,7 +11,9 @@ public static class LuaBinder
 		L.BeginModule(null);
 		AssetFileMgrWrap.Register(L);
 		AssetFileWrap.Register(L);
+		BattleMgrWrap.Register(L);
 		HallSysWrap.Register(L);
+		LevelSysWrap.Register(L);
 		SceneMgrWrap.Register(L);
 		L.EndModule();
 	}

@@ -171,8 +171,9 @@ INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, 
  (1, 1, 1, 'UI', '', '', 'Click', 0, 'MainMenu/Container/btn_story', 1, 0, 1, '', 0, '', '', '', '', 1, '0,200,0', 'Tap here to start the story.', '400,120', 1, '0,0,0', 0, '', '', 1),
  (2, 1, 2, 'UI', '', '', 'Click', 0, 'StoryLevel/btn_start', 1, 0, 1, '', 1, '', '', '', '', 1, '0,200,0', 'Tap to fight.', '400,120', 1, '0,0,0', 0, '', '', 0);
 
--- Story mode: the level select, level 110101 (its enemies, their model, weapon and AI) and its end.
-UPDATE LevelAttr SET victoryCondition = 'KillAllEnemy', mission1 = 9, mission1Parm = '1', mission2 = 1, mission2Parm = '0.5', mission3 = 3, mission3Parm = '1', mission3explain = 'One head shot', randomReward = 1101 WHERE id = 110101;
+-- Story mode: the level select, chapter 1's levels (their victory condition, star missions and drop;
+-- the enemies, their model, weapon and AI) and the tasks a level's kills and clearance count toward.
+UPDATE LevelAttr SET victoryCondition = 'KillAllEnemy', mission1 = 9, mission1Parm = '1', mission2 = 1, mission2Parm = '0.5', mission3 = 3, mission3Parm = '1', mission3explain = 'One head shot', randomReward = 1101 WHERE id IN (110101, 110102, 110103);
 INSERT INTO DropConfig VALUES (1101, 'Outpost drop', 4, 2101, 5, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO ModelRes VALUES (201, 'Enemy_1', 'Prefabs/Actor/Enemy/Enemy_1');
 INSERT INTO EnemyAttr VALUES (200001, 201, 1, 'Rifleman', 0, 1, 100, 10, 3.0, 1.5, '1101001', 1, 0, 0, 0, 0, 10, 0, 10, 50, 'UI/Texture/Enemy/enemy_1', 0);

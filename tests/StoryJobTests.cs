@@ -1,0 +1,74 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// The story mode: the main menu's story button, the level select, level 110101 with its battle
+/// HUD, and its end. Played by the player program (player/) in a process of its own on a fresh
+/// persistent folder, so the account is the seeded one (5000 gold, the rifle R1) and the game's
+/// singletons of this process stay untouched. The hero fights with the HUD's auto-fire, on as the
+/// game ships.
+/// </summary>
+public class StoryJobTests : IDisposable
+{
+    readonly string persistent = Path.Combine(Path.GetTempPath(), "storyjob-" + Guid.NewGuid().ToString("N"));
+
+    public void Dispose()
+    {
+        if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
+    }
+
+    /// <summary>Runs the player on the script, from the start to the level select's fight button, and returns its dumps.</summary>
+    string Play(params string[] lines)
+    {
+        DirectoryInfo repo = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(repo.FullName, "Game.sln"))) repo = repo.Parent;
+        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = repo.FullName, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+        info.ArgumentList.Add(persistent);
+        using (Process p = Process.Start(info))
+        {
+            p.ErrorDataReceived += (s, e) => { };
+            p.BeginErrorReadLine();
+            p.StandardInput.Write("wait 300\nclick MainMenu/Container/btn_story\nwait 60\ndump Level/ChapterInfo\n" +
+                "click Level/LevelInfo/btnBattle\n" + string.Join("\n", lines) + "\nquit\n");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+            Assert.DoesNotContain("error:", output);
+            Assert.Contains("lblChapter label=\"Outpost\"", output);
+            return output;
+        }
+    }
+
+    [Fact]
+    public void TheLevelSelectsFightButtonEntersLevel110101WithTheHeroArmedAndTheBattleHud()
+    {
+        string dump = Play("wait 90", "dump Battle/PlayerStatus", "dump Battle/weapon/weaponBG", "dump Agent",
+            "dump LevelObjectMgr/ConnaturalActorRoot");
+
+        Assert.Contains("label_playername label=\"Ranger\"", dump);
+        Assert.Matches("label_HP label=\"[1-9][0-9]*\"", dump);
+        Assert.Contains("lbl_gun_name label=\"Rifle R1\"", dump);
+        Assert.Matches("Hero_1\n +Bip01\n +hand_R\n +Gun_1101", dump);
+        Assert.Matches("ConnaturalActorRoot\n +Enemy_1", dump);
+    }
+
+    [Fact]
+    public void KillingTheEnemiesShowsTheClearanceAndStoresItsRewardsAndTheNextLevel()
+    {
+        string dump = Play("wait 900", "dump LevelClearance/success",
+            "click LevelClearance/success/btns/exit", "wait 300", "dump MainMenu/top/Sprite/spr_gold",
+            "click MainMenu/Container/btn_story", "wait 60", "dump Level/ChapterInfo", "dump Level/ChapterMap/bottom");
+
+        Assert.Contains("num label=\"X200\"", dump);
+        Assert.Contains("Label label=\"Rifle parts*5\"", dump);
+        Assert.Matches("item1\n +state1 sprite=xingxing\n +text label=\"Pass the level\"", dump);
+        // Back in the hall: the level's gold is kept, and the map opens on the level it unlocked.
+        Assert.Matches("spr_gold[^\n]*\n +Label label=\"5200\"", dump);
+        Assert.Contains("lblChapter label=\"Bridge\"", dump);
+        Assert.Contains("lblNum label=\"3/9\"", dump);
+    }
+}
