@@ -172,13 +172,16 @@ INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, 
  (2, 1, 2, 'UI', '', '', 'Click', 0, 'StoryLevel/btn_start', 1, 0, 1, '', 1, '', '', '', '', 1, '0,200,0', 'Tap to fight.', '400,120', 1, '0,0,0', 0, '', '', 0);
 
 -- Story mode: the level select, chapter 1's levels (their victory condition, star missions and drop;
--- the enemies, their model, weapon and AI) and the tasks a level's kills and clearance count toward.
+-- the enemies, their model, weapon and AI), the relives sold when the hero falls, and the tasks a
+-- level's kills and clearance count toward.
 UPDATE LevelAttr SET victoryCondition = 'KillAllEnemy', mission1 = 9, mission1Parm = '1', mission2 = 1, mission2Parm = '0.5', mission3 = 3, mission3Parm = '1', mission3explain = 'One head shot', randomReward = 1101 WHERE id IN (110101, 110102, 110103);
+INSERT INTO Goods VALUES (31, 1, 'First relive', 'Stand up again where you fell', -1, 8, 1, 1, 1, 'P031', 0);
+INSERT INTO Goods VALUES (32, 1, 'Relive', 'Stand up again where you fell', -1, 8, 2, 2, 2, 'P032', 0);
 INSERT INTO DropConfig VALUES (1101, 'Outpost drop', 4, 2101, 5, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO ModelRes VALUES (201, 'Enemy_1', 'Prefabs/Actor/Enemy/Enemy_1');
 INSERT INTO EnemyAttr VALUES (200001, 201, 1, 'Rifleman', 0, 1, 100, 10, 3.0, 1.5, '1101001', 1, 0, 0, 0, 0, 10, 0, 10, 50, 'UI/Texture/Enemy/enemy_1', 0);
 INSERT INTO EnemyAi VALUES (1, 0, 20, 30, '1,2', '1,2', 2.0, '', '', 90);
-INSERT INTO WeaponDataEnemy VALUES (1101001, 1101, 1, 0, 5, 0, 0, 2, 10, 2.0, 0.5, 0.3, 0, 0, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 1, 0, 0, 0, 0);
+INSERT INTO WeaponDataEnemy VALUES (1101001, 1101, 1, 0, 30, 0, 0, 2, 10, 2.0, 0.5, 0.3, 0, 0, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 1, 0, 0, 0, 0);
 INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
  (21, 0, 0, 0, 2, 1, 4, 1, 'Clear 3 levels', 1, 3, 101, -1, 'UIStoryLevelUI', 21),
  (22, 0, 0, 0, 2, 1, 101, 1, 'Clear a boss level', 1, 1, 101, -1, 'UIStoryLevelUI', 22),
