@@ -101,12 +101,12 @@ INSERT INTO Cost VALUES (511, 'Upgrade core x10', 1, 4, 3001, 10, 0, 0, 0, 0, 0,
 INSERT INTO Cost VALUES (512, 'Upgrade core x20', 1, 4, 3001, 20, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
- (110101, 1, 1, 1, 'Level_1', 'level_110101', 'Outpost', 'UI/Texture/Level/icon_110101', 300, 1, 'Clear the outpost.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 200, 50, 0, -1, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 110102, 0, 1),
- (110102, 1, 1, 1, 'Level_1', 'level_110102', 'Bridge', 'UI/Texture/Level/icon_110102', 300, 1, 'Hold the bridge.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 220, 60, 0, 110101, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 110103, 0, 0),
- (110103, 1, 1, 1, 'Level_1', 'level_110103', 'Depot', 'UI/Texture/Level/icon_110103', 300, 1, 'Take the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 250, 70, 0, 110102, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 0, 0, 0),
+ (110101, 1, 1, 1, 'Level_1', 'level_110101', 'Outpost', 'UI/Texture/Level/icon_110101', 300, 1, 'Clear the outpost.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 200, 50, 1101, -1, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110102, 0, 1),
+ (110102, 1, 1, 1, 'Level_1', 'level_110102', 'Bridge', 'UI/Texture/Level/icon_110102', 300, 1, 'Hold the bridge.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 220, 60, 1101, 110101, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110103, 0, 0),
+ (110103, 1, 1, 1, 'Level_1', 'level_110103', 'Depot', 'UI/Texture/Level/icon_110103', 300, 1, 'Take the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 250, 70, 1101, 110102, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
  (140101, 2, 1, 1, 'Level_2', 'level_140101', 'Endless', 'UI/Texture/Level/icon_140101', 0, 0, 'Survive the waves.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'Wave', '', '', '', '', 0, 1, 0),
- (150101, 6, 1, 1, 'Level_2', 'level_150101', 'Challenge', 'UI/Texture/Level/icon_150101', 180, 0, 'Beat the clock.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 0, 110102, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAll', '', '', '', '', 0, 0, 0),
- (160101, 3, 1, 1, 'Level_3', 'level_160101', 'Arena', 'UI/Texture/Level/icon_160101', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAll', '', '', '', '', 0, 0, 0);
+ (150101, 6, 1, 1, 'Level_2', 'level_150101', 'Challenge', 'UI/Texture/Level/icon_150101', 180, 0, 'Beat the clock.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 0, 110102, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
+ (160101, 3, 1, 1, 'Level_3', 'level_160101', 'Arena', 'UI/Texture/Level/icon_160101', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
 
 INSERT INTO chapterReward VALUES (1, 1, 1, 'Chapter 1', 301);
 INSERT INTO chapterReward VALUES (2, 1, 2, 'Chapter 1 hard', 302);
@@ -174,7 +174,6 @@ INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, 
 -- Story mode: the level select, chapter 1's levels (their victory condition, star missions and drop;
 -- the enemies, their model, weapon and AI), the relives sold when the hero falls, and the tasks a
 -- level's kills and clearance count toward.
-UPDATE LevelAttr SET victoryCondition = 'KillAllEnemy', mission1 = 9, mission1Parm = '1', mission2 = 1, mission2Parm = '0.5', mission3 = 3, mission3Parm = '1', mission3explain = 'One head shot', randomReward = 1101 WHERE id IN (110101, 110102, 110103);
 INSERT INTO Goods VALUES (31, 1, 'First relive', 'Stand up again where you fell', -1, 8, 1, 1, 1, 'P031', 0);
 INSERT INTO Goods VALUES (32, 1, 'Relive', 'Stand up again where you fell', -1, 8, 2, 2, 2, 'P032', 0);
 INSERT INTO DropConfig VALUES (1101, 'Outpost drop', 4, 2101, 5, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
