@@ -101,12 +101,12 @@ INSERT INTO Cost VALUES (511, 'Upgrade core x10', 1, 4, 3001, 10, 0, 0, 0, 0, 0,
 INSERT INTO Cost VALUES (512, 'Upgrade core x20', 1, 4, 3001, 20, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
- (110101, 1, 1, 1, 'Level_1', 'level_110101', 'Outpost', 'UI/Texture/Level/icon_110101', 300, 1, 'Clear the outpost.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 200, 50, 0, -1, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 110102, 0, 1),
- (110102, 1, 1, 1, 'Level_1', 'level_110102', 'Bridge', 'UI/Texture/Level/icon_110102', 300, 1, 'Hold the bridge.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 220, 60, 0, 110101, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 110103, 0, 0),
- (110103, 1, 1, 1, 'Level_1', 'level_110103', 'Depot', 'UI/Texture/Level/icon_110103', 300, 1, 'Take the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 250, 70, 0, 110102, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 0, 0, 0),
+ (110101, 1, 1, 1, 'Level_1', 'level_110101', 'Outpost', 'UI/Texture/Level/icon_110101', 300, 1, 'Clear the outpost.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 200, 50, 1101, -1, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110102, 0, 1),
+ (110102, 1, 1, 1, 'Level_1', 'level_110102', 'Bridge', 'UI/Texture/Level/icon_110102', 300, 1, 'Hold the bridge.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 220, 60, 1101, 110101, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110103, 0, 0),
+ (110103, 1, 1, 1, 'Level_1', 'level_110103', 'Depot', 'UI/Texture/Level/icon_110103', 300, 1, 'Take the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 250, 70, 1101, 110102, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
  (140101, 2, 1, 1, 'Level_2', 'level_140101', 'Endless', 'UI/Texture/Level/icon_140101', 0, 0, 'Survive the waves.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'Wave', '', '', '', '', 0, 1, 0),
- (150101, 6, 1, 1, 'Level_2', 'level_150101', 'Challenge', 'UI/Texture/Level/icon_150101', 180, 0, 'Beat the clock.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 0, 110102, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAll', '', '', '', '', 0, 0, 0),
- (160101, 3, 1, 1, 'Level_3', 'level_160101', 'Arena', 'UI/Texture/Level/icon_160101', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAll', '', '', '', '', 0, 0, 0);
+ (150101, 6, 1, 1, 'Level_2', 'level_150101', 'Challenge', 'UI/Texture/Level/icon_150101', 180, 0, 'Beat the clock.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 0, 110102, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
+ (160101, 3, 1, 1, 'Level_3', 'level_160101', 'Arena', 'UI/Texture/Level/icon_160101', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
 
 INSERT INTO chapterReward VALUES (1, 1, 1, 'Chapter 1', 301);
 INSERT INTO chapterReward VALUES (2, 1, 2, 'Chapter 1 hard', 302);
@@ -171,6 +171,22 @@ INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, 
  (1, 1, 1, 'UI', '', '', 'Click', 0, 'MainMenu/Container/btn_story', 1, 0, 1, '', 0, '', '', '', '', 1, '0,200,0', 'Tap here to start the story.', '400,120', 1, '0,0,0', 0, '', '', 1),
  (2, 1, 2, 'UI', '', '', 'Click', 0, 'StoryLevel/btn_start', 1, 0, 1, '', 1, '', '', '', '', 1, '0,200,0', 'Tap to fight.', '400,120', 1, '0,0,0', 0, '', '', 0);
 
+-- Story mode: the level select, chapter 1's levels (their victory condition, star missions and drop;
+-- the enemies, their model, weapon and AI), the relives sold when the hero falls, and the tasks a
+-- level's kills and clearance count toward.
+INSERT INTO Goods VALUES (31, 1, 'First relive', 'Stand up again where you fell', -1, 8, 1, 1, 1, 'P031', 0);
+INSERT INTO Goods VALUES (32, 1, 'Relive', 'Stand up again where you fell', -1, 8, 2, 2, 2, 'P032', 0);
+INSERT INTO DropConfig VALUES (1101, 'Outpost drop', 4, 2101, 5, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO ModelRes VALUES (201, 'Enemy_1', 'Prefabs/Actor/Enemy/Enemy_1');
+INSERT INTO EnemyAttr VALUES (200001, 201, 1, 'Rifleman', 0, 1, 100, 10, 3.0, 1.5, '1101001', 1, 0, 0, 0, 0, 10, 0, 10, 50, 'UI/Texture/Enemy/enemy_1', 0);
+INSERT INTO EnemyAi VALUES (1, 0, 20, 30, '1,2', '1,2', 2.0, '', '', 90);
+INSERT INTO WeaponDataEnemy VALUES (1101001, 1101, 1, 0, 30, 0, 0, 2, 10, 2.0, 0.5, 0.3, 0, 0, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 1, 0, 0, 0, 0);
+INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
+ (21, 0, 0, 0, 2, 1, 4, 1, 'Clear 3 levels', 1, 3, 101, -1, 'UIStoryLevelUI', 21),
+ (22, 0, 0, 0, 2, 1, 101, 1, 'Clear a boss level', 1, 1, 101, -1, 'UIStoryLevelUI', 22),
+ (23, 0, 0, 0, 2, 1, 102, 1, 'Kill 10 enemies with head shots', 1, 10, 101, -1, 'UIStoryLevelUI', 23),
+ (24, 0, 0, 0, 2, 1, 103, 1, 'Kill 50 enemies', 1, 50, 101, -1, 'UIStoryLevelUI', 24),
+ (25, 0, 0, 0, 1, 1, 5, 2, 'Kill 5 enemies with head shots today', 1, 5, 103, 20, 'UIStoryLevelUI', 25);
 -- Shop, weapon and equipment screens: goods bought with gold, with diamonds, and one paid gift.
 INSERT INTO Reward VALUES (701, 'Medkit', 1, 4, 1002, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Goods VALUES (701, 3, 'Medkit', 'Buy a medkit for 100 gold?', -1, 2, 100, 0, 0, 'P701', 701);
