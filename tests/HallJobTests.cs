@@ -163,7 +163,7 @@ public class HallJobTests : IDisposable
             "click Jobs/LeftBtns/btnDay", "wait 5",
             "dump Jobs/RightContent/JobsScrollDaily/Grid/Day0",
             "click Jobs/RightContent/JobsScrollDaily/Grid/Day0/btnGet", "wait 10",
-            "dump Jobs/RightContent/JobsScrollDaily/Grid/Day1",
+            "dump Jobs/RightContent/JobsScrollDaily/Grid",
             "dump Jobs/Top/Sprite/spr_gold",
             "dump Award/Grid");
 
@@ -172,7 +172,8 @@ public class HallJobTests : IDisposable
         Assert.Matches("Day0[^\n]*\n +lblDes label=\"Upgrade a gun today\"(.|\n)*?btnGet sprite", dump);
         // Claimed, it goes last, finished; reward 104 (300 gold) and, its 20 activity reaching
         // Inactive 1, reward 201 (500 gold).
-        Assert.Matches("Day1[^\n]*\n +lblDes label=\"Upgrade a gun today\"(.|\n)*?btnGet \\(inactive\\)(.|\n)*?btnFinish sprite", dump);
+        string[] rows = dump.Substring(dump.IndexOf("\nGrid\n")).Split("\n  Day");
+        Assert.Matches("^[0-9]+[^\n]*\n +lblDes label=\"Upgrade a gun today\"(.|\n)*btnGet \\(inactive\\)(.|\n)*btnFinish sprite", rows[rows.Length - 1]);
         Assert.Matches("spr_gold[^\n]*\n +Label label=\"5700\"", dump);
         Assert.Contains("content label=\"金币*300\"", dump);
     }
