@@ -241,6 +241,45 @@ public class HallJobTests : IDisposable
     }
 
     [Fact]
+    public void AGiftCodeTheServerRefusesGrantsNothing()
+    {
+        Transform menu = Boot();
+        float gold = (float)CurrencyMgr.Instance.Gold, diamond = (float)CurrencyMgr.Instance.Diamond;
+        Click(menu, "btn_setting");
+        Transform setting = Window<UIMainSetting>();
+        Click(setting, "main_setting/btn_CDKEY");
+        Assert.False(Shown(setting, "main_setting"));
+        Click(setting, "Cdkey/Input");
+        UIInput.Type("GIFT 2026");
+        Click(setting, "Cdkey/btnYes");
+        // The answer unblocks input: the gift-code page takes clicks again.
+        Click(setting, "Cdkey/btn_close");
+        Assert.True(Shown(setting, "main_setting"));
+        Assert.Equal(gold, (float)CurrencyMgr.Instance.Gold);
+        Assert.Equal(diamond, (float)CurrencyMgr.Instance.Diamond);
+        Assert.Equal(0, CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("GIFT2026"));
+    }
+
+    [Fact]
+    public void TheBattlePauseSwitchesTurnAutoFireAndAimAssistOff()
+    {
+        string dump = Play(
+            "click MainMenu/Container/btn_story", "wait 60",
+            "click Level/LevelInfo/btnBattle", "wait 90",
+            "click Battle/btn_setting", "wait 10",
+            "click Setting/Container/switch3", "click Setting/Container/switch4",
+            "dump Setting/Container/switch4",
+            "click Setting/Container/btn_continue", "wait 5",
+            "dump Setting");
+
+        Assert.Matches("switch4[^\n]*\n +on \\(inactive\\)[^\n]*\n +off sprite", dump);
+        Assert.Contains("Setting (inactive)", dump);
+        string cvars = File.ReadAllText(Path.Combine(persistent, "CVar.xml"));
+        Assert.Matches("EnableAutoFire</name>\\s*<value>False", cvars);
+        Assert.Matches("EnableAimAssit</name>\\s*<value>False", cvars);
+    }
+
+    [Fact]
     public void TheGiftButtonsAskTheSdkAndGrantNothingUnpaid()
     {
         string dump = Play(
