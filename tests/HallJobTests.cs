@@ -9,9 +9,10 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The main menu's role, task, sign-in, settings and gift buttons. Jobs played by clicks alone run
-/// in the player program (player/) in a process of its own on a fresh persistent folder, so the
-/// account is the seeded one (5000 gold, 200 diamonds, the Ranger and the rifle R1 at level 1).
+/// The main menu's role, task, sign-in, settings and gift buttons, and the battle's pause window.
+/// Jobs played by clicks alone run in the player program (player/) in a process of its own on a
+/// fresh persistent folder, so the account is the seeded one (5000 gold, 200 diamonds, the Ranger
+/// and the rifle R1 at level 1).
 /// Jobs that need the stand-in server, or a hero the test hands over, run in-process; the game's
 /// storage singletons outlive Headless.Init, so those give back what their job changed.
 /// A closed window lingers 20 s before it is destroyed, hence the long waits before a path is used
