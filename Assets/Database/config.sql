@@ -170,3 +170,13 @@ INSERT INTO CommonConfig VALUES (1, '1002', '1');
 INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, condition, actionType, angle, actionParam, blackType, blueBgType, maskType, triggerFinish, save, preActionType, preActionParam, postActionType, postActionParam, guideContentType, guideContentPosition, guideContent, guideContentSize, arrowType, fingerPosition, guideReminderType, guideReminderSize, guideReminderContent, isNextIndex) VALUES
  (1, 1, 1, 'UI', '', '', 'Click', 0, 'MainMenu/Container/btn_story', 1, 0, 1, '', 0, '', '', '', '', 1, '0,200,0', 'Tap here to start the story.', '400,120', 1, '0,0,0', 0, '', '', 1),
  (2, 1, 2, 'UI', '', '', 'Click', 0, 'StoryLevel/btn_start', 1, 0, 1, '', 1, '', '', '', '', 1, '0,200,0', 'Tap to fight.', '400,120', 1, '0,0,0', 0, '', '', 0);
+
+-- PVP: the arena grades by score.
+INSERT INTO PVPGrad (id, pointDown, pointUp, gradName, gradIcon, rewardId) VALUES
+ (1, 0, 99, 'Bronze', 'UI/Texture/grad_1', 0),
+ (2, 100, 499, 'Silver', 'UI/Texture/grad_2', 0),
+ (3, 500, -1, 'Gold', 'UI/Texture/grad_3', 0);
+
+-- PVP: the main mission counted when a new user takes a name (mission type 10).
+INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
+ (601, 0, 0, 0, 2, 1, 10, 1, 'Take a name', 1, 1, 101, -1, 'PVPRank', 5);

@@ -1,0 +1,207 @@
+extern alias server;
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Net;
+using rallario;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The main menu's PVP button as the player program starts the game, against the stand-in server
+/// started in-process: the lock, the name of a new user, the lobby's ranking and a match.
+/// </summary>
+public class PvpJobTests : IDisposable
+{
+    readonly string persistent = Path.Combine(Path.GetTempPath(), "pvp-" + Guid.NewGuid().ToString("N"));
+    readonly server::GameServer.Server gameServer = new server::GameServer.Server();
+    // The storage singletons outlive Headless.Init: the uid, the name and the level state are given back.
+    readonly StorageModel uid = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_UID);
+    readonly StorageModel nick = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_NickName);
+    readonly string uidBefore, nickBefore;
+    int? depotBefore; // -1: no record before
+    readonly StorageLevelModel levels = LocalStorageMgr.Instance.GetLocalData<StorageLevelModel>(GoodsFactory.Types.TFire_LEVEL);
+    const int Depot = 110103; // LevelAttr 160101 (the arena) unlocks when this level is passed
+
+    public PvpJobTests()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        gameServer.Start(port);
+        HttpConfig.URL = "http://127.0.0.1:" + port + "/";
+        uidBefore = uid.SaveValue;
+        nickBefore = nick.SaveValue;
+    }
+
+    public void Dispose()
+    {
+        // The screens' managers outlive the world: the screens left open are closed as a player does.
+        if (Shown<UIScoreRank>() != null) UICamera.Click(Shown<UIScoreRank>().btnClose);
+        if (Shown<UIPVPRank>() != null) UICamera.Click(Shown<UIPVPRank>().transform.Find("Top/return").gameObject);
+        if (Shown<UIMatching>() != null) RunUntil(() => Shown<UIMatching>() == null ? "closed" : null);
+        Headless.Quit();
+        gameServer.Stop();
+        uid.SaveValue = uidBefore;
+        nick.SaveValue = nickBefore;
+        if (depotBefore >= 0) LevelPatternMgr.Instance.SetLevelData(Depot, 0, 0, 0, depotBefore.Value);
+        if (depotBefore == -1)
+        {
+            levels.Datas.Remove(levels.GetLocalData(Depot));
+            levels.SaveCount = levels.SaveCount - 1;
+            levels.Save();
+        }
+        if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
+    }
+
+    static string Repo()
+    {
+        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
+        return d.FullName;
+    }
+
+    void Boot()
+    {
+        Headless.Init(Path.Combine(Repo(), "Assets"), persistent);
+        SceneManager.LoadScene(0);
+        Headless.RunFrames(300);
+    }
+
+    /// <summary>A start that leaves the depot passed or not, then the next start, up to the main menu.</summary>
+    void Start(bool depotPassed)
+    {
+        Boot();
+        if (!depotBefore.HasValue) depotBefore = levels.GetLocalData(Depot) == null ? -1 : (int)levels.GetLocalData(Depot).levelState;
+        LevelPatternMgr.Instance.UnLockLevelByLevelID(Depot);
+        LevelPatternMgr.Instance.SetLevelData(Depot, 0, 0, 0, depotPassed ? 1 : 0);
+        Headless.Quit();
+        Boot();
+    }
+
+    static T RunUntil<T>(Func<T> found) where T : class
+    {
+        for (int i = 0; i < 600 && found() == null; i++)
+        {
+            Headless.Step();
+            System.Threading.Thread.Sleep(5);
+        }
+        if (found() == null) Assert.Fail(string.Join("\n", Headless.Log.Skip(Math.Max(0, Headless.Log.Count - 25))));
+        return found();
+    }
+
+    static T Shown<T>() where T : Component
+    {
+        T found = UnityEngine.Object.FindObjectOfType<T>();
+        return found != null && found.gameObject.activeInHierarchy ? found : null;
+    }
+
+    static GameObject Menu(string path)
+    {
+        return HallSys.Instance.GetUIMainMenu().transform.Find(path).gameObject;
+    }
+
+    static string Label(Component root, string path)
+    {
+        return root.transform.Find(path).GetComponent<UILabel>().text;
+    }
+
+    static T Ask<T>(CSCmdType cmd, ProtoBuf.IExtensible body) where T : class
+    {
+        T answer = null;
+        HttpHelper.HandlerDelegate listener = msg => answer = msg.Body<T>();
+        HttpHelper.HH.AddListener(cmd + 1, listener);
+        HttpHelper.HH.SendMsg(cmd, body);
+        RunUntil(() => answer);
+        HttpHelper.HH.RemoveListener(cmd + 1, listener);
+        return answer;
+    }
+
+    /// <summary>A role made, scored and matched on the server through the game's packets.</summary>
+    static void Role(string name, int score)
+    {
+        UserMgr.Instance.SetUID(0);
+        UserMgr.Instance.SetUID(Ask<CSCreateRoleRes>(CSCmdType.CS_CREATE_ROLE_REQ, new CSCreateRoleReq { Name = name }).RoleData.Uid);
+        Ask<CSUploadScoreRes>(CSCmdType.CS_UPLOAD_SCORE_REQ, new CSUploadScoreReq { rank_type = (int)RankType.RT_PVP, score = score });
+        Ask<CSMatchRes>(CSCmdType.CS_MATCH_REQ, new CSMatchReq { match_type = 1, role_attack = 30, role_hp = 900 });
+    }
+
+    /// <summary>A rival scored and matched on the server, then the player's own role, up to the lobby.</summary>
+    UIPVPRank Lobby()
+    {
+        Start(true);
+        Role("Rival", 300);
+        Role("Me", 0);
+        UserMgr.Instance.SetNickName("Me");
+        UICamera.Click(Menu("Container/btn_pvp"));
+        return RunUntil(() => Shown<UIPVPRank>());
+    }
+
+    [Fact]
+    public void PvpStaysLockedUntilTheDepotIsPassed()
+    {
+        Start(false);
+        Assert.True(Menu("Container/btn_pvp/lock").activeSelf);
+
+        UICamera.Click(Menu("Container/btn_pvp"));
+        UITip tip = RunUntil(() => Shown<UITip>());
+        Assert.Equal("通关Depot解锁", Label(tip, "show/Label"));
+        Headless.RunFrames(60);
+        Assert.Null(Shown<UIChangeName>());
+        Assert.Null(Shown<UIPVPRank>());
+    }
+
+    [Fact]
+    public void ANewUserTakesTheServersNameAndRoleThenReachesTheLobby()
+    {
+        Start(true);
+        Assert.False(Menu("Container/btn_pvp/lock").activeSelf);
+        UserMgr.Instance.SetUID(0);
+
+        UICamera.Click(Menu("Container/btn_pvp"));
+        UIChangeName window = RunUntil(() => Shown<UIChangeName>());
+        UIInput input = window.transform.Find("iptName").GetComponent<UIInput>();
+        RunUntil(() => input.value.StartsWith("Player") ? input : null);
+        string name = input.value;
+
+        UICamera.Click(window.transform.Find("btnYes").gameObject);
+        RunUntil(() => UserMgr.Instance.IsNewUser() ? null : "role");
+        Assert.Equal(name, (string)UserMgr.Instance.GetNickName());
+        Headless.RunFrames(30);
+        Assert.Null(Shown<UIChangeName>());
+
+        UICamera.Click(Menu("Container/btn_pvp"));
+        UIPVPRank lobby = RunUntil(() => Shown<UIPVPRank>());
+        Assert.Equal(name, Label(lobby, "Top/Sprite/player_name"));
+        Assert.Equal("Bronze", Label(lobby, "RightContain/lblScoreName"));
+    }
+
+    [Fact]
+    public void TheRankingShowsTheServersList()
+    {
+        UIPVPRank lobby = Lobby();
+        UICamera.Click(lobby.transform.Find("LeftContain/btnRank").gameObject);
+        UIScoreRank rank = RunUntil(() => Shown<UIScoreRank>());
+
+        var rows = rank.grid.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
+        Assert.Equal(new[] { "Rival", "Me" }, rows.Select(r => Label(r, "lblName")));
+        Assert.Equal(new[] { "300", "0" }, rows.Select(r => Label(r, "lblScore")));
+        Assert.Equal("icon_2", rank.MyItem.transform.Find("sprRank").GetComponent<UISprite>().spriteName);
+    }
+
+    [Fact]
+    public void AMatchRequestBringsTheServersOpponentsToTheMatchingScreen()
+    {
+        UIPVPRank lobby = Lobby();
+        UICamera.Click(lobby.transform.Find("CenterContain/btnBattle").gameObject);
+        UIMatching matching = RunUntil(() => Shown<UIMatching>());
+
+        Transform grid = matching.transform.Find("Grid");
+        Assert.Equal("Me", Label(grid.GetChild(0), "lbl_name"));
+        Assert.Equal(new[] { "Me", "Rival" }, PVPMatchingMgr.Instance.joinList.Select(p => p.NickName));
+    }
+}
