@@ -204,4 +204,18 @@ public class PvpJobTests : IDisposable
         Assert.Equal("Me", Label(grid.GetChild(0), "lbl_name"));
         Assert.Equal(new[] { "Me", "Rival" }, PVPMatchingMgr.Instance.joinList.Select(p => p.NickName));
     }
+
+    [Fact]
+    public void TheGradesRewardIsClaimedFromTheServer()
+    {
+        UIPVPRank lobby = Lobby();
+        UICamera.Click(lobby.transform.Find("RightContain/btnAthReward").gameObject);
+        UIHonorAward award = RunUntil(() => Shown<UIHonorAward>());
+        Assert.Equal("Bronze", Label(award, "rank/rank"));
+        Assert.Equal("300", Label(award, "rank/next_exp"));
+
+        UICamera.Click(award.transform.Find("btn_get").gameObject);
+        RunUntil(() => award.transform.Find("btn_had").gameObject.activeSelf ? award : null);
+        Assert.False(award.transform.Find("btn_get").gameObject.activeSelf);
+    }
 }

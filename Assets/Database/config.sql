@@ -180,3 +180,12 @@ INSERT INTO PVPGrad (id, pointDown, pointUp, gradName, gradIcon, rewardId) VALUE
 -- PVP: the main mission counted when a new user takes a name (mission type 10).
 INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
  (601, 0, 0, 0, 2, 1, 10, 1, 'Take a name', 1, 1, 101, -1, 'PVPRank', 5);
+
+-- PVP: the arena reward of each grade (the award screen's bounds: 300, 700, 1200, 1950, 2200).
+INSERT INTO PVPGradReward (id, pointDown, pointUp, gradName, gradIcon, reward) VALUES
+ (1, 0, 300, 'Bronze', 'UI/Texture/grad_1', 101),
+ (2, 301, 700, 'Silver', 'UI/Texture/grad_2', 102),
+ (3, 701, 1200, 'Gold', 'UI/Texture/grad_3', 101),
+ (4, 1201, 1950, 'Platinum', 'UI/Texture/grad_3', 102),
+ (5, 1951, 2200, 'Diamond', 'UI/Texture/grad_3', 9),
+ (6, 2201, -1, 'Master', 'UI/Texture/grad_3', 26);
