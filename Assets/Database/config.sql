@@ -74,7 +74,7 @@ INSERT INTO ExpConfig VALUES (4, 4, 1000);
 INSERT INTO WeaponConfig (id, weaponType, projectileType, weaponOrder, weaponQuality, weaponPieces, typeName, weaponName, weaponShow, weaponIcon, weaponPic, goodsId, weaponIntroduce, weaponModel, trajectoryRffect, cameraX, cameraY, cameraZ, uiCameraX, uiCameraY, skillId, cameraInfo, radius, maxAngleParam, precision, timesSpreadAgle, retractTime, ridiusParam, fireActionType, sightType, maxUp, maxLr, timeUpAngel, timeLrAngel, combat)
 VALUES (1101, 1, 1, 1, 0, 501, 'Rifle', 'Rifle R1', 1, 'UI/Texture/Weapon/icon_1101', 'UI/Texture/Weapon/pic_1101', 0, 'A plain assault rifle.', 'Prefabs/Gun/Gun_1101', '', 0, 0, 0, 0, 0, 0, '', 10, 1.0, 1.0, 0.5, 0.2, 1.0, 'Auto', 'Red', 3.0, 1.0, 0.1, 0.1, 1.0);
 INSERT INTO WeaponConfig (id, weaponType, projectileType, weaponOrder, weaponQuality, weaponPieces, typeName, weaponName, weaponShow, weaponIcon, weaponPic, goodsId, weaponIntroduce, weaponModel, trajectoryRffect, cameraX, cameraY, cameraZ, uiCameraX, uiCameraY, skillId, cameraInfo, radius, maxAngleParam, precision, timesSpreadAgle, retractTime, ridiusParam, fireActionType, sightType, maxUp, maxLr, timeUpAngel, timeLrAngel, combat)
-VALUES (1201, 2, 1, 2, 0, 502, 'Shotgun', 'Shotgun S1', 1, 'UI/Texture/Weapon/icon_1201', 'UI/Texture/Weapon/pic_1201', 0, 'Short range, wide spread.', 'Prefabs/Gun/Gun_1201', '', 0, 0, 0, 0, 0, 0, '', 10, 1.0, 1.0, 0.5, 0.2, 1.0, 'Single', 'Red', 5.0, 2.0, 0.2, 0.2, 1.2);
+VALUES (1201, 2, 1, 2, 0, 502, 'Shotgun', 'Shotgun S1', 1, 'UI/Texture/Weapon/icon_1201', 'UI/Texture/Weapon/pic_1201', 703, 'Short range, wide spread.', 'Prefabs/Gun/Gun_1201', '', 0, 0, 0, 0, 0, 0, '', 10, 1.0, 1.0, 0.5, 0.2, 1.0, 'Single', 'Red', 5.0, 2.0, 0.2, 0.2, 1.2);
 
 INSERT INTO WeaponInitial (id, weaponId, weaponOrder, weaponQuality, weaponName, weaponQualityCostNum, firePower, penetrate, crit, fireRate, magazineSize, reloadSpeed, accuracy, recoil, critDamage, headshotDamage, weaponPenetrate, bulletNum, accuracyAngle, stabilityAngle, maxUpValue, upValue, downValue, shakeValue, backSpeed, aimFov, aimAngle, diffuseRatio, skewRatio, increaseSpped, decreaseSpeed, ballisticId, buffId, buffChance, accuracyShoot, speed, impactRange)
 VALUES (1101100, 1101, 1, 0, 'Rifle R1', 511, 30, 0.1, 0.05, 10, 30, 2.0, 0.8, 0.3, 1.5, 20, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 0, 0, 0, 1, 0, 0);
@@ -101,12 +101,12 @@ INSERT INTO Cost VALUES (511, 'Upgrade core x10', 1, 4, 3001, 10, 0, 0, 0, 0, 0,
 INSERT INTO Cost VALUES (512, 'Upgrade core x20', 1, 4, 3001, 20, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
- (110101, 1, 1, 1, 'Level_1', 'level_110101', 'Outpost', 'UI/Texture/Level/icon_110101', 300, 1, 'Clear the outpost.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 200, 50, 0, -1, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 110102, 0, 1),
- (110102, 1, 1, 1, 'Level_1', 'level_110102', 'Bridge', 'UI/Texture/Level/icon_110102', 300, 1, 'Hold the bridge.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 220, 60, 0, 110101, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 110103, 0, 0),
- (110103, 1, 1, 1, 'Level_1', 'level_110103', 'Depot', 'UI/Texture/Level/icon_110103', 300, 1, 'Take the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 250, 70, 0, 110102, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 0, 0, 0),
+ (110101, 1, 1, 1, 'Level_1', 'level_110101', 'Outpost', 'UI/Texture/Level/icon_110101', 300, 1, 'Clear the outpost.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 200, 50, 1101, -1, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110102, 0, 1),
+ (110102, 1, 1, 1, 'Level_1', 'level_110102', 'Bridge', 'UI/Texture/Level/icon_110102', 300, 1, 'Hold the bridge.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 220, 60, 1101, 110101, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110103, 0, 0),
+ (110103, 1, 1, 1, 'Level_1', 'level_110103', 'Depot', 'UI/Texture/Level/icon_110103', 300, 1, 'Take the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 250, 70, 1101, 110102, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
  (140101, 2, 1, 1, 'Level_2', 'level_140101', 'Endless', 'UI/Texture/Level/icon_140101', 0, 0, 'Survive the waves.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'Wave', '', '', '', '', 0, 1, 0),
- (150101, 6, 1, 1, 'Level_2', 'level_150101', 'Challenge', 'UI/Texture/Level/icon_150101', 180, 0, 'Beat the clock.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 0, 110102, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAll', '', '', '', '', 0, 0, 0),
- (160101, 3, 1, 1, 'Level_3', 'level_160101', 'Arena', 'UI/Texture/Level/icon_160101', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAll', '', '', '', '', 0, 0, 0);
+ (150101, 6, 1, 1, 'Level_2', 'level_150101', 'Challenge', 'UI/Texture/Level/icon_150101', 180, 0, 'Beat the clock.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 0, 110102, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
+ (160101, 3, 1, 1, 'Level_3', 'level_160101', 'Arena', 'UI/Texture/Level/icon_160101', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
 
 INSERT INTO chapterReward VALUES (1, 1, 1, 'Chapter 1', 301);
 INSERT INTO chapterReward VALUES (2, 1, 2, 'Chapter 1 hard', 302);
@@ -189,3 +189,35 @@ INSERT INTO PVPGradReward (id, pointDown, pointUp, gradName, gradIcon, reward) V
  (4, 1201, 1950, 'Platinum', 'UI/Texture/grad_3', 102),
  (5, 1951, 2200, 'Diamond', 'UI/Texture/grad_3', 9),
  (6, 2201, -1, 'Master', 'UI/Texture/grad_3', 26);
+-- Story mode: the level select, chapter 1's levels (their victory condition, star missions and drop;
+-- the enemies, their model, weapon and AI), the relives sold when the hero falls, and the tasks a
+-- level's kills and clearance count toward.
+INSERT INTO Goods VALUES (31, 1, 'First relive', 'Stand up again where you fell', -1, 8, 1, 1, 1, 'P031', 0);
+INSERT INTO Goods VALUES (32, 1, 'Relive', 'Stand up again where you fell', -1, 8, 2, 2, 2, 'P032', 0);
+INSERT INTO DropConfig VALUES (1101, 'Outpost drop', 4, 2101, 5, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO ModelRes VALUES (201, 'Enemy_1', 'Prefabs/Actor/Enemy/Enemy_1');
+INSERT INTO EnemyAttr VALUES (200001, 201, 1, 'Rifleman', 0, 1, 100, 10, 3.0, 1.5, '1101001', 1, 0, 0, 0, 0, 10, 0, 10, 50, 'UI/Texture/Enemy/enemy_1', 0);
+INSERT INTO EnemyAi VALUES (1, 0, 20, 30, '1,2', '1,2', 2.0, '', '', 90);
+INSERT INTO WeaponDataEnemy VALUES (1101001, 1101, 1, 0, 30, 0, 0, 2, 10, 2.0, 0.5, 0.3, 0, 0, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 1, 0, 0, 0, 0);
+INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
+ (21, 0, 0, 0, 2, 1, 4, 1, 'Clear 3 levels', 1, 3, 101, -1, 'UIStoryLevelUI', 21),
+ (22, 0, 0, 0, 2, 1, 101, 1, 'Clear a boss level', 1, 1, 101, -1, 'UIStoryLevelUI', 22),
+ (23, 0, 0, 0, 2, 1, 102, 1, 'Kill 10 enemies with head shots', 1, 10, 101, -1, 'UIStoryLevelUI', 23),
+ (24, 0, 0, 0, 2, 1, 103, 1, 'Kill 50 enemies', 1, 50, 101, -1, 'UIStoryLevelUI', 24),
+ (25, 0, 0, 0, 1, 1, 5, 2, 'Kill 5 enemies with head shots today', 1, 5, 103, 20, 'UIStoryLevelUI', 25);
+-- Shop, weapon and equipment screens: goods bought with gold, with diamonds, and one paid gift.
+INSERT INTO Reward VALUES (701, 'Medkit', 1, 4, 1002, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Goods VALUES (701, 3, 'Medkit', 'Buy a medkit for 100 gold?', -1, 2, 100, 0, 0, 'P701', 701);
+INSERT INTO Goods VALUES (702, 3, 'Core crate', 'Buy 20 upgrade cores for 20 diamonds?', -1, 1, 20, 0, 0, 'P702', 27);
+INSERT INTO Shop VALUES (701, 3, 'Medkit', 1, '', -1, 'UI/Texture/Weapon/pic_1101', 'UI/Texture/Weapon/pic_1101', 'Restores health in battle.', 1002, 701, -1, '', 0);
+INSERT INTO Shop VALUES (702, 3, 'Core crate', 1, '', -1, 'UI/Texture/Weapon/pic_1101', 'UI/Texture/Weapon/pic_1101', '20 upgrade cores.', 3001, 702, -1, '', 0);
+INSERT INTO Shop VALUES (703, 6, 'Core crate', 1, '', -1, 'UI/Texture/Weapon/pic_1201', 'UI/Texture/Weapon/pic_1201', '20 upgrade cores.', 3001, 27, -1, '', 0);
+INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES (701, 0, 0, 0, 2, 1, 2, 1, 'Upgrade guns 5 times', 1, 5, 104, -1, 'StorageUI', 5);
+INSERT INTO WeaponInitial (id, weaponId, weaponOrder, weaponQuality, weaponName, weaponQualityCostNum, firePower, penetrate, crit, fireRate, magazineSize, reloadSpeed, accuracy, recoil, critDamage, headshotDamage, weaponPenetrate, bulletNum, accuracyAngle, stabilityAngle, maxUpValue, upValue, downValue, shakeValue, backSpeed, aimFov, aimAngle, diffuseRatio, skewRatio, increaseSpped, decreaseSpeed, ballisticId, buffId, buffChance, accuracyShoot, speed, impactRange) VALUES (1101101, 1101, 1, 1, 'Rifle R1+', 511, 36, 0.1, 0.05, 10, 30, 2.0, 0.8, 0.3, 1.5, 20, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 0, 0, 0, 1, 0, 0);
+INSERT INTO WeaponPromote VALUES (1101101, 1101, 1, 1, 'Rifle R1+', 2, 0.005, 0.002, 0.1, 0.2, -0.02, 0.005, -0.005);
+INSERT INTO Goods VALUES (703, 2, 'Shotgun S1', 'Buy the shotgun S1 for 100 diamonds?', 1, 1, 100, 0, 0, 'P703', 35);
+INSERT INTO Shop VALUES (704, 2, 'Shotgun S1', 2, '800', -1, 'UI/Texture/Weapon/pic_1201', 'UI/Texture/Weapon/pic_1201', 'Short range, wide spread.', 1201, 703, -1, '', 800);
+INSERT INTO Goods VALUES (15, 1, 'One-key upgrade', 'Upgrade this gun to the top level?', -1, 8, 12, 12, 12, 'P015', 0);
+INSERT INTO Goods VALUES (16, 1, 'One-key promote', 'Promote this gun to the top grade?', -1, 8, 12, 12, 12, 'P016', 0);
+INSERT INTO Items VALUES (1101, 2, 'Rifle R1', 'Where the rifle''s parts drop.', '110101,110102', 'UI/Texture/Weapon/pic_1101', '0', 0);
+INSERT INTO Items VALUES (1201, 2, 'Shotgun S1', 'Where the shotgun''s parts drop.', '110102,110103', 'UI/Texture/Weapon/pic_1201', '0', 0);
