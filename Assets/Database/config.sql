@@ -221,3 +221,7 @@ INSERT INTO Goods VALUES (15, 1, 'One-key upgrade', 'Upgrade this gun to the top
 INSERT INTO Goods VALUES (16, 1, 'One-key promote', 'Promote this gun to the top grade?', -1, 8, 12, 12, 12, 'P016', 0);
 INSERT INTO Items VALUES (1101, 2, 'Rifle R1', 'Where the rifle''s parts drop.', '110101,110102', 'UI/Texture/Weapon/pic_1101', '0', 0);
 INSERT INTO Items VALUES (1201, 2, 'Shotgun S1', 'Where the shotgun''s parts drop.', '110102,110103', 'UI/Texture/Weapon/pic_1201', '0', 0);
+
+-- PVP: the team match's robots for every score (weapon and model ids with their weights).
+INSERT INTO PVPMate (id, num, pointDowm, pointUp, pointDownAi, pointUpAi, hpDown, hpUp, damageDowm, damageUp, lvDowm, lvUp, aiId, gun, rolePolice, roleBandit) VALUES
+ (1, 9, 0, 999999, 0, 300, 800, 1200, 20, 40, 1, 10, '1', '1101001:100', '200001:100', '200001:100');
