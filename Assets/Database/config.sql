@@ -171,6 +171,24 @@ INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, 
  (1, 1, 1, 'UI', '', '', 'Click', 0, 'MainMenu/Container/btn_story', 1, 0, 1, '', 0, '', '', '', '', 1, '0,200,0', 'Tap here to start the story.', '400,120', 1, '0,0,0', 0, '', '', 1),
  (2, 1, 2, 'UI', '', '', 'Click', 0, 'StoryLevel/btn_start', 1, 0, 1, '', 1, '', '', '', '', 1, '0,200,0', 'Tap to fight.', '400,120', 1, '0,0,0', 0, '', '', 0);
 
+-- PVP: the arena grades by score.
+INSERT INTO PVPGrad (id, pointDown, pointUp, gradName, gradIcon, rewardId) VALUES
+ (1, 0, 99, 'Bronze', 'UI/Texture/grad_1', 0),
+ (2, 100, 499, 'Silver', 'UI/Texture/grad_2', 0),
+ (3, 500, -1, 'Gold', 'UI/Texture/grad_3', 0);
+
+-- PVP: the main mission counted when a new user takes a name (mission type 10).
+INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
+ (601, 0, 0, 0, 2, 1, 10, 1, 'Take a name', 1, 1, 101, -1, 'PVPRank', 5);
+
+-- PVP: the arena reward of each grade (the award screen's bounds: 300, 700, 1200, 1950, 2200).
+INSERT INTO PVPGradReward (id, pointDown, pointUp, gradName, gradIcon, reward) VALUES
+ (1, 0, 300, 'Bronze', 'UI/Texture/grad_1', 101),
+ (2, 301, 700, 'Silver', 'UI/Texture/grad_2', 102),
+ (3, 701, 1200, 'Gold', 'UI/Texture/grad_3', 101),
+ (4, 1201, 1950, 'Platinum', 'UI/Texture/grad_3', 102),
+ (5, 1951, 2200, 'Diamond', 'UI/Texture/grad_3', 9),
+ (6, 2201, -1, 'Master', 'UI/Texture/grad_3', 26);
 -- Story mode: the level select, chapter 1's levels (their victory condition, star missions and drop;
 -- the enemies, their model, weapon and AI), the relives sold when the hero falls, and the tasks a
 -- level's kills and clearance count toward.
@@ -203,3 +221,7 @@ INSERT INTO Goods VALUES (15, 1, 'One-key upgrade', 'Upgrade this gun to the top
 INSERT INTO Goods VALUES (16, 1, 'One-key promote', 'Promote this gun to the top grade?', -1, 8, 12, 12, 12, 'P016', 0);
 INSERT INTO Items VALUES (1101, 2, 'Rifle R1', 'Where the rifle''s parts drop.', '110101,110102', 'UI/Texture/Weapon/pic_1101', '0', 0);
 INSERT INTO Items VALUES (1201, 2, 'Shotgun S1', 'Where the shotgun''s parts drop.', '110102,110103', 'UI/Texture/Weapon/pic_1201', '0', 0);
+
+-- PVP: the team match's robots for every score (weapon and model ids with their weights).
+INSERT INTO PVPMate (id, num, pointDowm, pointUp, pointDownAi, pointUpAi, hpDown, hpUp, damageDowm, damageUp, lvDowm, lvUp, aiId, gun, rolePolice, roleBandit) VALUES
+ (1, 9, 0, 999999, 0, 300, 800, 1200, 20, 40, 1, 10, '1', '1101001:100', '200001:100', '200001:100');
