@@ -253,6 +253,8 @@ public class HallJobTests : IDisposable
         Click(setting, "Cdkey/Input");
         UIInput.Type("GIFT 2026");
         Click(setting, "Cdkey/btnYes");
+        Transform tip = RunUntil(() => TipMgr.Instance.tip).transform;
+        Assert.Equal("兑换码无效", Text(tip, "show/Label"));
         // The answer unblocks input: the gift-code page takes clicks again.
         Click(setting, "Cdkey/btn_close");
         Assert.True(Shown(setting, "main_setting"));
