@@ -253,7 +253,7 @@ public class HallJobTests : IDisposable
         Click(setting, "Cdkey/Input");
         UIInput.Type("GIFT 2026");
         Click(setting, "Cdkey/btnYes");
-        Transform tip = RunUntil(() => TipMgr.Instance.tip).transform;
+        Transform tip = Window<UITip>();
         Assert.Equal("兑换码无效", Text(tip, "show/Label"));
         // The answer unblocks input: the gift-code page takes clicks again.
         Click(setting, "Cdkey/btn_close");
