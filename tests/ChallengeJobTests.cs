@@ -1,0 +1,168 @@
+extern alias server;
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using Net;
+using rallario;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The main menu's challenge and endless modes, from the start as the player program makes it.
+/// Both open once their story level is passed (LevelAttr.unlock1 of 150101 and 140101); the
+/// state after that level is stored through the game's own level storage.
+/// </summary>
+public class ChallengeJobTests : IDisposable
+{
+    readonly string persistent = Path.Combine(Path.GetTempPath(), "challenge-" + Guid.NewGuid().ToString("N"));
+    readonly server::GameServer.Server gameServer = new server::GameServer.Server();
+
+    public void Dispose()
+    {
+        Headless.Quit();
+        gameServer.Stop();
+        // The account's singletons outlive Headless.Init, and a start on a fresh folder seeds the
+        // account into them again: they are dropped, so that the next start loads its own folder
+        // as a new process does.
+        foreach (Type t in new[] { typeof(LocalStorageMgr), typeof(CurrencyMgr), typeof(GunMgr), typeof(ItemMgr), typeof(RoleMgr), typeof(ExpLevelMgr), typeof(LevelPatternMgr), typeof(UserMgr) })
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                if (f.FieldType == t) f.SetValue(null, null);
+            }
+        }
+        if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
+    }
+
+    static string Repo()
+    {
+        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
+        return d.FullName;
+    }
+
+    void Boot()
+    {
+        Headless.Init(Path.Combine(Repo(), "Assets"), persistent);
+        SceneManager.LoadScene(0);
+        Headless.RunFrames(300);
+    }
+
+    /// <summary>
+    /// A first start stores the story levels as passed or as only unlocked; the game is started
+    /// again on that storage.
+    /// </summary>
+    void Start(bool passed, params int[] storyLevels)
+    {
+        Boot();
+        foreach (int level in storyLevels)
+        {
+            LevelPatternMgr.Instance.UnLockLevelByLevelID(level);
+            LevelPatternMgr.Instance.SetLevelData(level, 1, 0, 0, passed ? 1 : 0);
+        }
+        Headless.Quit();
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        gameServer.Start(port);
+        HttpConfig.URL = "http://127.0.0.1:" + port + "/";
+        Boot();
+    }
+
+    static GameObject Find(string path)
+    {
+        Transform t = UIRoot.list[0].transform.Find(path);
+        return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+    }
+
+    static string Label(string path)
+    {
+        return Find(path).GetComponent<UILabel>().text;
+    }
+
+    static void Click(string path)
+    {
+        UICamera.Click(Find(path));
+    }
+
+    /// <summary>Frames until the server's answer has come and been shown.</summary>
+    static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); i++)
+        {
+            Headless.Step();
+            System.Threading.Thread.Sleep(5);
+        }
+        Assert.True(done());
+    }
+
+    [Fact]
+    public void ALockedModeShowsWhichLevelUnlocksItAndOpensNothing()
+    {
+        Start(false, 110102, 110103);
+        Assert.NotNull(Find("MainMenu(Clone)/Container/btn_challenge/lock"));
+
+        Click("MainMenu(Clone)/Container/btn_challenge");
+        Headless.RunFrames(5);
+        Assert.Equal("通关Bridge解锁", Label("Tip(Clone)/show/Label"));
+        Click("MainMenu(Clone)/Container/btn_athletics");
+        Headless.RunFrames(30);
+        Assert.Equal("通关Depot解锁", Label("Tip(Clone)/show/Label"));
+        Assert.Null(Find("Challenge(Clone)"));
+        Assert.Null(Find("Endless(Clone)"));
+        Assert.Null(Find("ChangeName(Clone)"));
+        Assert.NotNull(Find("MainMenu(Clone)"));
+    }
+
+    [Fact]
+    public void APassedStoryLevelOpensTheChallengeScreenWhoseModeStartsItsLevel()
+    {
+        Start(true, 110102);
+        Assert.Null(Find("MainMenu(Clone)/Container/btn_challenge/lock"));
+
+        Click("MainMenu(Clone)/Container/btn_challenge");
+        Headless.RunFrames(5);
+        Assert.Null(Find("MainMenu(Clone)"));
+        Assert.Equal(CurrencyMgr.Instance.Gold.ToString(), Label("Challenge(Clone)/top/Sprite/spr_gold/Label"));
+
+        Click("Challenge(Clone)/view/container/modeKind1");
+        Headless.RunFrames(5);
+        Assert.Null(Find("Challenge(Clone)"));
+        Assert.Equal(150102, LevelSys.Instance.GetCurLevelID());
+    }
+
+    [Fact]
+    public void ANewPlayerNamesARoleThenTheEndlessScreenShowsTheServersWaveRanking()
+    {
+        Start(true, 110103);
+        UserMgr.Instance.SetUID(0);
+
+        Click("MainMenu(Clone)/Container/btn_athletics");
+        RunUntil(() => Find("ChangeName(Clone)") != null);
+        string name = Find("ChangeName(Clone)/iptName").GetComponent<UIInput>().value;
+        Assert.StartsWith("Player", name);
+        Click("ChangeName(Clone)/btnYes");
+        RunUntil(() => !UserMgr.Instance.IsNewUser());
+        Assert.Equal(name, (string)UserMgr.Instance.GetNickName());
+
+        // The score an endless run uploads at its end.
+        bool uploaded = false;
+        HttpHelper.HandlerDelegate onUpload = msg => uploaded = true;
+        HttpHelper.HH.AddListener(CSCmdType.CS_UPLOAD_SCORE_RES, onUpload);
+        HttpHelper.HH.SendMsg(CSCmdType.CS_UPLOAD_SCORE_REQ, new CSUploadScoreReq { rank_type = (int)RankType.RT_WAVE, score = 900, wave_num = 6 });
+        RunUntil(() => uploaded);
+        HttpHelper.HH.RemoveListener(CSCmdType.CS_UPLOAD_SCORE_RES, onUpload);
+        Click("MainMenu(Clone)/Container/btn_athletics");
+        RunUntil(() => Find("Endless(Clone)") != null);
+        Assert.Null(Find("MainMenu(Clone)"));
+        Assert.Equal(name, Label("Endless(Clone)/Rank/rank/rank1/name"));
+        Assert.Equal("6", Label("Endless(Clone)/Rank/rank/rank1/wave"));
+        Assert.Equal("900", Label("Endless(Clone)/Rank/rank/rank1/score"));
+        Assert.Null(Find("Endless(Clone)/Rank/rank/rank2/name"));
+        Assert.Equal("1", Label("Endless(Clone)/Rank/rank/myrank/rank"));
+    }
+}
