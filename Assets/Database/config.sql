@@ -74,7 +74,7 @@ INSERT INTO ExpConfig VALUES (4, 4, 1000);
 INSERT INTO WeaponConfig (id, weaponType, projectileType, weaponOrder, weaponQuality, weaponPieces, typeName, weaponName, weaponShow, weaponIcon, weaponPic, goodsId, weaponIntroduce, weaponModel, trajectoryRffect, cameraX, cameraY, cameraZ, uiCameraX, uiCameraY, skillId, cameraInfo, radius, maxAngleParam, precision, timesSpreadAgle, retractTime, ridiusParam, fireActionType, sightType, maxUp, maxLr, timeUpAngel, timeLrAngel, combat)
 VALUES (1101, 1, 1, 1, 0, 501, 'Rifle', 'Rifle R1', 1, 'UI/Texture/Weapon/icon_1101', 'UI/Texture/Weapon/pic_1101', 0, 'A plain assault rifle.', 'Prefabs/Gun/Gun_1101', '', 0, 0, 0, 0, 0, 0, '', 10, 1.0, 1.0, 0.5, 0.2, 1.0, 'Auto', 'Red', 3.0, 1.0, 0.1, 0.1, 1.0);
 INSERT INTO WeaponConfig (id, weaponType, projectileType, weaponOrder, weaponQuality, weaponPieces, typeName, weaponName, weaponShow, weaponIcon, weaponPic, goodsId, weaponIntroduce, weaponModel, trajectoryRffect, cameraX, cameraY, cameraZ, uiCameraX, uiCameraY, skillId, cameraInfo, radius, maxAngleParam, precision, timesSpreadAgle, retractTime, ridiusParam, fireActionType, sightType, maxUp, maxLr, timeUpAngel, timeLrAngel, combat)
-VALUES (1201, 2, 1, 2, 0, 502, 'Shotgun', 'Shotgun S1', 1, 'UI/Texture/Weapon/icon_1201', 'UI/Texture/Weapon/pic_1201', 0, 'Short range, wide spread.', 'Prefabs/Gun/Gun_1201', '', 0, 0, 0, 0, 0, 0, '', 10, 1.0, 1.0, 0.5, 0.2, 1.0, 'Single', 'Red', 5.0, 2.0, 0.2, 0.2, 1.2);
+VALUES (1201, 2, 1, 2, 0, 502, 'Shotgun', 'Shotgun S1', 1, 'UI/Texture/Weapon/icon_1201', 'UI/Texture/Weapon/pic_1201', 703, 'Short range, wide spread.', 'Prefabs/Gun/Gun_1201', '', 0, 0, 0, 0, 0, 0, '', 10, 1.0, 1.0, 0.5, 0.2, 1.0, 'Single', 'Red', 5.0, 2.0, 0.2, 0.2, 1.2);
 
 INSERT INTO WeaponInitial (id, weaponId, weaponOrder, weaponQuality, weaponName, weaponQualityCostNum, firePower, penetrate, crit, fireRate, magazineSize, reloadSpeed, accuracy, recoil, critDamage, headshotDamage, weaponPenetrate, bulletNum, accuracyAngle, stabilityAngle, maxUpValue, upValue, downValue, shakeValue, backSpeed, aimFov, aimAngle, diffuseRatio, skewRatio, increaseSpped, decreaseSpeed, ballisticId, buffId, buffChance, accuracyShoot, speed, impactRange)
 VALUES (1101100, 1101, 1, 0, 'Rifle R1', 511, 30, 0.1, 0.05, 10, 30, 2.0, 0.8, 0.3, 1.5, 20, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 0, 0, 0, 1, 0, 0);
@@ -178,3 +178,19 @@ INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDat
 INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
  (10, 0, 0, 0, 2, 1, 10, 1, 'Choose your name', 1, 1, 110, -1, 'UIChangeName', 5);
 INSERT INTO Reward VALUES (110, 'Task: choose a name', 1, 2, 0, 500, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+-- Shop, weapon and equipment screens: goods bought with gold, with diamonds, and one paid gift.
+INSERT INTO Reward VALUES (701, 'Medkit', 1, 4, 1002, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Goods VALUES (701, 3, 'Medkit', 'Buy a medkit for 100 gold?', -1, 2, 100, 0, 0, 'P701', 701);
+INSERT INTO Goods VALUES (702, 3, 'Core crate', 'Buy 20 upgrade cores for 20 diamonds?', -1, 1, 20, 0, 0, 'P702', 27);
+INSERT INTO Shop VALUES (701, 3, 'Medkit', 1, '', -1, 'UI/Texture/Weapon/pic_1101', 'UI/Texture/Weapon/pic_1101', 'Restores health in battle.', 1002, 701, -1, '', 0);
+INSERT INTO Shop VALUES (702, 3, 'Core crate', 1, '', -1, 'UI/Texture/Weapon/pic_1101', 'UI/Texture/Weapon/pic_1101', '20 upgrade cores.', 3001, 702, -1, '', 0);
+INSERT INTO Shop VALUES (703, 6, 'Core crate', 1, '', -1, 'UI/Texture/Weapon/pic_1201', 'UI/Texture/Weapon/pic_1201', '20 upgrade cores.', 3001, 27, -1, '', 0);
+INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES (701, 0, 0, 0, 2, 1, 2, 1, 'Upgrade guns 5 times', 1, 5, 104, -1, 'StorageUI', 5);
+INSERT INTO WeaponInitial (id, weaponId, weaponOrder, weaponQuality, weaponName, weaponQualityCostNum, firePower, penetrate, crit, fireRate, magazineSize, reloadSpeed, accuracy, recoil, critDamage, headshotDamage, weaponPenetrate, bulletNum, accuracyAngle, stabilityAngle, maxUpValue, upValue, downValue, shakeValue, backSpeed, aimFov, aimAngle, diffuseRatio, skewRatio, increaseSpped, decreaseSpeed, ballisticId, buffId, buffChance, accuracyShoot, speed, impactRange) VALUES (1101101, 1101, 1, 1, 'Rifle R1+', 511, 36, 0.1, 0.05, 10, 30, 2.0, 0.8, 0.3, 1.5, 20, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 0, 0, 0, 1, 0, 0);
+INSERT INTO WeaponPromote VALUES (1101101, 1101, 1, 1, 'Rifle R1+', 2, 0.005, 0.002, 0.1, 0.2, -0.02, 0.005, -0.005);
+INSERT INTO Goods VALUES (703, 2, 'Shotgun S1', 'Buy the shotgun S1 for 100 diamonds?', 1, 1, 100, 0, 0, 'P703', 35);
+INSERT INTO Shop VALUES (704, 2, 'Shotgun S1', 2, '800', -1, 'UI/Texture/Weapon/pic_1201', 'UI/Texture/Weapon/pic_1201', 'Short range, wide spread.', 1201, 703, -1, '', 800);
+INSERT INTO Goods VALUES (15, 1, 'One-key upgrade', 'Upgrade this gun to the top level?', -1, 8, 12, 12, 12, 'P015', 0);
+INSERT INTO Goods VALUES (16, 1, 'One-key promote', 'Promote this gun to the top grade?', -1, 8, 12, 12, 12, 'P016', 0);
+INSERT INTO Items VALUES (1101, 2, 'Rifle R1', 'Where the rifle''s parts drop.', '110101,110102', 'UI/Texture/Weapon/pic_1101', '0', 0);
+INSERT INTO Items VALUES (1201, 2, 'Shotgun S1', 'Where the shotgun''s parts drop.', '110102,110103', 'UI/Texture/Weapon/pic_1201', '0', 0);
