@@ -177,10 +177,6 @@ INSERT INTO PVPGrad (id, pointDown, pointUp, gradName, gradIcon, rewardId) VALUE
  (2, 100, 499, 'Silver', 'UI/Texture/grad_2', 0),
  (3, 500, -1, 'Gold', 'UI/Texture/grad_3', 0);
 
--- PVP: the main mission counted when a new user takes a name (mission type 10).
-INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
- (601, 0, 0, 0, 2, 1, 10, 1, 'Take a name', 1, 1, 101, -1, 'PVPRank', 5);
-
 -- PVP: the arena reward of each grade (the award screen's bounds: 300, 700, 1200, 1950, 2200).
 INSERT INTO PVPGradReward (id, pointDown, pointUp, gradName, gradIcon, reward) VALUES
  (1, 0, 300, 'Bronze', 'UI/Texture/grad_1', 101),
