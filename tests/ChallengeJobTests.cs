@@ -1,5 +1,6 @@
 extern alias server;
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -20,13 +21,33 @@ public class ChallengeJobTests : IDisposable
     readonly string persistent = Path.Combine(Path.GetTempPath(), "challenge-" + Guid.NewGuid().ToString("N"));
     readonly server::GameServer.Server gameServer = new server::GameServer.Server();
 
+    public ChallengeJobTests()
+    {
+        ForgetAccount();
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        gameServer.Start(port);
+        HttpConfig.URL = "http://127.0.0.1:" + port + "/";
+    }
+
     public void Dispose()
     {
         Headless.Quit();
         gameServer.Stop();
-        // The account's singletons outlive Headless.Init, and a start on a fresh folder seeds the
-        // account into them again: they are dropped, so that the next start loads its own folder
-        // as a new process does.
+        PlayerPrefs.DeleteAll();
+        ForgetAccount();
+        if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
+    }
+
+    /// <summary>
+    /// The account's singletons outlive Headless.Init, and a start on a fresh folder seeds the
+    /// account into them again: they are dropped (and, at the end, the stored account), so that a
+    /// start loads its own folder as a new process does.
+    /// </summary>
+    static void ForgetAccount()
+    {
         foreach (Type t in new[] { typeof(LocalStorageMgr), typeof(CurrencyMgr), typeof(GunMgr), typeof(ItemMgr), typeof(RoleMgr), typeof(ExpLevelMgr), typeof(LevelPatternMgr), typeof(UserMgr) })
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
@@ -34,7 +55,6 @@ public class ChallengeJobTests : IDisposable
                 if (f.FieldType == t) f.SetValue(null, null);
             }
         }
-        if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
     }
 
     static string Repo()
@@ -51,11 +71,8 @@ public class ChallengeJobTests : IDisposable
         Headless.RunFrames(300);
     }
 
-    /// <summary>
-    /// A first start stores the story levels as passed or as only unlocked; the game is started
-    /// again on that storage.
-    /// </summary>
-    void Start(bool passed, params int[] storyLevels)
+    /// <summary>A first start that stores the story levels as passed or as only unlocked.</summary>
+    void Store(bool passed, params int[] storyLevels)
     {
         Boot();
         foreach (int level in storyLevels)
@@ -64,12 +81,12 @@ public class ChallengeJobTests : IDisposable
             LevelPatternMgr.Instance.SetLevelData(level, 1, 0, 0, passed ? 1 : 0);
         }
         Headless.Quit();
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        gameServer.Start(port);
-        HttpConfig.URL = "http://127.0.0.1:" + port + "/";
+    }
+
+    /// <summary>The game started again on that storage.</summary>
+    void Start(bool passed, params int[] storyLevels)
+    {
+        Store(passed, storyLevels);
         Boot();
     }
 
@@ -118,21 +135,39 @@ public class ChallengeJobTests : IDisposable
         Assert.NotNull(Find("MainMenu(Clone)"));
     }
 
-    [Fact]
-    public void APassedStoryLevelOpensTheChallengeScreenWhoseModeStartsItsLevel()
+    /// <summary>The player program on the same persistent folder, in a process of its own, from the main menu on.</summary>
+    string Play(params string[] lines)
     {
-        Start(true, 110102);
-        Assert.Null(Find("MainMenu(Clone)/Container/btn_challenge/lock"));
+        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = Repo(), RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+        info.ArgumentList.Add(persistent);
+        using (Process p = Process.Start(info))
+        {
+            p.ErrorDataReceived += (s, e) => { };
+            p.BeginErrorReadLine();
+            p.StandardInput.Write("wait 300\n" + string.Join("\n", lines) + "\nquit\n");
+            p.StandardInput.Close();
+            string output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            Assert.Equal(0, p.ExitCode);
+            Assert.DoesNotContain("error:", output);
+            return output;
+        }
+    }
 
-        Click("MainMenu(Clone)/Container/btn_challenge");
-        Headless.RunFrames(5);
-        Assert.Null(Find("MainMenu(Clone)"));
-        Assert.Equal(CurrencyMgr.Instance.Gold.ToString(), Label("Challenge(Clone)/top/Sprite/spr_gold/Label"));
+    [Fact]
+    public void APassedStoryLevelOpensTheChallengeScreenWhoseModeEntersItsLevel()
+    {
+        // The level is played by the player program, so that its battle stays in that process.
+        Store(true, 110102);
+        string dump = Play("dump MainMenu/Container/btn_challenge",
+            "click MainMenu/Container/btn_challenge", "wait 30", "dump Challenge/top/Sprite/spr_gold",
+            "click Challenge/view/container/modeKind1", "wait 120", "dump Agent", "dump LevelObjectMgr/ConnaturalActorRoot");
 
-        Click("Challenge(Clone)/view/container/modeKind1");
-        Headless.RunFrames(5);
-        Assert.Null(Find("Challenge(Clone)"));
-        Assert.Equal(150102, LevelSys.Instance.GetCurLevelID());
+        Assert.Matches("btn_challenge[^\n]*\n +lock \\(inactive\\)", dump);
+        Assert.Matches("spr_gold[^\n]*\n +Label label=\"5000\"", dump);
+        Assert.Matches("Agent\n +Hero_1", dump);
+        Assert.Matches("ConnaturalActorRoot\n +Enemy_1\n(.*\n)* +Enemy_1", dump);
     }
 
     [Fact]
