@@ -101,12 +101,12 @@ INSERT INTO Cost VALUES (511, 'Upgrade core x10', 1, 4, 3001, 10, 0, 0, 0, 0, 0,
 INSERT INTO Cost VALUES (512, 'Upgrade core x20', 1, 4, 3001, 20, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
- (110101, 1, 1, 1, 'Level_1', 'level_110101', 'Outpost', 'UI/Texture/Level/icon_110101', 300, 1, 'Clear the outpost.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 200, 50, 0, -1, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 110102, 0, 1),
- (110102, 1, 1, 1, 'Level_1', 'level_110102', 'Bridge', 'UI/Texture/Level/icon_110102', 300, 1, 'Hold the bridge.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 220, 60, 0, 110101, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 110103, 0, 0),
- (110103, 1, 1, 1, 'Level_1', 'level_110103', 'Depot', 'UI/Texture/Level/icon_110103', 300, 1, 'Take the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 250, 70, 0, 110102, -1, 1, '', 'Pass the level', 2, '', 'Keep 50% health', 3, '', 'No revive', 'KillAll', '', '', '', '', 0, 0, 0),
+ (110101, 1, 1, 1, 'Level_1', 'level_110101', 'Outpost', 'UI/Texture/Level/icon_110101', 300, 1, 'Clear the outpost.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 200, 50, 1101, -1, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110102, 0, 1),
+ (110102, 1, 1, 1, 'Level_1', 'level_110102', 'Bridge', 'UI/Texture/Level/icon_110102', 300, 1, 'Hold the bridge.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 220, 60, 1101, 110101, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110103, 0, 0),
+ (110103, 1, 1, 1, 'Level_1', 'level_110103', 'Depot', 'UI/Texture/Level/icon_110103', 300, 1, 'Take the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 250, 70, 1101, 110102, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
  (140101, 2, 1, 1, 'Level_2', 'level_140101', 'Endless', 'UI/Texture/Level/icon_140101', 0, 0, 'Survive the waves.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'Wave', '', '', '', '', 0, 1, 0),
- (150101, 6, 1, 1, 'Level_2', 'level_150101', 'Challenge', 'UI/Texture/Level/icon_150101', 180, 0, 'Beat the clock.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 0, 110102, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAll', '', '', '', '', 0, 0, 0),
- (160101, 3, 1, 1, 'Level_3', 'level_160101', 'Arena', 'UI/Texture/Level/icon_160101', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAll', '', '', '', '', 0, 0, 0);
+ (150101, 6, 1, 1, 'Level_2', 'level_150101', 'Challenge', 'UI/Texture/Level/icon_150101', 180, 0, 'Beat the clock.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 0, 110102, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
+ (160101, 3, 1, 1, 'Level_3', 'level_160101', 'Arena', 'UI/Texture/Level/icon_160101', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
 
 INSERT INTO chapterReward VALUES (1, 1, 1, 'Chapter 1', 301);
 INSERT INTO chapterReward VALUES (2, 1, 2, 'Chapter 1 hard', 302);
@@ -173,6 +173,21 @@ INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, 
 
 -- challenge and endless: the level the challenge screen's mode button starts, played as a normal level
 -- (the play modes have none for the challenge type) in chapter 0, off the story map, on chapter 1's scene
+-- PVP: the arena grades by score.
+INSERT INTO PVPGrad (id, pointDown, pointUp, gradName, gradIcon, rewardId) VALUES
+ (1, 0, 99, 'Bronze', 'UI/Texture/grad_1', 0),
+ (2, 100, 499, 'Silver', 'UI/Texture/grad_2', 0),
+ (3, 500, -1, 'Gold', 'UI/Texture/grad_3', 0);
+
+-- PVP: the arena reward of each grade (the award screen's bounds: 300, 700, 1200, 1950, 2200).
+INSERT INTO PVPGradReward (id, pointDown, pointUp, gradName, gradIcon, reward) VALUES
+ (1, 0, 300, 'Bronze', 'UI/Texture/grad_1', 101),
+ (2, 301, 700, 'Silver', 'UI/Texture/grad_2', 102),
+ (3, 701, 1200, 'Gold', 'UI/Texture/grad_3', 101),
+ (4, 1201, 1950, 'Platinum', 'UI/Texture/grad_3', 102),
+ (5, 1951, 2200, 'Diamond', 'UI/Texture/grad_3', 9),
+ (6, 2201, -1, 'Master', 'UI/Texture/grad_3', 26);
+-- challenge and endless: the level the challenge screen's mode button starts
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
  (150102, 1, 0, 1, 'Level_1', 'level_150102', 'Challenge 1', 'UI/Texture/Level/icon_150102', 180, 0, 'Beat the clock.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 1101, -1, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
 -- challenge and endless: the task a new player's naming counts for (TaskMgr counts SetName, 10)
@@ -182,7 +197,6 @@ INSERT INTO Reward VALUES (110, 'Task: choose a name', 1, 2, 0, 500, 0, 0, 0, 0,
 -- Story mode: the level select, chapter 1's levels (their victory condition, star missions and drop;
 -- the enemies, their model, weapon and AI), the relives sold when the hero falls, and the tasks a
 -- level's kills and clearance count toward.
-UPDATE LevelAttr SET victoryCondition = 'KillAllEnemy', mission1 = 9, mission1Parm = '1', mission2 = 1, mission2Parm = '0.5', mission3 = 3, mission3Parm = '1', mission3explain = 'One head shot', randomReward = 1101 WHERE id IN (110101, 110102, 110103);
 INSERT INTO Goods VALUES (31, 1, 'First relive', 'Stand up again where you fell', -1, 8, 1, 1, 1, 'P031', 0);
 INSERT INTO Goods VALUES (32, 1, 'Relive', 'Stand up again where you fell', -1, 8, 2, 2, 2, 'P032', 0);
 INSERT INTO DropConfig VALUES (1101, 'Outpost drop', 4, 2101, 5, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
@@ -212,3 +226,7 @@ INSERT INTO Goods VALUES (15, 1, 'One-key upgrade', 'Upgrade this gun to the top
 INSERT INTO Goods VALUES (16, 1, 'One-key promote', 'Promote this gun to the top grade?', -1, 8, 12, 12, 12, 'P016', 0);
 INSERT INTO Items VALUES (1101, 2, 'Rifle R1', 'Where the rifle''s parts drop.', '110101,110102', 'UI/Texture/Weapon/pic_1101', '0', 0);
 INSERT INTO Items VALUES (1201, 2, 'Shotgun S1', 'Where the shotgun''s parts drop.', '110102,110103', 'UI/Texture/Weapon/pic_1201', '0', 0);
+
+-- PVP: the team match's robots for every score (weapon and model ids with their weights).
+INSERT INTO PVPMate (id, num, pointDowm, pointUp, pointDownAi, pointUpAi, hpDown, hpUp, damageDowm, damageUp, lvDowm, lvUp, aiId, gun, rolePolice, roleBandit) VALUES
+ (1, 9, 0, 999999, 0, 300, 800, 1200, 20, 40, 1, 10, '1', '1101001:100', '200001:100', '200001:100');
