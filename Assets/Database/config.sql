@@ -171,8 +171,6 @@ INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, 
  (1, 1, 1, 'UI', '', '', 'Click', 0, 'MainMenu/Container/btn_story', 1, 0, 1, '', 0, '', '', '', '', 1, '0,200,0', 'Tap here to start the story.', '400,120', 1, '0,0,0', 0, '', '', 1),
  (2, 1, 2, 'UI', '', '', 'Click', 0, 'StoryLevel/btn_start', 1, 0, 1, '', 1, '', '', '', '', 1, '0,200,0', 'Tap to fight.', '400,120', 1, '0,0,0', 0, '', '', 0);
 
--- challenge and endless: the level the challenge screen's mode button starts, played as a normal level
--- (the play modes have none for the challenge type) in chapter 0, off the story map, on chapter 1's scene
 -- PVP: the arena grades by score.
 INSERT INTO PVPGrad (id, pointDown, pointUp, gradName, gradIcon, rewardId) VALUES
  (1, 0, 99, 'Bronze', 'UI/Texture/grad_1', 0),
@@ -187,7 +185,8 @@ INSERT INTO PVPGradReward (id, pointDown, pointUp, gradName, gradIcon, reward) V
  (4, 1201, 1950, 'Platinum', 'UI/Texture/grad_3', 102),
  (5, 1951, 2200, 'Diamond', 'UI/Texture/grad_3', 9),
  (6, 2201, -1, 'Master', 'UI/Texture/grad_3', 26);
--- challenge and endless: the level the challenge screen's mode button starts
+-- challenge and endless: the level the challenge screen's mode button starts, played as a normal level
+-- (the play modes have none for the challenge type) in chapter 0, off the story map, on chapter 1's scene
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
  (150102, 1, 0, 1, 'Level_1', 'level_150102', 'Challenge 1', 'UI/Texture/Level/icon_150102', 180, 0, 'Beat the clock.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 1101, -1, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
 -- challenge and endless: the task a new player's naming counts for (TaskMgr counts SetName, 10)
