@@ -21,11 +21,13 @@ public class ComponentRobot : ComponentEnemy
         Owner.InitializeGOAP();
 
         // The robot replaces an enemy's AI after the enemy was activated.
-        Activate();
+        Owner.GameObject.SendMessage("Activate");
     }
 
     protected override void Activate()
     {
+        Owner.WorldState.SetProperty(PropertyKey.FightBack, false);
+        Owner.WorldState.SetProperty(PropertyKey.BeAttacked, false);
         RoleAttr model = Owner.BlackBoard.ModelData;
         if (model == null || model.EAttr == null || model.EAttr.aiId == 0)
         {

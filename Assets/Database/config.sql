@@ -229,3 +229,6 @@ INSERT INTO Items VALUES (1201, 2, 'Shotgun S1', 'Where the shotgun''s parts dro
 -- PVP: the team match's robots for every score (weapon and model ids with their weights).
 INSERT INTO PVPMate (id, num, pointDowm, pointUp, pointDownAi, pointUpAi, hpDown, hpUp, damageDowm, damageUp, lvDowm, lvUp, aiId, gun, rolePolice, roleBandit) VALUES
  (1, 9, 0, 999999, 0, 300, 800, 1200, 20, 40, 1, 10, '1', '1101001:100', '200001:100', '200001:100');
+-- Arena battle: the daily task a finished arena match counts for (TaskMgr counts PVP finishes, 105).
+INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
+ (1601, 0, 0, 0, 1, 1, 105, 2, 'Fight in the arena today', 1, 1, 103, 20, 'PVPMatchingUI', 26);
