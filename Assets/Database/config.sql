@@ -232,3 +232,6 @@ INSERT INTO PVPMate (id, num, pointDowm, pointUp, pointDownAi, pointUpAi, hpDown
 -- Arena battle: the daily task a finished arena match counts for (TaskMgr counts PVP finishes, 105).
 INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
  (1601, 0, 0, 0, 1, 1, 105, 2, 'Fight in the arena today', 1, 1, 103, 20, 'PVPMatchingUI', 26);
+-- Arena battle: the lobby's second map (the death corridor), played in the arena's scene.
+INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
+ (160102, 3, 1, 1, 'Level_3', 'level_160102', 'Death corridor', 'UI/Texture/Level/icon_160102', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
