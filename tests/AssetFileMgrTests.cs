@@ -16,13 +16,6 @@ public class AssetFileMgrTests : IDisposable
     readonly List<string> written = new List<string>();
     readonly AssetFileMgr mgr;
 
-    static string RepoAssets()
-    {
-        for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-            if (Directory.Exists(Path.Combine(d.FullName, "Assets", "StreamingAssets"))) return Path.Combine(d.FullName, "Assets");
-        throw new DirectoryNotFoundException("Assets");
-    }
-
     void Write(string bundle, string text)
     {
         string path = AssetPath.GetLocalPath(bundle);
@@ -33,7 +26,7 @@ public class AssetFileMgrTests : IDisposable
 
     public AssetFileMgrTests()
     {
-        Headless.Init(RepoAssets(), Path.Combine(Path.GetTempPath(), "assetfilemgr-" + Guid.NewGuid().ToString("N")));
+        Headless.Init(Path.Combine(TestGame.Repo(), "Assets"), TestGame.TempFolder("assetfilemgr"));
         Write(LuaConst.osDir, "asset AssetBundleManifest\n+ AssetBundleManifest\n"
             + "  test_view.unity3d: test_common.unity3d\n"
             + "  test_common.unity3d: test_atlas.unity3d\n"
@@ -51,7 +44,7 @@ public class AssetFileMgrTests : IDisposable
     {
         mgr.Dispose();
         foreach (string f in written) File.Delete(f);
-        Directory.Delete(Application.persistentDataPath, true);
+        TestGame.Remove(Application.persistentDataPath);
     }
 
     [Fact]

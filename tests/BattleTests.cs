@@ -19,7 +19,7 @@ public class BattleTests : IDisposable
 
     public BattleTests()
     {
-        root = Path.Combine(Path.GetTempPath(), "battle-" + Guid.NewGuid().ToString("N"));
+        root = TestGame.TempFolder("battle");
         string res = Path.Combine(root, "Assets", "Resources");
         Directory.CreateDirectory(res);
         File.WriteAllText(Path.Combine(res, "TestRifle.prefab"),
@@ -58,7 +58,7 @@ public class BattleTests : IDisposable
         autoFire.Boolean = true;
         if (LevelSys.Instance != null) LevelSys.Instance.Dispose();
         Headless.Quit();
-        Directory.Delete(root, true);
+        TestGame.Remove(root);
     }
 
     /// <summary>

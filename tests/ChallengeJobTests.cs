@@ -1,14 +1,9 @@
 extern alias server;
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using Net;
 using rallario;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -18,18 +13,13 @@ using Xunit;
 /// </summary>
 public class ChallengeJobTests : IDisposable
 {
-    readonly string persistent = Path.Combine(Path.GetTempPath(), "challenge-" + Guid.NewGuid().ToString("N"));
-    readonly server::GameServer.Server gameServer = new server::GameServer.Server();
+    readonly string persistent = TestGame.TempFolder("challenge");
+    readonly server::GameServer.Server gameServer;
 
     public ChallengeJobTests()
     {
         ForgetAccount();
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        gameServer.Start(port);
-        HttpConfig.URL = "http://127.0.0.1:" + port + "/";
+        gameServer = TestGame.StartServer();
     }
 
     public void Dispose()
@@ -38,7 +28,7 @@ public class ChallengeJobTests : IDisposable
         gameServer.Stop();
         PlayerPrefs.DeleteAll();
         ForgetAccount();
-        if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
+        TestGame.Remove(persistent);
     }
 
     /// <summary>
@@ -57,24 +47,10 @@ public class ChallengeJobTests : IDisposable
         }
     }
 
-    static string Repo()
-    {
-        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
-        return d.FullName;
-    }
-
-    void Boot()
-    {
-        Headless.Init(Path.Combine(Repo(), "Assets"), persistent);
-        SceneManager.LoadScene(0);
-        Headless.RunFrames(300);
-    }
-
     /// <summary>A first start that stores the story levels as passed or as only unlocked.</summary>
     void Store(bool passed, params int[] storyLevels)
     {
-        Boot();
+        TestGame.Boot(persistent);
         foreach (int level in storyLevels)
         {
             LevelPatternMgr.Instance.UnLockLevelByLevelID(level);
@@ -87,7 +63,7 @@ public class ChallengeJobTests : IDisposable
     void Start(bool passed, params int[] storyLevels)
     {
         Store(passed, storyLevels);
-        Boot();
+        TestGame.Boot(persistent);
     }
 
     static GameObject Find(string path)
@@ -104,17 +80,6 @@ public class ChallengeJobTests : IDisposable
     static void Click(string path)
     {
         UICamera.Click(Find(path));
-    }
-
-    /// <summary>Frames until the server's answer has come and been shown.</summary>
-    static void RunUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 600 && !done(); i++)
-        {
-            Headless.Step();
-            System.Threading.Thread.Sleep(5);
-        }
-        Assert.True(done());
     }
 
     [Fact]
@@ -135,32 +100,12 @@ public class ChallengeJobTests : IDisposable
         Assert.NotNull(Find("MainMenu(Clone)"));
     }
 
-    /// <summary>The player program on the same persistent folder, in a process of its own, from the main menu on.</summary>
-    string Play(params string[] lines)
-    {
-        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = Repo(), RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
-        info.ArgumentList.Add(persistent);
-        using (Process p = Process.Start(info))
-        {
-            p.ErrorDataReceived += (s, e) => { };
-            p.BeginErrorReadLine();
-            p.StandardInput.Write("wait 300\n" + string.Join("\n", lines) + "\nquit\n");
-            p.StandardInput.Close();
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            Assert.Equal(0, p.ExitCode);
-            Assert.DoesNotContain("error:", output);
-            return output;
-        }
-    }
-
     [Fact]
     public void APassedStoryLevelOpensTheChallengeScreenWhoseModeEntersItsLevel()
     {
         // The level is played by the player program, so that its battle stays in that process.
         Store(true, 110102);
-        string dump = Play("dump MainMenu/Container/btn_challenge",
+        string dump = TestGame.Play(persistent, "dump MainMenu/Container/btn_challenge",
             "click MainMenu/Container/btn_challenge", "wait 30", "dump Challenge/top/Sprite/spr_gold",
             "click Challenge/view/container/modeKind1", "wait 120", "dump Agent", "dump LevelObjectMgr/ConnaturalActorRoot");
 
@@ -177,11 +122,11 @@ public class ChallengeJobTests : IDisposable
         UserMgr.Instance.SetUID(0);
 
         Click("MainMenu(Clone)/Container/btn_athletics");
-        RunUntil(() => Find("ChangeName(Clone)") != null);
+        TestGame.RunUntil(() => Find("ChangeName(Clone)") != null);
         string name = Find("ChangeName(Clone)/iptName").GetComponent<UIInput>().value;
         Assert.StartsWith("Player", name);
         Click("ChangeName(Clone)/btnYes");
-        RunUntil(() => !UserMgr.Instance.IsNewUser());
+        TestGame.RunUntil(() => !UserMgr.Instance.IsNewUser());
         Assert.Equal(name, (string)UserMgr.Instance.GetNickName());
 
         // The score an endless run uploads at its end.
@@ -189,10 +134,10 @@ public class ChallengeJobTests : IDisposable
         HttpHelper.HandlerDelegate onUpload = msg => uploaded = true;
         HttpHelper.HH.AddListener(CSCmdType.CS_UPLOAD_SCORE_RES, onUpload);
         HttpHelper.HH.SendMsg(CSCmdType.CS_UPLOAD_SCORE_REQ, new CSUploadScoreReq { rank_type = (int)RankType.RT_WAVE, score = 900, wave_num = 6 });
-        RunUntil(() => uploaded);
+        TestGame.RunUntil(() => uploaded);
         HttpHelper.HH.RemoveListener(CSCmdType.CS_UPLOAD_SCORE_RES, onUpload);
         Click("MainMenu(Clone)/Container/btn_athletics");
-        RunUntil(() => Find("Endless(Clone)") != null);
+        TestGame.RunUntil(() => Find("Endless(Clone)") != null);
         Assert.Null(Find("MainMenu(Clone)"));
         Assert.Equal(name, Label("Endless(Clone)/Rank/rank/rank1/name"));
         Assert.Equal("6", Label("Endless(Clone)/Rank/rank/rank1/wave"));

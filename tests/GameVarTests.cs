@@ -6,11 +6,11 @@ using Xunit;
 /// <summary>GameVar: the game's named variables, kept in the (obscured) preferences across runs.</summary>
 public class GameVarTests : IDisposable
 {
-    readonly string root = Path.Combine(Path.GetTempPath(), "gamevar-" + Guid.NewGuid().ToString("N"));
+    readonly string root = TestGame.TempFolder("gamevar");
 
     public void Dispose()
     {
-        Directory.Delete(root, true);
+        TestGame.Remove(root);
     }
 
     void Run()

@@ -1,11 +1,7 @@
 extern alias server;
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -20,7 +16,7 @@ using Xunit;
 /// </summary>
 public class HallJobTests : IDisposable
 {
-    readonly string persistent = Path.Combine(Path.GetTempPath(), "hall-" + Guid.NewGuid().ToString("N"));
+    readonly string persistent = TestGame.TempFolder("hall");
     server::GameServer.Server gameServer;
 
     public void Dispose()
@@ -30,70 +26,21 @@ public class HallJobTests : IDisposable
             Headless.Quit();
             gameServer.Stop();
         }
-        if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
-    }
-
-    static string Repo()
-    {
-        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
-        return d.FullName;
-    }
-
-    /// <summary>Runs the player on the script and returns its dumps.</summary>
-    string Play(params string[] lines)
-    {
-        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = Repo(), RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
-        info.ArgumentList.Add(persistent);
-        using (Process p = Process.Start(info))
-        {
-            p.ErrorDataReceived += (s, e) => { };
-            p.BeginErrorReadLine();
-            p.StandardInput.Write("wait 300\n" + string.Join("\n", lines) + "\nquit\n");
-            p.StandardInput.Close();
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            Assert.Equal(0, p.ExitCode);
-            Assert.DoesNotContain("error:", output);
-            return output;
-        }
+        TestGame.Remove(persistent);
     }
 
     /// <summary>The in-process start, against the stand-in server on a free port; the main menu.</summary>
     Transform Boot()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        gameServer = new server::GameServer.Server();
-        gameServer.Start(port);
-        HttpConfig.URL = "http://127.0.0.1:" + port + "/";
-        Headless.Init(Path.Combine(Repo(), "Assets"), persistent);
-        SceneManager.LoadScene(0);
-        Headless.RunFrames(300);
+        gameServer = TestGame.StartServer();
+        TestGame.Boot(persistent);
         return HallSys.Instance.GetUIMainMenu().transform;
-    }
-
-    /// <summary>Frames, with a little real time for the server's answers, until found gives something.</summary>
-    static T RunUntil<T>(Func<T> found) where T : class
-    {
-        T result = found();
-        for (int i = 0; i < 600 && result == null; i++)
-        {
-            Headless.Step();
-            System.Threading.Thread.Sleep(5);
-            result = found();
-        }
-        Assert.NotNull(result);
-        return result;
     }
 
     /// <summary>The window once it has started (a player cannot click it before).</summary>
     static Transform Window<T>() where T : Component
     {
-        Transform window = RunUntil(() => UnityEngine.Object.FindObjectOfType<T>()).transform;
+        Transform window = TestGame.RunUntil(() => UnityEngine.Object.FindObjectOfType<T>()).transform;
         Headless.RunFrames(2);
         return window;
     }
@@ -102,7 +49,7 @@ public class HallJobTests : IDisposable
     static void Click(Transform root, string path)
     {
         GameObject go = root.Find(path).gameObject;
-        RunUntil(() => UICamera.Click(go) ? go : null);
+        TestGame.RunUntil(() => UICamera.Click(go) ? go : null);
         Headless.Step();
     }
 
@@ -111,16 +58,11 @@ public class HallJobTests : IDisposable
         return root.Find(path).gameObject.activeInHierarchy;
     }
 
-    static string Text(Transform root, string path)
-    {
-        return root.Find(path).GetComponent<UILabel>().text;
-    }
-
     [Fact]
     public void DressingAnOwnedHeroEquipsItAndTheMenuShowsItsCombat()
     {
         Transform menu = Boot();
-        int combat = int.Parse(Text(menu, "fight/Sprite/Label"));
+        int combat = int.Parse(TestGame.Label(menu, "fight/Sprite/Label"));
         // The hero gift is paid: here the test hands the Scout (hero 2) over as its reward would.
         GoodsFactory.AddGoods(new GoodsFactory.GoodsStandard { GoodsType = GoodsFactory.Types.TFire_Role, GoodsID = 2, Number = 1 });
         try
@@ -130,8 +72,8 @@ public class HallJobTests : IDisposable
             Assert.True(Shown(role, "role_info/showbg/equipped"));
             Click(role, "up_grid/2");
             Transform scout = role.Find("down_scrollview/down_grid/2");
-            Assert.Equal("Scout", Text(scout, "lbl_name"));
-            Assert.Equal("Fast and light.", Text(role, "role_info/infobg/describe"));
+            Assert.Equal("Scout", TestGame.Label(scout, "lbl_name"));
+            Assert.Equal("Fast and light.", TestGame.Label(role, "role_info/infobg/describe"));
             Assert.False(Shown(role, "role_info/showbg/equipped"));
 
             Click(scout, "btn_dress");
@@ -144,7 +86,7 @@ public class HallJobTests : IDisposable
             Headless.RunFrames(60);
             menu = HallSys.Instance.GetUIMainMenu().transform;
             // The Scout's 900 hp + 25 defence x 10 against the Ranger's 1000 + 10 x 10.
-            Assert.Equal(combat + 50, int.Parse(Text(menu, "fight/Sprite/Label")));
+            Assert.Equal(combat + 50, int.Parse(TestGame.Label(menu, "fight/Sprite/Label")));
         }
         finally
         {
@@ -155,7 +97,7 @@ public class HallJobTests : IDisposable
     [Fact]
     public void ClaimingTheDaysUpgradeTaskPaysItsRewardAndTheActivityReward()
     {
-        string dump = Play(
+        string dump = TestGame.Play(persistent,
             "click MainMenu/base/btn_weapon", "wait 30",
             "click Storage/info/underInfo/afterBuy/levelup/Ubtn_noob", "wait 10",
             "click Storage/top/return", "wait 1300",
@@ -202,7 +144,7 @@ public class HallJobTests : IDisposable
 
             Click(sign, "Container/btn_close");
             Click(menu, "GiftGrid/btn_sign");
-            sign = RunUntil(() => SignMgr.Instance.sign).transform;
+            sign = TestGame.RunUntil(() => SignMgr.Instance.sign).transform;
             Assert.True(Shown(sign, "Container/btn_done"));
             Assert.False(Shown(sign, "Container/btn_enter"));
         }
@@ -220,7 +162,7 @@ public class HallJobTests : IDisposable
     [Fact]
     public void TheSettingsSwitchesTurnMusicAndSoundOffAndKeepIt()
     {
-        string dump = Play(
+        string dump = TestGame.Play(persistent,
             "click MainMenu/btn_setting", "wait 10",
             "dump SettingPanel/main_setting/switch1",
             "click SettingPanel/main_setting/switch1", "wait 30",
@@ -254,7 +196,7 @@ public class HallJobTests : IDisposable
         UIInput.Type("GIFT 2026");
         Click(setting, "Cdkey/btnYes");
         Transform tip = Window<UITip>();
-        Assert.Equal("兑换码无效", Text(tip, "show/Label"));
+        Assert.Equal("兑换码无效", TestGame.Label(tip, "show/Label"));
         // The answer unblocks input: the gift-code page takes clicks again.
         Click(setting, "Cdkey/btn_close");
         Assert.True(Shown(setting, "main_setting"));
@@ -266,7 +208,7 @@ public class HallJobTests : IDisposable
     [Fact]
     public void TheBattlePauseSwitchesTurnAutoFireAndAimAssistOff()
     {
-        string dump = Play(
+        string dump = TestGame.Play(persistent,
             "click MainMenu/Container/btn_story", "wait 60",
             "click Level/LevelInfo/btnBattle", "wait 90",
             "click Battle/btn_setting", "wait 10",
@@ -285,7 +227,7 @@ public class HallJobTests : IDisposable
     [Fact]
     public void TheGiftButtonsAskTheSdkAndGrantNothingUnpaid()
     {
-        string dump = Play(
+        string dump = TestGame.Play(persistent,
             "click MainMenu/GiftGrid/btnVipGift", "wait 5",
             "click MainMenu/GiftGrid/btnNewGift", "wait 5",
             "click MainMenu/GiftGrid/btnQiangshen", "wait 5",

@@ -6,11 +6,11 @@ using Xunit;
 /// <summary>The player's local storage: records kept in the (obscured) preferences across runs.</summary>
 public class LocalStorageTests : IDisposable
 {
-    readonly string root = Path.Combine(Path.GetTempPath(), "storage-" + Guid.NewGuid().ToString("N"));
+    readonly string root = TestGame.TempFolder("storage");
 
     public void Dispose()
     {
-        Directory.Delete(root, true);
+        TestGame.Remove(root);
     }
 
     void Run()

@@ -11,12 +11,12 @@ public class LuaAssetFileTests : IDisposable
 {
     class Host : MonoBehaviour { }
 
-    readonly string persistent = Path.Combine(Path.GetTempPath(), "lua-asset-tests-" + Guid.NewGuid().ToString("N"));
+    readonly string persistent = TestGame.TempFolder("lua-asset-tests");
     readonly LuaState lua;
 
     public LuaAssetFileTests()
     {
-        Headless.Init(Path.Combine(RepoRoot(), "Assets"), persistent);
+        Headless.Init(Path.Combine(TestGame.Repo(), "Assets"), persistent);
         new AssetFileMgr(new GameObject("Client").AddComponent<Host>());
         for (int i = 0; i < 60 && !AssetFileMgr.Instance.IsReady; i++) Headless.Step();
         lua = new LuaState();
@@ -27,14 +27,7 @@ public class LuaAssetFileTests : IDisposable
     {
         lua.Dispose();
         AssetFileMgr.Instance.Dispose();
-        Directory.Delete(persistent, true);
-    }
-
-    static string RepoRoot()
-    {
-        string dir = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
-        return dir;
+        TestGame.Remove(persistent);
     }
 
     static void Call(LuaState lua, string name)

@@ -1,13 +1,9 @@
 extern alias server;
 using System;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Net;
 using rallario;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -16,8 +12,8 @@ using Xunit;
 /// </summary>
 public class PvpJobTests : IDisposable
 {
-    readonly string persistent = Path.Combine(Path.GetTempPath(), "pvp-" + Guid.NewGuid().ToString("N"));
-    readonly server::GameServer.Server gameServer = new server::GameServer.Server();
+    readonly string persistent = TestGame.TempFolder("pvp");
+    readonly server::GameServer.Server gameServer;
     // The storage singletons outlive Headless.Init: the uid, the name and the level state are given back.
     readonly StorageModel uid = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_UID);
     readonly StorageModel nick = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_NickName);
@@ -28,12 +24,7 @@ public class PvpJobTests : IDisposable
 
     public PvpJobTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        gameServer.Start(port);
-        HttpConfig.URL = "http://127.0.0.1:" + port + "/";
+        gameServer = TestGame.StartServer();
         uidBefore = uid.SaveValue;
         nickBefore = nick.SaveValue;
     }
@@ -43,7 +34,7 @@ public class PvpJobTests : IDisposable
         // The screens' managers outlive the world: the screens left open are closed as a player does.
         if (Shown<UIScoreRank>() != null) UICamera.Click(Shown<UIScoreRank>().btnClose);
         if (Shown<UIPVPRank>() != null) UICamera.Click(Shown<UIPVPRank>().transform.Find("Top/return").gameObject);
-        if (Shown<UIMatching>() != null) RunUntil(() => Shown<UIMatching>() == null ? "closed" : null);
+        if (Shown<UIMatching>() != null) TestGame.RunUntil(() => Shown<UIMatching>() == null ? "closed" : null);
         Headless.Quit();
         gameServer.Stop();
         uid.SaveValue = uidBefore;
@@ -55,43 +46,18 @@ public class PvpJobTests : IDisposable
             levels.SaveCount = levels.SaveCount - 1;
             levels.Save();
         }
-        if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
-    }
-
-    static string Repo()
-    {
-        DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(d.FullName, "Game.sln"))) d = d.Parent;
-        return d.FullName;
-    }
-
-    void Boot()
-    {
-        Headless.Init(Path.Combine(Repo(), "Assets"), persistent);
-        SceneManager.LoadScene(0);
-        Headless.RunFrames(300);
+        TestGame.Remove(persistent);
     }
 
     /// <summary>A start that leaves the depot passed or not, then the next start, up to the main menu.</summary>
     void Start(bool depotPassed)
     {
-        Boot();
+        TestGame.Boot(persistent);
         if (!depotBefore.HasValue) depotBefore = levels.GetLocalData(Depot) == null ? -1 : (int)levels.GetLocalData(Depot).levelState;
         LevelPatternMgr.Instance.UnLockLevelByLevelID(Depot);
         LevelPatternMgr.Instance.SetLevelData(Depot, 0, 0, 0, depotPassed ? 1 : 0);
         Headless.Quit();
-        Boot();
-    }
-
-    static T RunUntil<T>(Func<T> found) where T : class
-    {
-        for (int i = 0; i < 600 && found() == null; i++)
-        {
-            Headless.Step();
-            System.Threading.Thread.Sleep(5);
-        }
-        if (found() == null) Assert.Fail(string.Join("\n", Headless.Log.Skip(Math.Max(0, Headless.Log.Count - 25))));
-        return found();
+        TestGame.Boot(persistent);
     }
 
     static T Shown<T>() where T : Component
@@ -105,29 +71,13 @@ public class PvpJobTests : IDisposable
         return HallSys.Instance.GetUIMainMenu().transform.Find(path).gameObject;
     }
 
-    static string Label(Component root, string path)
-    {
-        return root.transform.Find(path).GetComponent<UILabel>().text;
-    }
-
-    static T Ask<T>(CSCmdType cmd, ProtoBuf.IExtensible body) where T : class
-    {
-        T answer = null;
-        HttpHelper.HandlerDelegate listener = msg => answer = msg.Body<T>();
-        HttpHelper.HH.AddListener(cmd + 1, listener);
-        HttpHelper.HH.SendMsg(cmd, body);
-        RunUntil(() => answer);
-        HttpHelper.HH.RemoveListener(cmd + 1, listener);
-        return answer;
-    }
-
     /// <summary>A role made, scored and matched on the server through the game's packets.</summary>
     static void Role(string name, int score)
     {
         UserMgr.Instance.SetUID(0);
-        UserMgr.Instance.SetUID(Ask<CSCreateRoleRes>(CSCmdType.CS_CREATE_ROLE_REQ, new CSCreateRoleReq { Name = name }).RoleData.Uid);
-        Ask<CSUploadScoreRes>(CSCmdType.CS_UPLOAD_SCORE_REQ, new CSUploadScoreReq { rank_type = (int)RankType.RT_PVP, score = score });
-        Ask<CSMatchRes>(CSCmdType.CS_MATCH_REQ, new CSMatchReq { match_type = 1, role_attack = 30, role_hp = 900 });
+        UserMgr.Instance.SetUID(TestGame.Ask<CSCreateRoleRes>(CSCmdType.CS_CREATE_ROLE_REQ, new CSCreateRoleReq { Name = name }).RoleData.Uid);
+        TestGame.Ask<CSUploadScoreRes>(CSCmdType.CS_UPLOAD_SCORE_REQ, new CSUploadScoreReq { rank_type = (int)RankType.RT_PVP, score = score });
+        TestGame.Ask<CSMatchRes>(CSCmdType.CS_MATCH_REQ, new CSMatchReq { match_type = 1, role_attack = 30, role_hp = 900 });
     }
 
     /// <summary>A rival scored and matched on the server, then the player's own role, up to the lobby.</summary>
@@ -138,7 +88,7 @@ public class PvpJobTests : IDisposable
         Role("Me", 0);
         UserMgr.Instance.SetNickName("Me");
         UICamera.Click(Menu("Container/btn_pvp"));
-        return RunUntil(() => Shown<UIPVPRank>());
+        return TestGame.RunUntil(() => Shown<UIPVPRank>());
     }
 
     [Fact]
@@ -148,8 +98,8 @@ public class PvpJobTests : IDisposable
         Assert.True(Menu("Container/btn_pvp/lock").activeSelf);
 
         UICamera.Click(Menu("Container/btn_pvp"));
-        UITip tip = RunUntil(() => Shown<UITip>());
-        Assert.Equal("通关Depot解锁", Label(tip, "show/Label"));
+        UITip tip = TestGame.RunUntil(() => Shown<UITip>());
+        Assert.Equal("通关Depot解锁", TestGame.Label(tip, "show/Label"));
         Headless.RunFrames(60);
         Assert.Null(Shown<UIChangeName>());
         Assert.Null(Shown<UIPVPRank>());
@@ -163,21 +113,21 @@ public class PvpJobTests : IDisposable
         UserMgr.Instance.SetUID(0);
 
         UICamera.Click(Menu("Container/btn_pvp"));
-        UIChangeName window = RunUntil(() => Shown<UIChangeName>());
+        UIChangeName window = TestGame.RunUntil(() => Shown<UIChangeName>());
         UIInput input = window.transform.Find("iptName").GetComponent<UIInput>();
-        RunUntil(() => input.value.StartsWith("Player") ? input : null);
+        TestGame.RunUntil(() => input.value.StartsWith("Player") ? input : null);
         string name = input.value;
 
         UICamera.Click(window.transform.Find("btnYes").gameObject);
-        RunUntil(() => UserMgr.Instance.IsNewUser() ? null : "role");
+        TestGame.RunUntil(() => UserMgr.Instance.IsNewUser() ? null : "role");
         Assert.Equal(name, (string)UserMgr.Instance.GetNickName());
         Headless.RunFrames(30);
         Assert.Null(Shown<UIChangeName>());
 
         UICamera.Click(Menu("Container/btn_pvp"));
-        UIPVPRank lobby = RunUntil(() => Shown<UIPVPRank>());
-        Assert.Equal(name, Label(lobby, "Top/Sprite/player_name"));
-        Assert.Equal("Bronze", Label(lobby, "RightContain/lblScoreName"));
+        UIPVPRank lobby = TestGame.RunUntil(() => Shown<UIPVPRank>());
+        Assert.Equal(name, TestGame.Label(lobby, "Top/Sprite/player_name"));
+        Assert.Equal("Bronze", TestGame.Label(lobby, "RightContain/lblScoreName"));
     }
 
     [Fact]
@@ -185,11 +135,11 @@ public class PvpJobTests : IDisposable
     {
         UIPVPRank lobby = Lobby();
         UICamera.Click(lobby.transform.Find("LeftContain/btnRank").gameObject);
-        UIScoreRank rank = RunUntil(() => Shown<UIScoreRank>());
+        UIScoreRank rank = TestGame.RunUntil(() => Shown<UIScoreRank>());
 
         var rows = rank.grid.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList();
-        Assert.Equal(new[] { "Rival", "Me" }, rows.Select(r => Label(r, "lblName")));
-        Assert.Equal(new[] { "300", "0" }, rows.Select(r => Label(r, "lblScore")));
+        Assert.Equal(new[] { "Rival", "Me" }, rows.Select(r => TestGame.Label(r, "lblName")));
+        Assert.Equal(new[] { "300", "0" }, rows.Select(r => TestGame.Label(r, "lblScore")));
         Assert.Equal("icon_2", rank.MyItem.transform.Find("sprRank").GetComponent<UISprite>().spriteName);
     }
 
@@ -198,10 +148,10 @@ public class PvpJobTests : IDisposable
     {
         UIPVPRank lobby = Lobby();
         UICamera.Click(lobby.transform.Find("CenterContain/btnBattle").gameObject);
-        UIMatching matching = RunUntil(() => Shown<UIMatching>());
+        UIMatching matching = TestGame.RunUntil(() => Shown<UIMatching>());
 
         Transform grid = matching.transform.Find("Grid");
-        Assert.Equal("Me", Label(grid.GetChild(0), "lbl_name"));
+        Assert.Equal("Me", TestGame.Label(grid.GetChild(0), "lbl_name"));
         Assert.Equal(new[] { "Me", "Rival" }, PVPMatchingMgr.Instance.joinList.Select(p => p.NickName));
     }
 
@@ -210,12 +160,12 @@ public class PvpJobTests : IDisposable
     {
         UIPVPRank lobby = Lobby();
         UICamera.Click(lobby.transform.Find("RightContain/btnAthReward").gameObject);
-        UIHonorAward award = RunUntil(() => Shown<UIHonorAward>());
-        Assert.Equal("Bronze", Label(award, "rank/rank"));
-        Assert.Equal("300", Label(award, "rank/next_exp"));
+        UIHonorAward award = TestGame.RunUntil(() => Shown<UIHonorAward>());
+        Assert.Equal("Bronze", TestGame.Label(award, "rank/rank"));
+        Assert.Equal("300", TestGame.Label(award, "rank/next_exp"));
 
         UICamera.Click(award.transform.Find("btn_get").gameObject);
-        RunUntil(() => award.transform.Find("btn_had").gameObject.activeSelf ? award : null);
+        TestGame.RunUntil(() => award.transform.Find("btn_had").gameObject.activeSelf ? award : null);
         Assert.False(award.transform.Find("btn_get").gameObject.activeSelf);
     }
 }

@@ -2,8 +2,6 @@ extern alias server;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using BestHTTP;
 using BestHTTP.JSON;
 using Net;
@@ -17,8 +15,8 @@ using Xunit;
 /// </summary>
 public class ServerTests : IDisposable
 {
-    readonly string root = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
-    readonly server::GameServer.Server gameServer = new server::GameServer.Server();
+    readonly string root = TestGame.TempFolder("server");
+    readonly server::GameServer.Server gameServer;
     // The game's storage singletons outlive Headless.Init: the uid a test sets is given back.
     readonly StorageModel uid = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_UID);
     readonly string uidBefore;
@@ -26,12 +24,7 @@ public class ServerTests : IDisposable
     public ServerTests()
     {
         Headless.Init(Path.Combine(root, "Assets"), Path.Combine(root, "persistent"));
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        gameServer.Start(port);
-        HttpConfig.URL = "http://127.0.0.1:" + port + "/";
+        gameServer = TestGame.StartServer();
         // The SDK reads the launch arguments the Android activity hands the game.
         new SdkSys();
         new UIBlocking();
@@ -42,41 +35,20 @@ public class ServerTests : IDisposable
     {
         gameServer.Stop();
         uid.SaveValue = uidBefore;
-        Directory.Delete(root, true);
-    }
-
-    static void RunUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 600 && !done(); i++)
-        {
-            Headless.Step();
-            System.Threading.Thread.Sleep(5);
-        }
-        Assert.True(done());
-    }
-
-    static T Ask<T>(CSCmdType cmd, ProtoBuf.IExtensible body) where T : class
-    {
-        T answer = null;
-        HttpHelper.HandlerDelegate listener = msg => answer = msg.Body<T>();
-        HttpHelper.HH.AddListener(cmd + 1, listener);
-        HttpHelper.HH.SendMsg(cmd, body);
-        RunUntil(() => answer != null);
-        HttpHelper.HH.RemoveListener(cmd + 1, listener);
-        return answer;
+        TestGame.Remove(root);
     }
 
     [Fact]
     public void ARoleMadeOnTheServerRanksByTheWaveScoreItUploads()
     {
-        var role = Ask<CSCreateRoleRes>(CSCmdType.CS_CREATE_ROLE_REQ, new CSCreateRoleReq { Name = "Ann" });
+        var role = TestGame.Ask<CSCreateRoleRes>(CSCmdType.CS_CREATE_ROLE_REQ, new CSCreateRoleReq { Name = "Ann" });
         Assert.Equal("Ann", role.RoleData.Name);
         UserMgr.Instance.SetUID(role.RoleData.Uid);
         Assert.False(UserMgr.Instance.IsNewUser());
 
-        Ask<CSUploadScoreRes>(CSCmdType.CS_UPLOAD_SCORE_REQ,
+        TestGame.Ask<CSUploadScoreRes>(CSCmdType.CS_UPLOAD_SCORE_REQ,
             new CSUploadScoreReq { rank_type = (int)RankType.RT_WAVE, score = 500, wave_num = 7 });
-        var rank = Ask<CSQueryRankRes>(CSCmdType.CS_QUERY_RANK_REQ,
+        var rank = TestGame.Ask<CSQueryRankRes>(CSCmdType.CS_QUERY_RANK_REQ,
             new CSQueryRankReq { rank_type = (int)RankType.RT_ENDLESS, start = 1, end = 5 });
 
         Assert.Equal((int)RankType.RT_ENDLESS, rank.rank_type);
@@ -92,7 +64,7 @@ public class ServerTests : IDisposable
         string reply = null;
         HttpHelper.HH.SendGetMsg("?key=" + Uri.EscapeDataString("{\"cdkey\":\"GIFT1\"}"),
             (request, response) => reply = response.DataAsText, false, HttpConfig.CdKey_Get_URL);
-        RunUntil(() => reply != null);
+        TestGame.RunUntil(() => reply != null);
 
         var answer = (Dictionary<string, object>)Json.Decode(reply);
         Assert.NotEqual("0", answer["errno"].ToString());

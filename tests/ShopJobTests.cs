@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using Xunit;
 
 /// <summary>
@@ -12,39 +10,17 @@ using Xunit;
 /// </summary>
 public class ShopJobTests : IDisposable
 {
-    readonly string persistent = Path.Combine(Path.GetTempPath(), "shopjob-" + Guid.NewGuid().ToString("N"));
+    readonly string persistent = TestGame.TempFolder("shopjob");
 
     public void Dispose()
     {
-        if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
-    }
-
-    /// <summary>Runs the player on the script and returns its dumps.</summary>
-    string Play(params string[] lines)
-    {
-        DirectoryInfo repo = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(repo.FullName, "Game.sln"))) repo = repo.Parent;
-        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = repo.FullName, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
-        info.ArgumentList.Add(persistent);
-        using (Process p = Process.Start(info))
-        {
-            p.ErrorDataReceived += (s, e) => { };
-            p.BeginErrorReadLine();
-            p.StandardInput.Write("wait 300\n" + string.Join("\n", lines) + "\nquit\n");
-            p.StandardInput.Close();
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            Assert.Equal(0, p.ExitCode);
-            Assert.DoesNotContain("error:", output);
-            return output;
-        }
+        TestGame.Remove(persistent);
     }
 
     [Fact]
     public void BuyingAMedkitWithGoldSpendsItsPriceAndPutsTheMedkitInTheBackpack()
     {
-        string dump = Play(
+        string dump = TestGame.Play(persistent,
             "click MainMenu/base/btn_shop", "wait 30",
             "click Shop/left_tool/btn_item", "wait 5",
             "click Shop/right_tab/scroll/Grid/701/btn_dress", "wait 10",
@@ -62,7 +38,7 @@ public class ShopJobTests : IDisposable
     [Fact]
     public void APaidGiftGoesToTheSdkAndStaysUnbought()
     {
-        string dump = Play(
+        string dump = TestGame.Play(persistent,
             "click MainMenu/base/btn_shop", "wait 30",
             "click Shop/right_tab/scroll/Grid/703/btn_dress", "wait 10",
             "click Buy/Container/btn_yes", "wait 30",
@@ -79,7 +55,7 @@ public class ShopJobTests : IDisposable
     [Fact]
     public void UpgradingTheRifleSpendsItsGoldCostAndRaisesItsLevel()
     {
-        string dump = Play(
+        string dump = TestGame.Play(persistent,
             "click MainMenu/base/btn_weapon", "wait 30",
             "dump Storage/info/underInfo/price/lbl_num",
             "click Storage/info/underInfo/afterBuy/levelup/Ubtn_noob", "wait 10",
@@ -96,7 +72,7 @@ public class ShopJobTests : IDisposable
     [Fact]
     public void EquippingABoughtShotgunMakesItTheCarriedHeavyGun()
     {
-        string dump = Play(
+        string dump = TestGame.Play(persistent,
             "click MainMenu/base/btn_shop", "wait 30",
             "click Shop/left_tool/btn_weapon", "wait 5",
             "click Shop/right_tab/scroll/Grid/704/btn_dress", "wait 10",

@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public class SqliteMgrTests : IDisposable
 {
-    readonly string root = Path.Combine(Path.GetTempPath(), "sqlitemgr-" + Guid.NewGuid().ToString("N"));
+    readonly string root = TestGame.TempFolder("sqlitemgr");
     readonly SqliteMgr mgr;
 
     public SqliteMgrTests()
@@ -28,7 +28,7 @@ public class SqliteMgrTests : IDisposable
     public void Dispose()
     {
         mgr.Dispose();
-        Directory.Delete(root, true);
+        TestGame.Remove(root);
     }
 
     [Fact]

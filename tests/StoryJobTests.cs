@@ -1,6 +1,5 @@
 using System;
-using System.Diagnostics;
-using System.IO;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -12,35 +11,20 @@ using Xunit;
 /// </summary>
 public class StoryJobTests : IDisposable
 {
-    readonly string persistent = Path.Combine(Path.GetTempPath(), "storyjob-" + Guid.NewGuid().ToString("N"));
+    readonly string persistent = TestGame.TempFolder("storyjob");
 
     public void Dispose()
     {
-        if (Directory.Exists(persistent)) Directory.Delete(persistent, true);
+        TestGame.Remove(persistent);
     }
 
     /// <summary>Runs the player on the script, from the start to the level select's fight button, and returns its dumps.</summary>
     string Play(params string[] lines)
     {
-        DirectoryInfo repo = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(repo.FullName, "Game.sln"))) repo = repo.Parent;
-        var info = new ProcessStartInfo("dotnet") { WorkingDirectory = repo.FullName, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
-        info.ArgumentList.Add(persistent);
-        using (Process p = Process.Start(info))
-        {
-            p.ErrorDataReceived += (s, e) => { };
-            p.BeginErrorReadLine();
-            p.StandardInput.Write("wait 300\nclick MainMenu/Container/btn_story\nwait 60\ndump Level/ChapterInfo\n" +
-                "click Level/LevelInfo/btnBattle\n" + string.Join("\n", lines) + "\nquit\n");
-            p.StandardInput.Close();
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            Assert.Equal(0, p.ExitCode);
-            Assert.DoesNotContain("error:", output);
-            Assert.Contains("lblChapter label=\"Outpost\"", output);
-            return output;
-        }
+        string output = TestGame.Play(persistent, new[] { "click MainMenu/Container/btn_story", "wait 60", "dump Level/ChapterInfo",
+            "click Level/LevelInfo/btnBattle" }.Concat(lines).ToArray());
+        Assert.Contains("lblChapter label=\"Outpost\"", output);
+        return output;
     }
 
     [Fact]
