@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +14,7 @@ public class LocalStorageTests : IDisposable
 
     void Run()
     {
-        Headless.Init(Path.Combine(root, "Assets"), Path.Combine(root, "persistent"));
+        TestGame.Init(root);
     }
 
     [Fact]

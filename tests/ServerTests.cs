@@ -1,7 +1,6 @@
 extern alias server;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using BestHTTP;
 using BestHTTP.JSON;
 using Net;
@@ -23,7 +22,7 @@ public class ServerTests : IDisposable
 
     public ServerTests()
     {
-        Headless.Init(Path.Combine(root, "Assets"), Path.Combine(root, "persistent"));
+        TestGame.Init(root);
         gameServer = TestGame.StartServer();
         // The SDK reads the launch arguments the Android activity hands the game.
         new SdkSys();

@@ -20,7 +20,7 @@ public class SqliteMgrTests : IDisposable
         File.WriteAllText(Path.Combine(assets, "Database", "config.sql"),
             "CREATE TABLE ModelRes (id INTEGER PRIMARY KEY, name TEXT, resPath TEXT);\n" +
             "INSERT INTO ModelRes VALUES (1, 'hero', 'Prefabs/Actor/Player/Hero_1');\n");
-        Headless.Init(assets, Path.Combine(root, "persistent"));
+        TestGame.Init(root);
         mgr = new SqliteMgr(new GameObject("Client").AddComponent<SimpleSQLManager>());
         new ConfigDataHelper();
     }

@@ -34,6 +34,12 @@ static class TestGame
         if (Directory.Exists(folder)) Directory.Delete(folder, true);
     }
 
+    /// <summary>The engine reset on a temporary root: its Assets and persistent folders.</summary>
+    public static void Init(string root)
+    {
+        Headless.Init(Path.Combine(root, "Assets"), Path.Combine(root, "persistent"));
+    }
+
     /// <summary>The start as the player program makes it, on the persistent folder, up to the main menu.</summary>
     public static void Boot(string persistent)
     {
