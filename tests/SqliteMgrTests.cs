@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public class SqliteMgrTests : IDisposable
 {
-    readonly string root = Path.Combine(Path.GetTempPath(), "sqlitemgr-" + Guid.NewGuid().ToString("N"));
+    readonly string root = TestGame.TempFolder("sqlitemgr");
     readonly SqliteMgr mgr;
 
     public SqliteMgrTests()
@@ -20,7 +20,7 @@ public class SqliteMgrTests : IDisposable
         File.WriteAllText(Path.Combine(assets, "Database", "config.sql"),
             "CREATE TABLE ModelRes (id INTEGER PRIMARY KEY, name TEXT, resPath TEXT);\n" +
             "INSERT INTO ModelRes VALUES (1, 'hero', 'Prefabs/Actor/Player/Hero_1');\n");
-        Headless.Init(assets, Path.Combine(root, "persistent"));
+        TestGame.Init(root);
         mgr = new SqliteMgr(new GameObject("Client").AddComponent<SimpleSQLManager>());
         new ConfigDataHelper();
     }
@@ -28,7 +28,7 @@ public class SqliteMgrTests : IDisposable
     public void Dispose()
     {
         mgr.Dispose();
-        Directory.Delete(root, true);
+        TestGame.Remove(root);
     }
 
     [Fact]
