@@ -342,8 +342,8 @@ public class UIBattle : UIBase
             timeCount.transform.parent.gameObject.SetActive(false);
             endlessTime.transform.parent.gameObject.SetActive(true);
             lblLevelTarget.gameObject.SetActive(false);
-            gold.GetComponentInChildren<UILabel>().text = string.Empty;
             gold.SetActive(true);
+            gold.GetComponentInChildren<UILabel>().text = string.Empty;
             treasure.SetActive(true);
         }
         List<GunData> list = new List<GunData>();

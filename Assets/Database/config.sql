@@ -229,3 +229,19 @@ INSERT INTO Items VALUES (1201, 2, 'Shotgun S1', 'Where the shotgun''s parts dro
 -- PVP: the team match's robots for every score (weapon and model ids with their weights).
 INSERT INTO PVPMate (id, num, pointDowm, pointUp, pointDownAi, pointUpAi, hpDown, hpUp, damageDowm, damageUp, lvDowm, lvUp, aiId, gun, rolePolice, roleBandit) VALUES
  (1, 9, 0, 999999, 0, 300, 800, 1200, 20, 40, 1, 10, '1', '1101001:100', '200001:100', '200001:100');
+-- endless run: the waves of level 140101 (wave 1: one raider at each spare point; wave 2: two,
+-- the second one second later), the raider (a rifleman worth 100 points whose kill drops 20 gold)
+-- and the tasks counting entries into the run and its cleared waves
+INSERT INTO EnemyAttr VALUES (200140, 201, 1, 'Raider', 0, 1, 100, 10, 3.0, 1.5, '1101001', 1, 0, 0, 0, 1401, 100, 0, 10, 50, 'UI/Texture/Enemy/enemy_1', 0);
+INSERT INTO DropConfig VALUES (1401, 'Endless raider drop', 2, 0, 20, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+-- (DropConfig 1402: the reward for a run ended by the hero's death or the wave timer, once LevelAttr
+-- 140101's randomReward names it; with 0 there, those ends stop in LevelStorageComp.OnBattleVictory)
+INSERT INTO DropConfig VALUES (1402, 'Endless run reward', 2, 0, 50, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO LevelEndless (id, levelId, wave, round, enemyNumber, spawnDelay, enemy, birthPoint) VALUES
+ (1401011, 140101, 1, 1, 0, 0, '200140', 0),
+ (1401012, 140101, 1, 1, 0, 0, '200140', 1),
+ (1401013, 140101, 2, 1, 0, 0, '200140', 0),
+ (1401014, 140101, 2, 1, 0, 1, '200140', 1);
+INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
+ (107, 0, 0, 0, 2, 1, 107, 1, 'Join an endless run', 1, 1, 101, -1, 'EndlessUI', 107),
+ (108, 0, 0, 0, 2, 1, 7, 1, 'Reach wave 5 of an endless run', 1, 5, 101, -1, 'EndlessUI', 108);
