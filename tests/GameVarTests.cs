@@ -1,21 +1,20 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>GameVar: the game's named variables, kept in the (obscured) preferences across runs.</summary>
 public class GameVarTests : IDisposable
 {
-    readonly string root = Path.Combine(Path.GetTempPath(), "gamevar-" + Guid.NewGuid().ToString("N"));
+    readonly string root = TestGame.TempFolder("gamevar");
 
     public void Dispose()
     {
-        Directory.Delete(root, true);
+        TestGame.Remove(root);
     }
 
     void Run()
     {
-        Headless.Init(Path.Combine(root, "Assets"), Path.Combine(root, "persistent"));
+        TestGame.Init(root);
         GameVar.Start();
     }
 
