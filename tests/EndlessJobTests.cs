@@ -1,0 +1,99 @@
+extern alias server;
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The endless run from the endless screen's start button, on a storage where its story level
+/// 110103 is passed, with the stand-in game server taking the uploaded score.
+/// </summary>
+public class EndlessJobTests : IDisposable
+{
+    readonly string persistent = TestGame.TempFolder("endless");
+    readonly server::GameServer.Server gameServer;
+
+    public EndlessJobTests()
+    {
+        ForgetAccount();
+        gameServer = TestGame.StartServer();
+    }
+
+    public void Dispose()
+    {
+        Headless.Quit();
+        gameServer.Stop();
+        PlayerPrefs.DeleteAll();
+        ForgetAccount();
+        TestGame.Remove(persistent);
+    }
+
+    /// <summary>The account's singletons outlive Headless.Init (see ChallengeJobTests), and so does the endless screen's, which the run leaves open.</summary>
+    static void ForgetAccount()
+    {
+        foreach (Type t in new[] { typeof(LocalStorageMgr), typeof(CurrencyMgr), typeof(GunMgr), typeof(ItemMgr), typeof(RoleMgr), typeof(ExpLevelMgr), typeof(LevelPatternMgr), typeof(UserMgr), typeof(EndlessMgr) })
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                if (f.FieldType == t) f.SetValue(null, null);
+            }
+        }
+    }
+
+    static Transform Ui(string path)
+    {
+        Transform t = UIRoot.list[0].transform.Find(path);
+        return t != null && t.gameObject.activeInHierarchy ? t : null;
+    }
+
+    static string Label(string path)
+    {
+        return Ui(path).GetComponent<UILabel>().text;
+    }
+
+    static void Click(string path)
+    {
+        Assert.True(UICamera.Click(Ui(path).gameObject));
+    }
+
+    [Fact]
+    public void StartRunsWavesWhoseKillsScoreAndQuittingUploadsTheRunToTheRanking()
+    {
+        TestGame.Boot(persistent);
+        LevelPatternMgr.Instance.UnLockLevelByLevelID(110103);
+        LevelPatternMgr.Instance.SetLevelData(110103, 1, 0, 0, 1);
+        Headless.Quit();
+        ForgetAccount();
+        TestGame.Boot(persistent);
+        UserMgr.Instance.SetUID(0);
+        Click("MainMenu(Clone)/Container/btn_athletics");
+        TestGame.RunUntil(() => Ui("ChangeName(Clone)/btnYes") != null);
+        Click("ChangeName(Clone)/btnYes");
+        TestGame.RunUntil(() => !UserMgr.Instance.IsNewUser());
+        Click("MainMenu(Clone)/Container/btn_athletics");
+        TestGame.RunUntil(() => Ui("Endless(Clone)") != null);
+        float gold = CurrencyMgr.Instance.Gold;
+
+        // Wave 1's two raiders fall to the hero's fire, each dropping 20 gold, then wave 2 comes.
+        Click("Endless(Clone)/Rank/btn_start");
+        for (int i = 0; i < 1200 && (Ui("Battle(Clone)/EndlessHint/wave") == null || Label("Battle(Clone)/EndlessHint/wave") != "第2波"); i++) Headless.Step();
+        Assert.Equal("第2波", Label("Battle(Clone)/EndlessHint/wave"));
+        Assert.Equal(gold + 40, (float)CurrencyMgr.Instance.Gold);
+        string score = Label("Battle(Clone)/lastScore/Label");
+        Assert.Equal("300", score);
+        Assert.Equal(score, Label("Battle(Clone)/highScore/Label"));
+
+        // Quitting from the settings ends the run: its score is shown and uploaded with the best
+        // wave cleared, and the exit goes back to the endless screen, whose ranking comes from the server.
+        Click("Battle(Clone)/btn_setting");
+        TestGame.RunUntil(() => Ui("Setting(Clone)/Container/btn_clear") != null);
+        Click("Setting(Clone)/Container/btn_clear");
+        TestGame.RunUntil(() => Ui("LevelClearance(Clone)/success/score/Label") != null);
+        Assert.Equal(score, Label("LevelClearance(Clone)/success/score/Label"));
+        Click("LevelClearance(Clone)/success/btns/exit");
+        TestGame.RunUntil(() => Ui("Endless(Clone)/Rank/rank/rank1/score") != null);
+        Assert.Equal((string)UserMgr.Instance.GetNickName(), Label("Endless(Clone)/Rank/rank/rank1/name"));
+        Assert.Equal("1", Label("Endless(Clone)/Rank/rank/rank1/wave"));
+        Assert.Equal(score, Label("Endless(Clone)/Rank/rank/rank1/score"));
+    }
+}
