@@ -1,5 +1,3 @@
-extern alias server;
-using System;
 using System.Linq;
 using rallario;
 using UnityEngine;
@@ -11,60 +9,18 @@ using Xunit;
 /// the stand-in server started in-process): the match, the battle of level 160101 with its view,
 /// the kills, and the end.
 /// </summary>
-public class ArenaJobTests : IDisposable
+public class ArenaJobTests : PvpAccountTests
 {
-    readonly string persistent = TestGame.TempFolder("arena");
-    readonly server::GameServer.Server gameServer;
-    // The storage singletons outlive Headless.Init: the uid, the name and the level state are given back.
-    readonly StorageModel uid = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_UID);
-    readonly StorageModel nick = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_NickName);
-    readonly string uidBefore, nickBefore;
-    int? depotBefore; // -1: no record before
-    readonly StorageLevelModel levels = LocalStorageMgr.Instance.GetLocalData<StorageLevelModel>(GoodsFactory.Types.TFire_LEVEL);
-    const int Depot = 110103; // LevelAttr 160101 (the arena) unlocks when this level is passed
+    public ArenaJobTests() : base("arena") { }
 
-    public ArenaJobTests()
-    {
-        gameServer = TestGame.StartServer();
-        uidBefore = uid.SaveValue;
-        nickBefore = nick.SaveValue;
-    }
-
-    public void Dispose()
-    {
-        Headless.Quit();
-        gameServer.Stop();
-        uid.SaveValue = uidBefore;
-        nick.SaveValue = nickBefore;
-        if (depotBefore >= 0) LevelPatternMgr.Instance.SetLevelData(Depot, 0, 0, 0, depotBefore.Value);
-        if (depotBefore == -1)
-        {
-            levels.Datas.Remove(levels.GetLocalData(Depot));
-            levels.SaveCount = levels.SaveCount - 1;
-            levels.Save();
-        }
-        TestGame.Remove(persistent);
-    }
-
-    static T Shown<T>() where T : Component
-    {
-        T found = UnityEngine.Object.FindObjectOfType<T>();
-        return found != null && found.gameObject.activeInHierarchy ? found : null;
-    }
-
-    /// <summary>A start that passes the depot, the next start with a role made on the server, up to the lobby.</summary>
+    /// <summary>A start that passes the depot, then the player's own role made on the server, up to the lobby.</summary>
     UIPVPRank Lobby()
     {
-        TestGame.Boot(persistent);
-        depotBefore = levels.GetLocalData(Depot) == null ? -1 : (int)levels.GetLocalData(Depot).levelState;
-        LevelPatternMgr.Instance.UnLockLevelByLevelID(Depot);
-        LevelPatternMgr.Instance.SetLevelData(Depot, 0, 0, 0, 1);
-        Headless.Quit();
-        TestGame.Boot(persistent);
+        Start(true);
         UserMgr.Instance.SetUID(0);
         UserMgr.Instance.SetUID(TestGame.Ask<CSCreateRoleRes>(CSCmdType.CS_CREATE_ROLE_REQ, new CSCreateRoleReq { Name = "Me" }).RoleData.Uid);
         UserMgr.Instance.SetNickName("Me");
-        UICamera.Click(HallSys.Instance.GetUIMainMenu().transform.Find("Container/btn_pvp").gameObject);
+        UICamera.Click(Menu("Container/btn_pvp"));
         return TestGame.RunUntil(() => Shown<UIPVPRank>());
     }
 

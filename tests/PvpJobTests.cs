@@ -7,14 +7,13 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The main menu's PVP button as the player program starts the game, against the stand-in server
-/// started in-process: the lock, the name of a new user, the lobby's ranking and a match.
+/// The PVP tests' account: the stand-in server started in-process, and the storage singletons,
+/// which outlive Headless.Init, given back their uid, name and depot state at the end.
 /// </summary>
-public class PvpJobTests : IDisposable
+public abstract class PvpAccountTests : IDisposable
 {
-    readonly string persistent = TestGame.TempFolder("pvp");
+    protected readonly string persistent;
     readonly server::GameServer.Server gameServer;
-    // The storage singletons outlive Headless.Init: the uid, the name and the level state are given back.
     readonly StorageModel uid = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_UID);
     readonly StorageModel nick = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_NickName);
     readonly string uidBefore, nickBefore;
@@ -22,19 +21,16 @@ public class PvpJobTests : IDisposable
     readonly StorageLevelModel levels = LocalStorageMgr.Instance.GetLocalData<StorageLevelModel>(GoodsFactory.Types.TFire_LEVEL);
     const int Depot = 110103; // LevelAttr 160101 (the arena) unlocks when this level is passed
 
-    public PvpJobTests()
+    protected PvpAccountTests(string name)
     {
+        persistent = TestGame.TempFolder(name);
         gameServer = TestGame.StartServer();
         uidBefore = uid.SaveValue;
         nickBefore = nick.SaveValue;
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
-        // The screens' managers outlive the world: the screens left open are closed as a player does.
-        if (Shown<UIScoreRank>() != null) UICamera.Click(Shown<UIScoreRank>().btnClose);
-        if (Shown<UIPVPRank>() != null) UICamera.Click(Shown<UIPVPRank>().transform.Find("Top/return").gameObject);
-        if (Shown<UIMatching>() != null) TestGame.RunUntil(() => Shown<UIMatching>() == null ? "closed" : null);
         Headless.Quit();
         gameServer.Stop();
         uid.SaveValue = uidBefore;
@@ -50,7 +46,7 @@ public class PvpJobTests : IDisposable
     }
 
     /// <summary>A start that leaves the depot passed or not, then the next start, up to the main menu.</summary>
-    void Start(bool depotPassed)
+    protected void Start(bool depotPassed)
     {
         TestGame.Boot(persistent);
         if (!depotBefore.HasValue) depotBefore = levels.GetLocalData(Depot) == null ? -1 : (int)levels.GetLocalData(Depot).levelState;
@@ -60,15 +56,33 @@ public class PvpJobTests : IDisposable
         TestGame.Boot(persistent);
     }
 
-    static T Shown<T>() where T : Component
+    protected static T Shown<T>() where T : Component
     {
         T found = UnityEngine.Object.FindObjectOfType<T>();
         return found != null && found.gameObject.activeInHierarchy ? found : null;
     }
 
-    static GameObject Menu(string path)
+    protected static GameObject Menu(string path)
     {
         return HallSys.Instance.GetUIMainMenu().transform.Find(path).gameObject;
+    }
+}
+
+/// <summary>
+/// The main menu's PVP button as the player program starts the game, against the stand-in server
+/// started in-process: the lock, the name of a new user, the lobby's ranking and a match.
+/// </summary>
+public class PvpJobTests : PvpAccountTests
+{
+    public PvpJobTests() : base("pvp") { }
+
+    public override void Dispose()
+    {
+        // The screens' managers outlive the world: the screens left open are closed as a player does.
+        if (Shown<UIScoreRank>() != null) UICamera.Click(Shown<UIScoreRank>().btnClose);
+        if (Shown<UIPVPRank>() != null) UICamera.Click(Shown<UIPVPRank>().transform.Find("Top/return").gameObject);
+        if (Shown<UIMatching>() != null) TestGame.RunUntil(() => Shown<UIMatching>() == null ? "closed" : null);
+        base.Dispose();
     }
 
     /// <summary>A role made, scored and matched on the server through the game's packets.</summary>
