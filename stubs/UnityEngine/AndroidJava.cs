@@ -90,7 +90,6 @@ namespace UnityEngine
         /// <summary>Queues the SDK's answer to the requests the game waits on.</summary>
         static void Answer(string methodName, object[] args)
         {
-            EngineHooks.CheckWorld();
             switch (methodName)
             {
                 case "pay": s_Answers.Add("pay|" + Arg(args, 0) + "|0|0|none|1"); break;

@@ -35,6 +35,7 @@ namespace UnityEngine
         internal static Action FrameStart;
         internal static Action FixedStep;
         internal static Action FrameEnd;
+        internal static Action WorldReset;
 
         public static void Init(string assetsPath, string persistentDataPath)
         {
@@ -50,6 +51,7 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             lock (s_LogLock) Log.Clear();
             QuitRequested = false;
+            if (WorldReset != null) WorldReset();
         }
 
         public static void RunFrames(int n)

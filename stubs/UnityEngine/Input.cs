@@ -29,13 +29,11 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key)
         {
-            EngineHooks.CheckWorld();
             if (s_Held.Add(key)) s_PendingDown.Add(key);
         }
 
         public static void ReleaseKey(KeyCode key)
         {
-            EngineHooks.CheckWorld();
             if (s_Held.Remove(key)) s_PendingUp.Add(key);
         }
 

@@ -76,7 +76,6 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            EngineHooks.CheckWorld();
             var op = new AsyncOperation();
             s_Pending.Add(new KeyValuePair<string, AsyncOperation>(sceneName, op));
             return op;
