@@ -10,7 +10,7 @@ public class SignMgr
     public int dayIndex;
 
     private StorageModel LocalSignDay;  //本地存储的签到数据
-    protected DateTime today;  //服务端下发的
+    protected static DateTime today;  //服务端下发的
 
 	public static SignMgr Instance
 	{
@@ -85,6 +85,7 @@ public class SignMgr
     public void SetToday(DateTime d)
     {
         today = d;
+        if (sign != null) sign.ShowToday();
     }
 
     public DateTime GetToday()

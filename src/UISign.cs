@@ -58,17 +58,21 @@ public class UISign : UIBase
             }
         }
 
-        today = SignMgr.Instance.GetToday();
-        // Both the saved value and this check use the "d" short-date format, so a claim made today
-        // shows the done state.
-        if (today.ToString("d") == lastTime)
-        {
-            btnDone.gameObject.SetActive(true);
-            btnGetAward.gameObject.SetActive(false);
-        }
+        ShowToday();
 
         UIHelper.AddClickCallbackSelf(btnClose.transform, CloseUI);
         UIHelper.AddClickCallbackSelf(btnGetAward.transform, GetAward);
+    }
+
+    /// <summary>The claim or the done state for today; run again when the server's date arrives.</summary>
+    public void ShowToday()
+    {
+        today = SignMgr.Instance.GetToday();
+        // Both the saved value and this check use the "d" short-date format, so a claim made today
+        // shows the done state.
+        bool done = today.ToString("d") == lastTime;
+        btnDone.gameObject.SetActive(done);
+        btnGetAward.gameObject.SetActive(!done);
     }
 
     private void Start()

@@ -125,7 +125,7 @@ public class HallJobTests : IDisposable
     public void SigningInPaysTheDaysRewardOnceADay()
     {
         Transform menu = Boot();
-        float gold = (float)CurrencyMgr.Instance.Gold;
+        float gold = (float)CurrencyMgr.Instance.Gold, diamond = (float)CurrencyMgr.Instance.Diamond;
         StorageModel day = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_SignDay);
         StorageModel time = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_SignTime);
         string dayBefore = day.SaveValue, timeBefore = time.SaveValue;
@@ -141,16 +141,29 @@ public class HallJobTests : IDisposable
             Assert.False(Shown(sign, "Container/btn_enter"));
             Assert.True(Shown(sign, "Container/reward1/get"));
             Assert.Equal("1", day.SaveValue);
+            // Saved for the server's day (this machine's).
+            Assert.Equal(DateTime.Now.ToString("d"), time.SaveValue);
 
             Click(sign, "Container/btn_close");
             Click(menu, "GiftGrid/btn_sign");
             sign = TestGame.RunUntil(() => SignMgr.Instance.sign).transform;
             Assert.True(Shown(sign, "Container/btn_done"));
             Assert.False(Shown(sign, "Container/btn_enter"));
+
+            // The claim set back a day: the next open offers day 2, reward 402 (10 diamonds).
+            time.SaveValue = DateTime.Parse(time.SaveValue).AddDays(-1).ToString("d");
+            time.Save();
+            Click(sign, "Container/btn_close");
+            Click(menu, "GiftGrid/btn_sign");
+            sign = TestGame.RunUntil(() => SignMgr.Instance.sign).transform;
+            Click(sign, "Container/btn_enter");
+            Assert.Equal(diamond + 10, (float)CurrencyMgr.Instance.Diamond);
+            Assert.Equal("2", day.SaveValue);
         }
         finally
         {
             CurrencyMgr.Instance.UseGold((float)CurrencyMgr.Instance.Gold - gold);
+            CurrencyMgr.Instance.UseDiamond((float)CurrencyMgr.Instance.Diamond - diamond);
             day.SaveValue = dayBefore;
             day.Save();
             time.SaveValue = timeBefore;
