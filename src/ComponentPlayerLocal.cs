@@ -43,14 +43,23 @@ public class ComponentPlayerLocal : ComponentPlayer
         Controls.FireUpDelegate = ActionEndFire;
 
         Owner.BlackBoard.ActionHandler += HandleAction;
+        Messenger.AddListener<bool>("MSG_LEVEL_CLEARANCE", OnLevelClearance);
+    }
+
+    /// <summary>The level has ended: the agent stops (the auto-fire with it) and lets go of the trigger.</summary>
+    void OnLevelClearance(bool success)
+    {
+        Owner.BlackBoard.Stop = true;
+        ActionEndFire();
     }
 
     /// <summary>
-    /// Sent when the agent is spawned or revived: the locally owned one takes the battle screen's
-    /// controls and the camera.
+    /// Sent when the agent is spawned or revived (a lost level's relive): it moves again, and the
+    /// locally owned one takes the battle screen's controls and the camera.
     /// </summary>
     void Activate()
     {
+        Owner.BlackBoard.Stop = false;
         if (!Owner.IsOwner)
             return;
 
@@ -72,6 +81,7 @@ public class ComponentPlayerLocal : ComponentPlayer
 
     void OnDestroy()
     {
+        Messenger.RemoveListener<bool>("MSG_LEVEL_CLEARANCE", OnLevelClearance);
         if ((object)Player.LocalInstance == this)
         {
             Player.LocalInstance = null;

@@ -111,6 +111,8 @@ public class EndlessComp : ModeCompBase
 		/// </summary>
 		private void UpdateScore (bool isBool)
 		{
+				// The run has ended: a kill after it (by a shot still in flight) scores and earns nothing.
+				Messenger.RemoveListener<Agent,AgentActionDeath> ("MSG_ENEMY_DEATH", OnDeathHandle);
 				//关卡结束时判断是否需要替换本地得分
 				if (LastScore > MaxScore) {
 						MaxScore = LastScore;
@@ -261,7 +263,7 @@ public class EndlessComp : ModeCompBase
 
 								// goldNum is the running total for the run, so the gold label
 								// shows cumulative gold.
-								Client.StartMonoCoroutine (PlayGoldCollect (pos, goldNum));
+								BattleMgr.Ins.uiBattle.StartCoroutine (PlayGoldCollect (pos, goldNum));
 						}
 				}
 		}

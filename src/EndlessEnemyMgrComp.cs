@@ -58,6 +58,7 @@ public class EndlessEnemyMgrComp : ModeCompBase
         DataStatistics.StatisticsEndlessEnemyBatchState(curWave, EnemyBatchState.Born);
         GenerateEnemys();
         Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
+        Messenger.AddListener<bool>("MSG_LEVEL_CLEARANCE", onMSG_LEVEL_CLEARANCE);
         UnityEngine.Random.seed = (int)Time.time;
         BattleMgr.Ins.SetEndlessWave(curWave);
         endlessComp = levelSys.GetPlayMode().GetComponent<EndlessClearanceComp>(ModeComponentType.COMP_CLEARANCE);
@@ -67,6 +68,7 @@ public class EndlessEnemyMgrComp : ModeCompBase
     public override void Uninitialize()
     {
         Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", onMSG_ENEMY_DEATH);
+        Messenger.RemoveListener<bool>("MSG_LEVEL_CLEARANCE", onMSG_LEVEL_CLEARANCE);
         for (int i = 0; i < routines.Count; ++i)
         {
             Client.StopMonoCoroutine(routines[i]);
@@ -83,6 +85,12 @@ public class EndlessEnemyMgrComp : ModeCompBase
     public bool IsAllEnemyDie()
     {
         return waveLessConfigs.Count == 0 && levelSys.IsAllEnemyDied() && enemyCount == 0;
+    }
+
+    // The run has ended: no next wave comes.
+    private void onMSG_LEVEL_CLEARANCE(bool bSucc)
+    {
+        elapse.End();
     }
 
     private void onMSG_ENEMY_DEATH(Agent enemy, AgentActionDeath info)

@@ -90,8 +90,12 @@ public class EndlessJobTests : IDisposable
         Click("Setting(Clone)/Container/btn_clear");
         TestGame.RunUntil(() => Ui("LevelClearance(Clone)/success/score/Label") != null);
         Assert.Equal(score, Label("LevelClearance(Clone)/success/score/Label"));
+        // Behind the end screen the level no longer fires, scores or earns.
+        Headless.RunFrames(600);
+        Assert.Equal(gold + 40, (float)CurrencyMgr.Instance.Gold);
         Click("LevelClearance(Clone)/success/btns/exit");
         TestGame.RunUntil(() => Ui("Endless(Clone)/Rank/rank/rank1/score") != null);
+        Assert.Equal(score, Label("Endless(Clone)/show/highest/score"));
         Assert.Equal((string)UserMgr.Instance.GetNickName(), Label("Endless(Clone)/Rank/rank/rank1/name"));
         Assert.Equal("1", Label("Endless(Clone)/Rank/rank/rank1/wave"));
         Assert.Equal(score, Label("Endless(Clone)/Rank/rank/rank1/score"));
