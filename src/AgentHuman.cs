@@ -220,6 +220,7 @@ public class AgentHuman : Agent
         WorldState.SetProperty(PropertyKey.AheadOfEnemy, false);
         WorldState.SetProperty(PropertyKey.EnemyLookingAtMe, false);
         WorldState.SetProperty(PropertyKey.InWeaponRange, false);
+        WorldState.SetProperty(PropertyKey.FightBack, false);
 
         BlackBoard.DontUpdate = true;
     }

@@ -251,3 +251,11 @@ INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initS
 -- Arena battle: the lobby's second map (the death corridor), played in the arena's scene.
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
  (160102, 3, 1, 1, 'Level_3', 'level_160102', 'Death corridor', 'UI/Texture/Level/icon_160102', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
+-- Arena shop: the honour shop's packages as the server sells them (ids of its packages).
+INSERT INTO HonorShop (id, name, objectFrame, pic, goodsType) VALUES
+ (1, 'Gold', '', 'UI/Texture/jinbi', 1),
+ (2, 'Medkit', '', 'UI/Texture/Item/item_1002', 1),
+ (3, 'Diamonds', '', 'UI/Texture/zuanshi', 1);
+-- Arena score match: the task a grade-up counts for (TaskMgr sets the new PVPGrad id, 9).
+INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
+ (1602, 0, 0, 0, 2, 1, 9, 1, 'Reach the Silver grade in the arena', 1, 2, 101, -1, 'PVPMatchingUI', 27);
