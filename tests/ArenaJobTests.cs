@@ -13,6 +13,17 @@ public class ArenaJobTests : PvpAccountTests
 {
     public ArenaJobTests() : base("arena") { }
 
+    public override void Dispose()
+    {
+        // The battle is left as a player leaves it, back to the lobby and the hall, so the next battle starts afresh.
+        if (Shown<UIPVPClearance>() != null)
+        {
+            UICamera.Click(Shown<UIPVPClearance>().goReturn);
+            UICamera.Click(TestGame.RunUntil(() => Shown<UIPVPRank>()).transform.Find("Top/return").gameObject);
+        }
+        base.Dispose();
+    }
+
     /// <summary>A start that passes the depot, then the player's own role made on the server, up to the lobby.</summary>
     UIPVPRank Lobby()
     {
@@ -22,6 +33,30 @@ public class ArenaJobTests : PvpAccountTests
         UserMgr.Instance.SetNickName("Me");
         UICamera.Click(Menu("Container/btn_pvp"));
         return TestGame.RunUntil(() => Shown<UIPVPRank>());
+    }
+
+    [Fact]
+    public void AScoreMatchFightsTheServersFightersToItsScoreAndTheGradeUpWindow()
+    {
+        UIPVPRank lobby = Lobby();
+        // The role stands 5 below Silver (100), on the server and in its own record.
+        TestGame.Ask<CSUploadScoreRes>(CSCmdType.CS_UPLOAD_SCORE_REQ, new CSUploadScoreReq { rank_type = (int)RankType.RT_PVP, score = 95 });
+        StorageAthleticsData record = LocalStorageMgr.Instance.GetLocalData<StorageAthleticsModel>(GoodsFactory.Types.TFire_Athletics)
+            .GetLocalData(StorageAthleticsModel.AthleticsMode.ScoreMode);
+        record.Score = 95;
+        UICamera.Click(lobby.transform.Find("CenterContain/btnBattle").gameObject);
+        for (int i = 0; i < 3000 && Shown<UIPVPBattleInfo>() == null; i++) Headless.Step();
+        TestGame.RunUntil(() => Shown<UIPVPBattleInfo>());
+        Assert.Equal(10, PVPBattleMgr.Instance.polices.Count + PVPBattleMgr.Instance.bandits.Count);
+
+        // The clearance shows the score the server gave; the record takes the server's total, past Silver's bound.
+        for (int i = 0; i < 15000 && Shown<UIPVPClearance>() == null; i++) Headless.Step();
+        UIPVPClearance end = TestGame.RunUntil(() => Shown<UIPVPClearance>());
+        int total = TestGame.Ask<CSQueryRankRes>(CSCmdType.CS_QUERY_RANK_REQ, new CSQueryRankReq { rank_type = (int)RankType.RT_PVP, start = 1, end = 1 }).my_rank.score;
+        Assert.Equal("积分       +" + (total - 95), end.lblScore.text);
+        Assert.Equal(total, (int)record.Score);
+        UIPVPUpRand up = TestGame.RunUntil(() => Shown<UIPVPUpRand>());
+        Assert.Equal("grad_2", up.textTure.mainTexture.name);
     }
 
     [Fact]
@@ -59,5 +94,8 @@ public class ArenaJobTests : PvpAccountTests
         Assert.Equal(fight.totalBanditKill.ToString(), end.lblBanditKill.text);
         Assert.Equal(fight.IsOwnWin, end.goSuccess.activeSelf);
         Assert.Equal(battlesBefore + 1, (int)team.TotalBattle);
+        // The stopped robots stay quiet.
+        Headless.RunFrames(60);
+        Assert.DoesNotContain(Headless.Log, line => line.StartsWith("Exception"));
     }
 }

@@ -79,9 +79,13 @@ public class PvpJobTests : PvpAccountTests
     public override void Dispose()
     {
         // The screens' managers outlive the world: the screens left open are closed as a player does.
+        if (Shown<UIMatching>() != null)
+        {
+            UICamera.Click(Shown<UIMatching>().transform.Find("Button").gameObject);
+            TestGame.RunUntil(() => Shown<UIPVPRank>());
+        }
         if (Shown<UIScoreRank>() != null) UICamera.Click(Shown<UIScoreRank>().btnClose);
         if (Shown<UIPVPRank>() != null) UICamera.Click(Shown<UIPVPRank>().transform.Find("Top/return").gameObject);
-        if (Shown<UIMatching>() != null) TestGame.RunUntil(() => Shown<UIMatching>() == null ? "closed" : null);
         base.Dispose();
     }
 
@@ -164,9 +168,12 @@ public class PvpJobTests : PvpAccountTests
         UICamera.Click(lobby.transform.Find("CenterContain/btnBattle").gameObject);
         UIMatching matching = TestGame.RunUntil(() => Shown<UIMatching>());
 
+        // The player first, with the server's nine fighters: the rival who waits on the other side.
         Transform grid = matching.transform.Find("Grid");
         Assert.Equal("Me", TestGame.Label(grid.GetChild(0), "lbl_name"));
-        Assert.Equal(new[] { "Me", "Rival" }, PVPMatchingMgr.Instance.joinList.Select(p => p.NickName));
+        var join = PVPMatchingMgr.Instance.joinList;
+        Assert.Equal(10, join.Count);
+        Assert.Contains(join, p => p.NickName == "Rival" && p.TeamType != join[0].TeamType);
     }
 
     [Fact]
@@ -178,8 +185,37 @@ public class PvpJobTests : PvpAccountTests
         Assert.Equal("Bronze", TestGame.Label(award, "rank/rank"));
         Assert.Equal("300", TestGame.Label(award, "rank/next_exp"));
 
+        // Bronze's reward, 1000 gold, comes once.
+        float gold = (float)CurrencyMgr.Instance.Gold;
         UICamera.Click(award.transform.Find("btn_get").gameObject);
         TestGame.RunUntil(() => award.transform.Find("btn_had").gameObject.activeSelf ? award : null);
         Assert.False(award.transform.Find("btn_get").gameObject.activeSelf);
+        Assert.Equal(gold + 1000, (float)CurrencyMgr.Instance.Gold);
+        Assert.Empty(TestGame.Ask<CSGetScoreRewardRes>(CSCmdType.CS_GET_SCORE_REWARD_REQ, new CSGetScoreRewardReq()).goods_info_list);
+        Headless.RunFrames(2);
+        Assert.Equal(gold + 1000, (float)CurrencyMgr.Instance.Gold);
+    }
+
+    [Fact]
+    public void TheHonourShopSellsForTheHonourAFightEarnedAndRefusesBeyondIt()
+    {
+        UIPVPRank lobby = Lobby();
+        int score = TestGame.Ask<CSEndFightRes>(CSCmdType.CS_END_FIGHT_REQ, new CSEndFightReq { is_victory = true, kill_num = 3 }).score;
+        UICamera.Click(lobby.transform.Find("RightContain/btnHonorShop").gameObject);
+        UIHonorShop shop = TestGame.RunUntil(() => Shown<UIHonorShop>());
+        Assert.Equal(score.ToString(), shop.myHonorNum.text);
+        Assert.Equal(new[] { "Gold*500", "Medkit*2", "Diamonds*100" }, new[] { "1", "2", "3" }.Select(id => TestGame.Label(shop, "scroll/grid/" + id + "/name")));
+
+        // The medkits (100 honour) are sold; the diamonds (1000) are refused.
+        int medkits = ItemMgr.Instance.GetItemNum(1002);
+        UICamera.Click(shop.transform.Find("scroll/grid/2/btn_buy").gameObject);
+        TestGame.RunUntil(() => ItemMgr.Instance.GetItemNum(1002) == medkits + 2);
+        Assert.Equal((score - 100).ToString(), shop.myHonorNum.text);
+        float diamonds = (float)CurrencyMgr.Instance.Diamond;
+        UICamera.Click(shop.transform.Find("scroll/grid/3/btn_buy").gameObject);
+        UITip tip = TestGame.RunUntil(() => Shown<UITip>());
+        Assert.Equal("荣誉币不足", TestGame.Label(tip, "show/Label"));
+        Assert.Equal((score - 100).ToString(), shop.myHonorNum.text);
+        Assert.Equal(diamonds, (float)CurrencyMgr.Instance.Diamond);
     }
 }
