@@ -16,10 +16,12 @@ public class UIBase : MonoBehaviour
     bool closed = false;
 
     /// <summary>
-    /// Called once after the window is made: it goes under the UI root, where NGUI draws it.
+    /// Called once after the window is made: it goes under the UI root, where NGUI draws it, named
+    /// as its prefab, so "Client/UI Root/&lt;name&gt;" paths and CloseUI(name) find it.
     /// </summary>
     public void Init()
     {
+        name = name.Replace("(Clone)", "");
         if (GetComponent<UIRoot>() == null && UIRoot.list.Count > 0)
         {
             UnGfx.Attach(UIRoot.list[0].transform, transform);

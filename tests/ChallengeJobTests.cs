@@ -86,18 +86,18 @@ public class ChallengeJobTests : IDisposable
     public void ALockedModeShowsWhichLevelUnlocksItAndOpensNothing()
     {
         Start(false, 110102, 110103);
-        Assert.NotNull(Find("MainMenu(Clone)/Container/btn_challenge/lock"));
+        Assert.NotNull(Find("MainMenu/Container/btn_challenge/lock"));
 
-        Click("MainMenu(Clone)/Container/btn_challenge");
+        Click("MainMenu/Container/btn_challenge");
         Headless.RunFrames(5);
-        Assert.Equal("通关Bridge解锁", Label("Tip(Clone)/show/Label"));
-        Click("MainMenu(Clone)/Container/btn_athletics");
+        Assert.Equal("通关Bridge解锁", Label("Tip/show/Label"));
+        Click("MainMenu/Container/btn_athletics");
         Headless.RunFrames(30);
-        Assert.Equal("通关Depot解锁", Label("Tip(Clone)/show/Label"));
-        Assert.Null(Find("Challenge(Clone)"));
-        Assert.Null(Find("Endless(Clone)"));
-        Assert.Null(Find("ChangeName(Clone)"));
-        Assert.NotNull(Find("MainMenu(Clone)"));
+        Assert.Equal("通关Depot解锁", Label("Tip/show/Label"));
+        Assert.Null(Find("Challenge"));
+        Assert.Null(Find("Endless"));
+        Assert.Null(Find("ChangeName"));
+        Assert.NotNull(Find("MainMenu"));
     }
 
     [Fact]
@@ -121,11 +121,11 @@ public class ChallengeJobTests : IDisposable
         Start(true, 110103);
         UserMgr.Instance.SetUID(0);
 
-        Click("MainMenu(Clone)/Container/btn_athletics");
-        TestGame.RunUntil(() => Find("ChangeName(Clone)") != null);
-        string name = Find("ChangeName(Clone)/iptName").GetComponent<UIInput>().value;
+        Click("MainMenu/Container/btn_athletics");
+        TestGame.RunUntil(() => Find("ChangeName") != null);
+        string name = Find("ChangeName/iptName").GetComponent<UIInput>().value;
         Assert.StartsWith("Player", name);
-        Click("ChangeName(Clone)/btnYes");
+        Click("ChangeName/btnYes");
         TestGame.RunUntil(() => !UserMgr.Instance.IsNewUser());
         Assert.Equal(name, (string)UserMgr.Instance.GetNickName());
 
@@ -136,13 +136,13 @@ public class ChallengeJobTests : IDisposable
         HttpHelper.HH.SendMsg(CSCmdType.CS_UPLOAD_SCORE_REQ, new CSUploadScoreReq { rank_type = (int)RankType.RT_WAVE, score = 900, wave_num = 6 });
         TestGame.RunUntil(() => uploaded);
         HttpHelper.HH.RemoveListener(CSCmdType.CS_UPLOAD_SCORE_RES, onUpload);
-        Click("MainMenu(Clone)/Container/btn_athletics");
-        TestGame.RunUntil(() => Find("Endless(Clone)") != null);
-        Assert.Null(Find("MainMenu(Clone)"));
-        Assert.Equal(name, Label("Endless(Clone)/Rank/rank/rank1/name"));
-        Assert.Equal("6", Label("Endless(Clone)/Rank/rank/rank1/wave"));
-        Assert.Equal("900", Label("Endless(Clone)/Rank/rank/rank1/score"));
-        Assert.Null(Find("Endless(Clone)/Rank/rank/rank2/name"));
-        Assert.Equal("1", Label("Endless(Clone)/Rank/rank/myrank/rank"));
+        Click("MainMenu/Container/btn_athletics");
+        TestGame.RunUntil(() => Find("Endless") != null);
+        Assert.Null(Find("MainMenu"));
+        Assert.Equal(name, Label("Endless/Rank/rank/rank1/name"));
+        Assert.Equal("6", Label("Endless/Rank/rank/rank1/wave"));
+        Assert.Equal("900", Label("Endless/Rank/rank/rank1/score"));
+        Assert.Null(Find("Endless/Rank/rank/rank2/name"));
+        Assert.Equal("1", Label("Endless/Rank/rank/myrank/rank"));
     }
 }

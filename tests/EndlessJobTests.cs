@@ -66,34 +66,34 @@ public class EndlessJobTests : IDisposable
         ForgetAccount();
         TestGame.Boot(persistent);
         UserMgr.Instance.SetUID(0);
-        Click("MainMenu(Clone)/Container/btn_athletics");
-        TestGame.RunUntil(() => Ui("ChangeName(Clone)/btnYes") != null);
-        Click("ChangeName(Clone)/btnYes");
+        Click("MainMenu/Container/btn_athletics");
+        TestGame.RunUntil(() => Ui("ChangeName/btnYes") != null);
+        Click("ChangeName/btnYes");
         TestGame.RunUntil(() => !UserMgr.Instance.IsNewUser());
-        Click("MainMenu(Clone)/Container/btn_athletics");
-        TestGame.RunUntil(() => Ui("Endless(Clone)") != null);
+        Click("MainMenu/Container/btn_athletics");
+        TestGame.RunUntil(() => Ui("Endless") != null);
         float gold = CurrencyMgr.Instance.Gold;
 
         // Wave 1's two raiders fall to the hero's fire, each dropping 20 gold, then wave 2 comes.
-        Click("Endless(Clone)/Rank/btn_start");
-        for (int i = 0; i < 1200 && (Ui("Battle(Clone)/EndlessHint/wave") == null || Label("Battle(Clone)/EndlessHint/wave") != "第2波"); i++) Headless.Step();
-        Assert.Equal("第2波", Label("Battle(Clone)/EndlessHint/wave"));
+        Click("Endless/Rank/btn_start");
+        for (int i = 0; i < 1200 && (Ui("Battle/EndlessHint/wave") == null || Label("Battle/EndlessHint/wave") != "第2波"); i++) Headless.Step();
+        Assert.Equal("第2波", Label("Battle/EndlessHint/wave"));
         Assert.Equal(gold + 40, (float)CurrencyMgr.Instance.Gold);
-        string score = Label("Battle(Clone)/lastScore/Label");
+        string score = Label("Battle/lastScore/Label");
         Assert.Equal("300", score);
-        Assert.Equal(score, Label("Battle(Clone)/highScore/Label"));
+        Assert.Equal(score, Label("Battle/highScore/Label"));
 
         // Quitting from the settings ends the run: its score is shown and uploaded with the best
         // wave cleared, and the exit goes back to the endless screen, whose ranking comes from the server.
-        Click("Battle(Clone)/btn_setting");
-        TestGame.RunUntil(() => Ui("Setting(Clone)/Container/btn_clear") != null);
-        Click("Setting(Clone)/Container/btn_clear");
-        TestGame.RunUntil(() => Ui("LevelClearance(Clone)/success/score/Label") != null);
-        Assert.Equal(score, Label("LevelClearance(Clone)/success/score/Label"));
-        Click("LevelClearance(Clone)/success/btns/exit");
-        TestGame.RunUntil(() => Ui("Endless(Clone)/Rank/rank/rank1/score") != null);
-        Assert.Equal((string)UserMgr.Instance.GetNickName(), Label("Endless(Clone)/Rank/rank/rank1/name"));
-        Assert.Equal("1", Label("Endless(Clone)/Rank/rank/rank1/wave"));
-        Assert.Equal(score, Label("Endless(Clone)/Rank/rank/rank1/score"));
+        Click("Battle/btn_setting");
+        TestGame.RunUntil(() => Ui("Setting/Container/btn_clear") != null);
+        Click("Setting/Container/btn_clear");
+        TestGame.RunUntil(() => Ui("LevelClearance/success/score/Label") != null);
+        Assert.Equal(score, Label("LevelClearance/success/score/Label"));
+        Click("LevelClearance/success/btns/exit");
+        TestGame.RunUntil(() => Ui("Endless/Rank/rank/rank1/score") != null);
+        Assert.Equal((string)UserMgr.Instance.GetNickName(), Label("Endless/Rank/rank/rank1/name"));
+        Assert.Equal("1", Label("Endless/Rank/rank/rank1/wave"));
+        Assert.Equal(score, Label("Endless/Rank/rank/rank1/score"));
     }
 }

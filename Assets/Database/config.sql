@@ -56,7 +56,7 @@ CREATE TABLE WeaponPromote (id INTEGER PRIMARY KEY, weaponId INTEGER, weaponOrde
 -- ids are player levels, WeaponLvupCost ids are weapon levels. Goods/Reward/Cost types are
 -- GoodsFactory.Types (1 diamond, 2 gold, 3 gun, 4 item, 5 role, 7 VIP, 8 RMB).
 
-INSERT INTO AccountInfo VALUES (1, 1, 5000, 200, 1101100, -1, -1, -1, 0, 0, 0, 1, 1, 1, 1, 0, 1, 1);
+INSERT INTO AccountInfo VALUES (1, 1, 5000, 200, 1101100, -1, -1, -1, 0, 0, 0, 1, 1, 1, 1, 1, 1, 1);
 
 INSERT INTO PlayerAttr VALUES (1, 1, 'Ranger', 'A soldier of the front line.', 'UI/Texture/Hero/hero_1', '', 1100, 1000, 5.0, 2.5, 10, 1, 20, 1, 0);
 INSERT INTO PlayerAttr VALUES (2, 2, 'Scout', 'Fast and light.', 'UI/Texture/Hero/hero_2', '', 1150, 900, 5.5, 2.8, 25, 2, 18, 2, 0);
@@ -101,7 +101,7 @@ INSERT INTO Cost VALUES (511, 'Upgrade core x10', 1, 4, 3001, 10, 0, 0, 0, 0, 0,
 INSERT INTO Cost VALUES (512, 'Upgrade core x20', 1, 4, 3001, 20, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
- (110101, 1, 1, 1, 'Level_1', 'level_110101', 'Outpost', 'UI/Texture/Level/icon_110101', 300, 1, 'Clear the outpost.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 200, 50, 1101, -1, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110102, 0, 1),
+ (110101, 1, 1, 1, 'Level_1', 'level_110101', 'Outpost', 'UI/Texture/Level/icon_110101', 300, 1, 'Clear the outpost.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 200, 50, 1101, -1, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110102, 0, 2),
  (110102, 1, 1, 1, 'Level_1', 'level_110102', 'Bridge', 'UI/Texture/Level/icon_110102', 300, 1, 'Hold the bridge.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 220, 60, 1101, 110101, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110103, 0, 0),
  (110103, 1, 1, 1, 'Level_1', 'level_110103', 'Depot', 'UI/Texture/Level/icon_110103', 300, 1, 'Take the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 250, 70, 1101, 110102, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
  (140101, 2, 1, 1, 'Level_2', 'level_140101', 'Endless', 'UI/Texture/Level/icon_140101', 0, 0, 'Survive the waves.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 1402, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'Wave', '', '', '', '', 0, 1, 0),
@@ -168,8 +168,8 @@ INSERT INTO SignIn VALUES (7, 7, 402, 'UI/Texture/Item/diamond', 'Day 7');
 INSERT INTO CommonConfig VALUES (1, '1002', '1');
 
 INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, condition, actionType, angle, actionParam, blackType, blueBgType, maskType, triggerFinish, save, preActionType, preActionParam, postActionType, postActionParam, guideContentType, guideContentPosition, guideContent, guideContentSize, arrowType, fingerPosition, guideReminderType, guideReminderSize, guideReminderContent, isNextIndex) VALUES
- (1, 1, 1, 'UI', '', '', 'Click', 0, 'MainMenu/Container/btn_story', 1, 0, 1, '', 0, '', '', '', '', 1, '0,200,0', 'Tap here to start the story.', '400,120', 1, '0,0,0', 0, '', '', 1),
- (2, 1, 2, 'UI', '', '', 'Click', 0, 'StoryLevel/btn_start', 1, 0, 1, '', 1, '', '', '', '', 1, '0,200,0', 'Tap to fight.', '400,120', 1, '0,0,0', 0, '', '', 0);
+ (1, 1, 1, 'UI', '', 'MSG_LOAD_MAIN_FINISH', 'click', 0, 'MainMenu/Container/btn_story', 1, 0, 1, '', 0, '', '', '', '', 3, '0,200,0', 'Tap here to start the story.', '400,120', 1, '0,0,0', 0, '', '', 1),
+ (2, 1, 2, 'UI', '', 'MSG_LOAD_LEVEL_FINISH', 'click', 0, 'Level/LevelInfo/btnBattle', 1, 0, 1, '', 1, '', '', '', '', 3, '0,200,0', 'Tap to fight.', '400,120', 1, '0,0,0', 0, '', '', 0);
 
 -- PVP: the arena grades by score.
 INSERT INTO PVPGrad (id, pointDown, pointUp, gradName, gradIcon, rewardId) VALUES
@@ -251,3 +251,10 @@ INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initS
 -- Arena battle: the lobby's second map (the death corridor), played in the arena's scene.
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
  (160102, 3, 1, 1, 'Level_3', 'level_160102', 'Death corridor', 'UI/Texture/Level/icon_160102', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
+-- tutorial: level 110101's guide (step 2: walk into zone 1 of guide_110101, then shoot an enemy;
+-- saved once the shooting starts) and the one-off hints (100 the medkit, 101 the vehicle)
+INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, condition, actionType, angle, actionParam, blackType, blueBgType, maskType, triggerFinish, save, preActionType, preActionParam, postActionType, postActionParam, guideContentType, guideContentPosition, guideContent, guideContentSize, arrowType, fingerPosition, guideReminderType, guideReminderSize, guideReminderContent, isNextIndex) VALUES
+ (3, 2, 1, 'Game', '', 'MSG_LOAD_BATTLE_FINISH', 'move', 0, '', 0, 0, 0, 'boxcollider_1', 0, '', '', '', '', 3, '0,200,0', 'Drag the left stick to walk to the marker.', '400,120', 0, '', 0, '', '', 0),
+ (4, 2, 2, 'Game', '', 'Immediately', 'kill', 0, '', 0, 0, 0, '', 1, '', '', '', '', 3, '0,200,0', 'Hold the fire button to shoot the enemy.', '400,120', 0, '', 0, '', '', 0),
+ (5, 100, 1, 'Game', '', 'Immediately', '', 0, '', 0, 0, 0, '', 0, '', '', '', '', 0, '', '', '', 0, '', 2, '400,120', 'You are hurt: tap the medkit to heal.', 0),
+ (6, 101, 1, 'Game', '', 'Immediately', '', 0, '', 0, 0, 0, '', 0, '', '', '', '', 0, '', '', '', 0, '', 2, '400,120', 'Tap the vehicle button to get in.', 0);
