@@ -208,6 +208,7 @@ public class HallJobTests : IDisposable
     [Fact]
     public void TheBattlePauseSwitchesTurnAutoFireAndAimAssistOff()
     {
+        TestGame.PastTutorial(persistent);
         string dump = TestGame.Play(persistent,
             "click MainMenu/Container/btn_story", "wait 60",
             "click Level/LevelInfo/btnBattle", "wait 90",

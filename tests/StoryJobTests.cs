@@ -5,13 +5,18 @@ using Xunit;
 /// <summary>
 /// The story mode: the main menu's story button, the level select, level 110101 with its battle
 /// HUD, and its end. Played by the player program (player/) in a process of its own on a fresh
-/// persistent folder, so the account is the seeded one (5000 gold, the rifle R1) and the game's
+/// persistent folder past the tutorial, so the account is the seeded one (5000 gold, the rifle R1) and the game's
 /// singletons of this process stay untouched. The hero fights with the HUD's auto-fire, on as the
 /// game ships.
 /// </summary>
 public class StoryJobTests : IDisposable
 {
     readonly string persistent = TestGame.TempFolder("storyjob");
+
+    public StoryJobTests()
+    {
+        TestGame.PastTutorial(persistent);
+    }
 
     public void Dispose()
     {

@@ -48,6 +48,17 @@ static class TestGame
         Headless.RunFrames(300);
     }
 
+    /// <summary>A new account past the tutorial: the guide's saved progress (GuideRecordMgr's) at
+    /// its last step, so neither the hall's nor level 110101's guide steps run.</summary>
+    public static void PastTutorial(string persistent)
+    {
+        Headless.Init(Path.Combine(Repo(), "Assets"), persistent);
+        var guide = new StorageGuideDataModel();
+        guide.Load(GoodsFactory.Types.TFire_GuideData.ToString());
+        guide.AddLocalData((int)GuideRecordSaveTypes.GuideStep, 2);
+        PlayerPrefs.Save();
+    }
+
     /// <summary>The player program on the persistent folder, in a process of its own.</summary>
     public static string RunPlayer(string persistent, string input, out int exitCode)
     {
