@@ -275,7 +275,9 @@ namespace UnityEngine
         }
 
         // ---- finding ----
-        /// <summary>An active GameObject by name, or by path ("a/b/c"; a leading '/' means from a root).</summary>
+        /// <summary>An active GameObject by name, or by path ("a/b/c"; a leading '/' means from a root):
+        /// as in Unity, a path's first object must be active, the rest is found as Transform.Find
+        /// does, active or not.</summary>
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
@@ -303,7 +305,7 @@ namespace UnityEngine
             {
                 if (rest.Length == 0) return c;
                 Transform t = c.m_Transform.Find(rest);
-                if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
+                if (t != null) return t.m_GameObject;
             }
             return null;
         }
