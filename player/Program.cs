@@ -5,9 +5,13 @@
 //   wait N              run N frames (60 = 1 s)
 //   click path          NGUI click on the GameObject at path
 //   drag path dx dy     NGUI drag of that GameObject by (dx, dy) screen pixels
+//   hold path           NGUI press on that GameObject, held across the frames that follow
+//   move path dx dy     drag the touch held on path by (dx, dy) screen pixels
+//   lift path           release the touch held on path
 //   key K               press K (a KeyCode name) during one frame, release it the next
 //   type text           text into the selected UIInput
 //   dump [path]         print the tree under path (every root without one)
+//   pos path            print the world position of the GameObject at path
 //   quit                quit as the player does: OnApplicationQuit, then every object destroyed
 // A path starts at any object of that name ("(Clone)" left out), e.g. MainMenu/base/btn_shop.
 // The persistent folder's path and the game's log go to standard error, dumps and action errors
@@ -78,6 +82,23 @@ static class Program
                 var delta = new Vector2(float.Parse(p[1]), float.Parse(p[2]));
                 if (!UICamera.Drag(Need(p[0]), delta)) throw new FormatException(p[0] + " takes no drags");
                 Headless.Step();
+                break;
+            case "hold":
+                if (!UICamera.Hold(Need(rest))) throw new FormatException(rest + " takes no touch or is held");
+                Headless.Step();
+                break;
+            case "move":
+                string[] m = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (m.Length != 3) throw new FormatException("move path dx dy");
+                if (!UICamera.MoveHeld(Need(m[0]), new Vector2(float.Parse(m[1]), float.Parse(m[2])))) throw new FormatException(m[0] + " is not held");
+                Headless.Step();
+                break;
+            case "lift":
+                if (!UICamera.Lift(Need(rest))) throw new FormatException(rest + " is not held");
+                Headless.Step();
+                break;
+            case "pos":
+                Console.WriteLine(rest + " " + Need(rest).transform.position);
                 break;
             case "key":
                 KeyCode key;

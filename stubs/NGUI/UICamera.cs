@@ -3,8 +3,10 @@
 //
 //   UICamera.Click(GameObject go)              a tap: press, release, click
 //   UICamera.Drag(GameObject go, Vector2 d)    press, drag by d (screen pixels), release
+//   UICamera.Hold(go), MoveHeld(go, d), Lift(go)   a touch held on go across frames: press,
+//                                              drags by d, release (one held touch an object)
 //
-// (the player program's `click` and `drag` lines and the tests call these). As in NGUI, the object
+// (the player program's `click`, `drag`, `hold`, `move` and `lift` lines and the tests call these). As in NGUI, the object
 // is reached only if it is active in the hierarchy, has an enabled Collider, and its layer is in the
 // eventReceiverMask of an enabled UICamera; otherwise nothing is sent and the call returns false.
 // Each step is a SendMessage to the object (OnSelect, OnPress, OnDrag, OnClick), which every script
@@ -26,6 +28,7 @@ public class UICamera : MonoBehaviour
     }
 
     static readonly List<UICamera> list = new List<UICamera>();
+    static readonly Dictionary<GameObject, MouseOrTouch> held = new Dictionary<GameObject, MouseOrTouch>();
     static Camera mCurrentCamera;
 
     /// <summary>The layers whose objects receive events; 0 blocks all.</summary>
@@ -87,12 +90,47 @@ public class UICamera : MonoBehaviour
     public static bool Drag(GameObject go, Vector2 delta)
     {
         if (!Press(go)) return false;
+        DragBy(go, delta);
+        Release(go, false);
+        return true;
+    }
+
+    /// <summary>Presses go and keeps the touch down across frames. False if go cannot receive events or is held.</summary>
+    public static bool Hold(GameObject go)
+    {
+        if (go == null || held.ContainsKey(go) || !Press(go)) return false;
+        held[go] = currentTouch;
+        currentTouch = null;
+        return true;
+    }
+
+    /// <summary>Drags the touch held on go by delta. False if go is not held.</summary>
+    public static bool MoveHeld(GameObject go, Vector2 delta)
+    {
+        MouseOrTouch touch;
+        if (go == null || !held.TryGetValue(go, out touch)) return false;
+        currentTouch = touch;
+        DragBy(go, delta);
+        currentTouch = null;
+        return true;
+    }
+
+    /// <summary>Lifts the touch held on go: OnPress(false), and OnClick when it was never dragged. False if go is not held.</summary>
+    public static bool Lift(GameObject go)
+    {
+        MouseOrTouch touch;
+        if (go == null || !held.Remove(go, out touch)) return false;
+        currentTouch = touch;
+        Release(go, true);
+        return true;
+    }
+
+    static void DragBy(GameObject go, Vector2 delta)
+    {
         currentTouch.dragStarted = true;
         currentTouch.delta = delta;
         currentTouch.pos += delta;
         Notify(go, "OnDrag", delta);
-        Release(go, false);
-        return true;
     }
 
     static bool Press(GameObject go)
