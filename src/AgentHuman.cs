@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The Agent of the player and the human enemies. Each action added to its blackboard goes to the
 /// current animation state first; an action that state does not take starts the state made for
-/// its type (idle, move, injury, roll, crouch), and the states end the actions they hold; a
-/// finished state gives way to idle. A Goto walks the NavMeshAgent there and succeeds on arrival
+/// its type (idle, move, injury (none for the player), roll, crouch), and the states end the
+/// actions they hold; a finished state gives way to idle. A Goto walks the NavMeshAgent there and succeeds on arrival
 /// (fails without one), a PlayAnim lasts its clip, a Death plays out here. Other actions no state
 /// takes end at once, except the weapon change and item use, which ComponentWeapons ends. The
 /// agent's AI (UpdateAgent) runs in LateUpdate while it lives.
@@ -146,7 +146,12 @@ public class AgentHuman : Agent
             defaultState = new AnimStateFPPIdle(Animation, this);
             states[(int)AgentActionFactory.Type.Idle] = defaultState;
             states[(int)AgentActionFactory.Type.Move] = new AnimStateFPPMove(Animation, this);
-            states[(int)AgentActionFactory.Type.Injury] = new AnimStateInjury(Animation, this);
+            // The player takes hits where he stands (the FPP states play them over his pose); only
+            // the others are pushed by a hit's impulse.
+            if (AgentType != EAgentType.Player)
+            {
+                states[(int)AgentActionFactory.Type.Injury] = new AnimStateInjury(Animation, this);
+            }
             states[(int)AgentActionFactory.Type.Roll] = new AnimStateAutoRoll(Animation, this);
             states[(int)AgentActionFactory.Type.Crouch] = new AnimStateCrouch(Animation, this);
         }

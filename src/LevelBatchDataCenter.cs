@@ -128,6 +128,10 @@ public class LevelBatchDataCenter
         {
             agentHuman.WeaponComponent.AddWeapon(listGun[i]);
         }
+        // The grenade thrower (weapon 9901, as the enemies'): btn_bomb throws the bag's grenades with it.
+        GunData grenade = new GunData();
+        grenade.EnemyInit(9901, 1);
+        agentHuman.WeaponComponent.AddWeapon(grenade);
         
         StorageModel storageModel = LocalStorageMgr.Instance.GetLocalData<StorageModel>(GoodsFactory.Types.TFire_LastBattleUseGun);
         if (string.IsNullOrEmpty(storageModel.SaveValue))

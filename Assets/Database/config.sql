@@ -89,8 +89,8 @@ INSERT INTO WeaponLvupCost VALUES (2, 2, 150);
 INSERT INTO WeaponLvupCost VALUES (3, 3, 200);
 INSERT INTO WeaponLvupCost VALUES (4, 4, 300);
 
-INSERT INTO Items VALUES (1001, 1, 'Starter supply', 'Supplies for a new recruit.', 'Reward', 'UI/Texture/Item/item_1001', '0', 1);
-INSERT INTO Items VALUES (1002, 2, 'Medkit', 'Restores health in battle.', 'Shop', 'UI/Texture/Item/item_1002', '100', 0);
+INSERT INTO Items VALUES (1001, 2, 'Medkit', 'Restores health in battle.', 'Shop', 'UI/Texture/Item/item_1001', '100', 0);
+INSERT INTO Items VALUES (1002, 2, 'Grenade', 'Thrown in battle; bursts where it lands.', 'Shop', 'UI/Texture/Item/item_1002', '200', 0);
 INSERT INTO Items VALUES (2101, 3, 'Rifle parts', 'Parts to build a rifle.', 'Battle', 'UI/Texture/Item/item_2101', '0', 0);
 INSERT INTO Items VALUES (2201, 3, 'Shotgun parts', 'Parts to build a shotgun.', 'Battle', 'UI/Texture/Item/item_2201', '0', 0);
 INSERT INTO Items VALUES (3001, 4, 'Upgrade core', 'Raises a weapon''s grade.', 'Battle', 'UI/Texture/Item/item_3001', '0', 0);
@@ -123,7 +123,7 @@ INSERT INTO Inactive VALUES (3, 100, 203);
 
 INSERT INTO Reward VALUES (9, 'Gold pack', 1, 2, 0, 10000, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Reward VALUES (17, 'VIP gift', 2, 7, 0, 1, 1, 0, 300, 0, 0, 0, 0, 0, 0, 0, 0, 0);
-INSERT INTO Reward VALUES (18, 'Starter gift', 3, 1, 0, 100, 2, 0, 5000, 4, 1002, 5, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (18, 'Starter gift', 3, 1, 0, 100, 2, 0, 5000, 4, 1001, 5, 0, 0, 0, 0, 0, 0);
 INSERT INTO Reward VALUES (26, 'Diamond pack', 1, 1, 0, 600, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Reward VALUES (27, 'Core crate', 1, 4, 3001, 20, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Reward VALUES (28, 'Parts crate', 1, 4, 2101, 30, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
@@ -135,12 +135,12 @@ INSERT INTO Reward VALUES (103, 'Daily: defeat 20', 1, 2, 0, 500, 0, 0, 0, 0, 0,
 INSERT INTO Reward VALUES (104, 'Daily: upgrade', 1, 2, 0, 300, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Reward VALUES (201, 'Activity 20', 1, 2, 0, 500, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Reward VALUES (202, 'Activity 40', 1, 1, 0, 20, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
-INSERT INTO Reward VALUES (203, 'Activity 100', 1, 4, 1002, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (203, 'Activity 100', 1, 4, 1001, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Reward VALUES (301, 'Chapter 1', 1, 1, 0, 50, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Reward VALUES (302, 'Chapter 1 hard', 1, 1, 0, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Reward VALUES (401, 'Sign day 1', 1, 2, 0, 500, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Reward VALUES (402, 'Sign day 2', 1, 1, 0, 10, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
-INSERT INTO Reward VALUES (403, 'Sign day 3', 1, 4, 1002, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (403, 'Sign day 3', 1, 4, 1001, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 
 INSERT INTO Goods VALUES (9, 1, 'Gold pack', '10000 gold', -1, 8, 6, 6, 6, 'P009', 9);
 INSERT INTO Goods VALUES (17, 2, 'VIP gift', 'Monthly VIP and 300 diamonds', 1, 8, 30, 30, 30, 'P017', 17);
@@ -150,19 +150,19 @@ INSERT INTO Goods VALUES (27, 2, 'Core crate', '20 upgrade cores', -1, 8, 12, 12
 INSERT INTO Goods VALUES (28, 2, 'Parts crate', '30 rifle parts', -1, 8, 12, 12, 12, 'P028', 28);
 INSERT INTO Goods VALUES (35, 2, 'Shotgun gift', 'The shotgun S1', 1, 8, 18, 18, 18, 'P035', 35);
 INSERT INTO Goods VALUES (36, 2, 'Hero gift', 'The hero Scout', 1, 8, 18, 18, 18, 'P036', 36);
-INSERT INTO Goods VALUES (40, 3, 'Medkit', 'One medkit', -1, 2, 100, 0, 0, 'P040', 203);
+INSERT INTO Goods VALUES (40, 3, 'Medkit', 'One medkit', -1, 2, 100, 0, 0, 'P040', 701);
 
-INSERT INTO Shop VALUES (1, 1, 'Medkit', 1, '', 100, 'UI/Texture/Frame/frame_1', 'UI/Texture/Item/item_1002', 'Restores health in battle.', 1002, 40, -1, '', 0);
+INSERT INTO Shop VALUES (1, 1, 'Medkit', 1, '', 100, 'UI/Texture/Frame/frame_1', 'UI/Texture/Item/item_1001', 'Restores health in battle.', 1001, 40, -1, '', 0);
 INSERT INTO Shop VALUES (2, 1, 'Starter gift', 2, '', 6, 'UI/Texture/Frame/frame_2', 'UI/Texture/Item/item_1001', 'Diamonds, gold and medkits', 1001, 18, 1, 'Sold out', 0);
 INSERT INTO Shop VALUES (3, 2, 'Rifle R1', 1, '500', 0, 'UI/Texture/Frame/frame_1', 'UI/Texture/Weapon/pic_1101', 'A plain assault rifle.', 1101, 0, -1, '', 500);
 INSERT INTO Shop VALUES (4, 2, 'Shotgun S1', 1, '800', 18, 'UI/Texture/Frame/frame_2', 'UI/Texture/Weapon/pic_1201', 'Short range, wide spread.', 1201, 35, -1, '', 800);
 
 INSERT INTO SignIn VALUES (1, 1, 401, 'UI/Texture/Item/gold', 'Day 1');
 INSERT INTO SignIn VALUES (2, 2, 402, 'UI/Texture/Item/diamond', 'Day 2');
-INSERT INTO SignIn VALUES (3, 3, 403, 'UI/Texture/Item/item_1002', 'Day 3');
+INSERT INTO SignIn VALUES (3, 3, 403, 'UI/Texture/Item/item_1001', 'Day 3');
 INSERT INTO SignIn VALUES (4, 4, 401, 'UI/Texture/Item/gold', 'Day 4');
 INSERT INTO SignIn VALUES (5, 5, 402, 'UI/Texture/Item/diamond', 'Day 5');
-INSERT INTO SignIn VALUES (6, 6, 403, 'UI/Texture/Item/item_1002', 'Day 6');
+INSERT INTO SignIn VALUES (6, 6, 403, 'UI/Texture/Item/item_1001', 'Day 6');
 INSERT INTO SignIn VALUES (7, 7, 402, 'UI/Texture/Item/diamond', 'Day 7');
 
 INSERT INTO CommonConfig VALUES (1, '1002', '1');
@@ -210,10 +210,10 @@ INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initS
  (24, 0, 0, 0, 2, 1, 103, 1, 'Kill 50 enemies', 1, 50, 101, -1, 'UIStoryLevelUI', 24),
  (25, 0, 0, 0, 1, 1, 5, 2, 'Kill 5 enemies with head shots today', 1, 5, 103, 20, 'UIStoryLevelUI', 25);
 -- Shop, weapon and equipment screens: goods bought with gold, with diamonds, and one paid gift.
-INSERT INTO Reward VALUES (701, 'Medkit', 1, 4, 1002, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Reward VALUES (701, 'Medkit', 1, 4, 1001, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
 INSERT INTO Goods VALUES (701, 3, 'Medkit', 'Buy a medkit for 100 gold?', -1, 2, 100, 0, 0, 'P701', 701);
 INSERT INTO Goods VALUES (702, 3, 'Core crate', 'Buy 20 upgrade cores for 20 diamonds?', -1, 1, 20, 0, 0, 'P702', 27);
-INSERT INTO Shop VALUES (701, 3, 'Medkit', 1, '', -1, 'UI/Texture/Weapon/pic_1101', 'UI/Texture/Weapon/pic_1101', 'Restores health in battle.', 1002, 701, -1, '', 0);
+INSERT INTO Shop VALUES (701, 3, 'Medkit', 1, '', -1, 'UI/Texture/Weapon/pic_1101', 'UI/Texture/Weapon/pic_1101', 'Restores health in battle.', 1001, 701, -1, '', 0);
 INSERT INTO Shop VALUES (702, 3, 'Core crate', 1, '', -1, 'UI/Texture/Weapon/pic_1101', 'UI/Texture/Weapon/pic_1101', '20 upgrade cores.', 3001, 702, -1, '', 0);
 INSERT INTO Shop VALUES (703, 6, 'Core crate', 1, '', -1, 'UI/Texture/Weapon/pic_1201', 'UI/Texture/Weapon/pic_1201', '20 upgrade cores.', 3001, 27, -1, '', 0);
 INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES (701, 0, 0, 0, 2, 1, 2, 1, 'Upgrade guns 5 times', 1, 5, 104, -1, 'StorageUI', 5);
@@ -251,3 +251,14 @@ INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initS
 -- Arena battle: the lobby's second map (the death corridor), played in the arena's scene.
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
  (160102, 3, 1, 1, 'Level_3', 'level_160102', 'Death corridor', 'UI/Texture/Level/icon_160102', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
+-- Battle controls: the grenade (item 1002) the hero throws with weapon 9901, the thrower the enemies
+-- use too (a WeaponDataEnemy row: firePower is the burst's damage, impactRange its reach), sold for
+-- gold beside the medkit; the daily task counting the items used in battle (TaskMgr counts 108).
+INSERT INTO WeaponConfig (id, weaponType, projectileType, weaponOrder, weaponQuality, weaponPieces, typeName, weaponName, weaponShow, weaponIcon, weaponPic, goodsId, weaponIntroduce, weaponModel, trajectoryRffect, cameraX, cameraY, cameraZ, uiCameraX, uiCameraY, skillId, cameraInfo, radius, maxAngleParam, precision, timesSpreadAgle, retractTime, ridiusParam, fireActionType, sightType, maxUp, maxLr, timeUpAngel, timeLrAngel, combat) VALUES
+ (9901, 9, 2, 0, 0, 0, 'Grenade', 'Grenade', 0, 'UI/Texture/Item/item_1002', 'UI/Texture/Item/item_1002', 0, 'Thrown; bursts where it lands.', 'Prefabs/Gun/Gun_9901', '', 0, 0, 0, 0, 0, 0, '', 0, 0, 100, 0, 0, 0, 'Single', '', 0, 0, 0, 0, 0);
+INSERT INTO WeaponDataEnemy VALUES (9901001, 9901, 1, 0, 120, 0, 0, 1, 1, 1.0, 1.0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 40, 0, 0, 0, 0, 0, 1, 20, 4, 0, 0);
+INSERT INTO Reward VALUES (1702, 'Grenade', 1, 4, 1002, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
+INSERT INTO Goods VALUES (1702, 3, 'Grenade', 'Buy a grenade for 200 gold?', -1, 2, 200, 0, 0, 'P1702', 1702);
+INSERT INTO Shop VALUES (1702, 3, 'Grenade', 1, '', -1, 'UI/Texture/Frame/frame_1', 'UI/Texture/Item/item_1002', 'Thrown in battle; bursts where it lands.', 1002, 1702, -1, '', 0);
+INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initState, missionComplete, missionMainType, missionDescribe, missionCompleteType, missionCompleteNum, rewardId, inactive, goopenui, "order") VALUES
+ (1081, 0, 0, 0, 1, 1, 108, 2, 'Use an item in battle today', 1, 1, 103, 20, 'UIStoryLevelUI', 27);
