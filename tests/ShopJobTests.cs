@@ -32,7 +32,7 @@ public class ShopJobTests : IDisposable
             "dump Weapon/down_scrollview/down_grid");
 
         Assert.Matches("spr_gold[^\n]*\n +Label label=\"4900\"", dump);
-        Assert.Contains("lbl_name label=\"Medkit * 1\"", dump);
+        Assert.Contains("lbl_name label=\"Medkit * 2\"", dump);
     }
 
     [Fact]
@@ -47,8 +47,8 @@ public class ShopJobTests : IDisposable
             "click Weapon/btns_left/btn_item", "wait 5",
             "dump Weapon/down_scrollview/down_grid");
 
-        // The SDK stand-in answers "not paid": the backpack holds the starter items and no cores.
-        Assert.Contains("lbl_name label=\"Starter supply * 1\"", dump);
+        // The SDK stand-in answers "not paid": the backpack holds the starter medkit and no cores.
+        Assert.Contains("lbl_name label=\"Medkit * 1\"", dump);
         Assert.DoesNotContain("Upgrade core", dump);
     }
 
