@@ -77,20 +77,16 @@ static class Program
                 Headless.Step();
                 break;
             case "drag":
+            case "move":
                 string[] p = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                if (p.Length != 3) throw new FormatException("drag path dx dy");
+                if (p.Length != 3) throw new FormatException(verb + " path dx dy");
                 var delta = new Vector2(float.Parse(p[1]), float.Parse(p[2]));
-                if (!UICamera.Drag(Need(p[0]), delta)) throw new FormatException(p[0] + " takes no drags");
+                if (verb == "drag" ? !UICamera.Drag(Need(p[0]), delta) : !UICamera.MoveHeld(Need(p[0]), delta))
+                    throw new FormatException(p[0] + (verb == "drag" ? " takes no drags" : " is not held"));
                 Headless.Step();
                 break;
             case "hold":
                 if (!UICamera.Hold(Need(rest))) throw new FormatException(rest + " takes no touch or is held");
-                Headless.Step();
-                break;
-            case "move":
-                string[] m = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                if (m.Length != 3) throw new FormatException("move path dx dy");
-                if (!UICamera.MoveHeld(Need(m[0]), new Vector2(float.Parse(m[1]), float.Parse(m[2])))) throw new FormatException(m[0] + " is not held");
                 Headless.Step();
                 break;
             case "lift":
