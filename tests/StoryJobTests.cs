@@ -53,6 +53,28 @@ public class StoryJobTests : IDisposable
         // Back in the hall: the level's gold is kept, and the map opens on the level it unlocked.
         Assert.Matches("spr_gold[^\n]*\n +Label label=\"5200\"", dump);
         Assert.Contains("lblChapter label=\"Bridge\"", dump);
-        Assert.Contains("lblNum label=\"3/9\"", dump);
+        Assert.Contains("lblNum label=\"3/15\"", dump);
+    }
+
+    [Fact]
+    public void ChapterOnesFiveLevelsAtThreeStarsGrantItsRewardOnceAndTheMapMovesOnToTheHardLevels()
+    {
+        var lines = Enumerable.Range(0, 4).SelectMany(i => new[] { "wait 1500", "click LevelClearance/success/btns/exit", "wait 300",
+            "click MainMenu/Container/btn_story", "wait 60", "click Level/LevelInfo/btnBattle" }).ToList();
+        lines.AddRange(new[] { "wait 1500", "dump LevelClearance/success/btns", "click LevelClearance/success/btns/exit", "wait 300",
+            "click MainMenu/Container/btn_story", "wait 60", "dump Level/ChapterInfo", "dump Level/ChapterMap/bottom",
+            "click Level/ChapterMap/bottom/btnNormal", "wait 60", "dump Level/ChapterMap/bottom",
+            "click Level/ChapterMap/bottom/BoxReward/txtBox", "wait 200", "dump Award", "dump Level/Top/Sprite/spr_diamond",
+            // the closed window is destroyed 20 s later; the second click opens a new one
+            "click Award/bg", "wait 1300", "click Level/ChapterMap/bottom/BoxReward/txtBox", "wait 200", "dump Award",
+            "dump Level/Top/Sprite/spr_diamond" });
+        string dump = Play(lines.ToArray());
+
+        // 110105, the last normal level, offers no next level; the map opens on the hard level it unlocked.
+        Assert.Contains("nextlevel (inactive)", dump);
+        Assert.Contains("lblChapter label=\"Outpost (hard)\"", dump);
+        Assert.Matches("(?s)lblNum label=\"0/15\".*lblNum label=\"15/15\"", dump);
+        // The first click grants Reward 301 (50 diamonds on the 200 the account starts with), the second only shows it got.
+        Assert.Matches("(?s)txtGet\n.*spr_diamond\n +Label label=\"250\"\n.*txtGet \\(inactive\\)\n +txtGot\n.*spr_diamond\n +Label label=\"250\"", dump);
     }
 }
