@@ -342,8 +342,8 @@ public class UIStorage : UIBase
                     succ.SetCurGunData(gun);
                     DataStatistics.changeType = ChangeType.RisingGun;
                     DataStatistics.changeItemName = gun.WeaponConfig.weaponName;
-                    GunMgr.Instance.PremiumGun((int)gun.UniqueID);
                     succ.gameObject.SetActive(true);
+                    GunMgr.Instance.PremiumGun((int)gun.UniqueID);
                     OnDataUpdate(true);
                     SoundMgr.Instance.PlayClip("UI_levelup_wpn");
                 }

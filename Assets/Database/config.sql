@@ -102,8 +102,8 @@ INSERT INTO Cost VALUES (512, 'Upgrade core x20', 1, 4, 3001, 20, 0, 0, 0, 0, 0,
 
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
  (110101, 1, 1, 1, 'Level_1', 'level_110101', 'Outpost', 'UI/Texture/Level/icon_110101', 300, 1, 'Clear the outpost.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 200, 50, 1101, -1, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110102, 0, 1),
- (110102, 1, 1, 1, 'Level_1', 'level_110102', 'Bridge', 'UI/Texture/Level/icon_110102', 300, 1, 'Hold the bridge.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 220, 60, 1101, 110101, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110103, 0, 0),
- (110103, 1, 1, 1, 'Level_1', 'level_110103', 'Depot', 'UI/Texture/Level/icon_110103', 300, 1, 'Take the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 250, 70, 1101, 110102, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
+ (110102, 1, 1, 1, 'Level_1', 'level_110102', 'Bridge', 'UI/Texture/Level/icon_110102', 300, 1, 'Hold the bridge.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 220, 60, 1201, 110101, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110103, 0, 0),
+ (110103, 1, 1, 1, 'Level_1', 'level_110103', 'Depot', 'UI/Texture/Level/icon_110103', 300, 1, 'Take the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 250, 70, 1201, 110102, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
  (140101, 2, 1, 1, 'Level_2', 'level_140101', 'Endless', 'UI/Texture/Level/icon_140101', 0, 0, 'Survive the waves.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 1402, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'Wave', '', '', '', '', 0, 1, 0),
  (150101, 6, 1, 1, 'Level_2', 'level_150101', 'Challenge', 'UI/Texture/Level/icon_150101', 180, 0, 'Beat the clock.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 0, 110102, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
  (160101, 3, 1, 1, 'Level_3', 'level_160101', 'Arena', 'UI/Texture/Level/icon_160101', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
@@ -223,7 +223,7 @@ INSERT INTO Goods VALUES (703, 2, 'Shotgun S1', 'Buy the shotgun S1 for 100 diam
 INSERT INTO Shop VALUES (704, 2, 'Shotgun S1', 2, '800', -1, 'UI/Texture/Weapon/pic_1201', 'UI/Texture/Weapon/pic_1201', 'Short range, wide spread.', 1201, 703, -1, '', 800);
 INSERT INTO Goods VALUES (15, 1, 'One-key upgrade', 'Upgrade this gun to the top level?', -1, 8, 12, 12, 12, 'P015', 0);
 INSERT INTO Goods VALUES (16, 1, 'One-key promote', 'Promote this gun to the top grade?', -1, 8, 12, 12, 12, 'P016', 0);
-INSERT INTO Items VALUES (1101, 2, 'Rifle R1', 'Where the rifle''s parts drop.', '110101,110102', 'UI/Texture/Weapon/pic_1101', '0', 0);
+INSERT INTO Items VALUES (1101, 2, 'Rifle R1', 'Where the rifle''s parts drop.', '110101', 'UI/Texture/Weapon/pic_1101', '0', 0);
 INSERT INTO Items VALUES (1201, 2, 'Shotgun S1', 'Where the shotgun''s parts drop.', '110102,110103', 'UI/Texture/Weapon/pic_1201', '0', 0);
 
 -- PVP: the team match's robots for every score (weapon and model ids with their weights).
@@ -251,3 +251,38 @@ INSERT INTO MissionConfig (id, nextid, preid, levelcondition, missionType, initS
 -- Arena battle: the lobby's second map (the death corridor), played in the arena's scene.
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
  (160102, 3, 1, 1, 'Level_3', 'level_160102', 'Death corridor', 'UI/Texture/Level/icon_160102', 180, 0, 'Face another player.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 0, 0, 0, 110103, -1, 0, '', '', 0, '', '', 0, '', '', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
+-- Storage, shop and roles: the gold cost of each weapon level 5-39 (id = level), the stats of
+-- every grade up to WeaponMaxQualityGrade (5) of each gun, the gold and diamond packs on the
+-- shop's tabs 4 and 5, the hero Scout for gold on the role tab (his sex's sub-tab 2), and the
+-- shotgun parts that levels 110102 and 110103 drop (LevelAttr randomReward 1201).
+INSERT INTO WeaponLvupCost VALUES
+ (5, 5, 400), (6, 6, 500), (7, 7, 600), (8, 8, 700), (9, 9, 800), (10, 10, 900), (11, 11, 1000),
+ (12, 12, 1100), (13, 13, 1200), (14, 14, 1300), (15, 15, 1400), (16, 16, 1500), (17, 17, 1600), (18, 18, 1700),
+ (19, 19, 1800), (20, 20, 1900), (21, 21, 2000), (22, 22, 2100), (23, 23, 2200), (24, 24, 2300), (25, 25, 2400),
+ (26, 26, 2500), (27, 27, 2600), (28, 28, 2700), (29, 29, 2800), (30, 30, 2900), (31, 31, 3000), (32, 32, 3100),
+ (33, 33, 3200), (34, 34, 3300), (35, 35, 3400), (36, 36, 3500), (37, 37, 3600), (38, 38, 3700), (39, 39, 3800);
+INSERT INTO WeaponInitial (id, weaponId, weaponOrder, weaponQuality, weaponName, weaponQualityCostNum, firePower, penetrate, crit, fireRate, magazineSize, reloadSpeed, accuracy, recoil, critDamage, headshotDamage, weaponPenetrate, bulletNum, accuracyAngle, stabilityAngle, maxUpValue, upValue, downValue, shakeValue, backSpeed, aimFov, aimAngle, diffuseRatio, skewRatio, increaseSpped, decreaseSpeed, ballisticId, buffId, buffChance, accuracyShoot, speed, impactRange) VALUES
+ (1101102, 1101, 1, 2, 'Rifle R1+2', 512, 42, 0.1, 0.05, 10, 30, 2.0, 0.8, 0.3, 1.5, 20, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 0, 0, 0, 1, 0, 0),
+ (1101103, 1101, 1, 3, 'Rifle R1+3', 512, 48, 0.1, 0.05, 10, 30, 2.0, 0.8, 0.3, 1.5, 20, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 0, 0, 0, 1, 0, 0),
+ (1101104, 1101, 1, 4, 'Rifle R1+4', 512, 54, 0.1, 0.05, 10, 30, 2.0, 0.8, 0.3, 1.5, 20, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 0, 0, 0, 1, 0, 0),
+ (1101105, 1101, 1, 5, 'Rifle R1+5', 512, 60, 0.1, 0.05, 10, 30, 2.0, 0.8, 0.3, 1.5, 20, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 0, 0, 0, 1, 0, 0),
+ (1201201, 1201, 2, 1, 'Shotgun S1+1', 512, 108, 0.1, 0.05, 2, 8, 3.0, 0.5, 0.6, 1.5, 30, 0, 8, 6.0, 2.0, 5.0, 0.6, 0.5, 0.4, 1.0, 45, 2.0, 0.3, 0.1, 1.0, 1.0, 0, 0, 0, 8, 0, 0),
+ (1201202, 1201, 2, 2, 'Shotgun S1+2', 512, 126, 0.1, 0.05, 2, 8, 3.0, 0.5, 0.6, 1.5, 30, 0, 8, 6.0, 2.0, 5.0, 0.6, 0.5, 0.4, 1.0, 45, 2.0, 0.3, 0.1, 1.0, 1.0, 0, 0, 0, 8, 0, 0),
+ (1201203, 1201, 2, 3, 'Shotgun S1+3', 512, 144, 0.1, 0.05, 2, 8, 3.0, 0.5, 0.6, 1.5, 30, 0, 8, 6.0, 2.0, 5.0, 0.6, 0.5, 0.4, 1.0, 45, 2.0, 0.3, 0.1, 1.0, 1.0, 0, 0, 0, 8, 0, 0),
+ (1201204, 1201, 2, 4, 'Shotgun S1+4', 512, 162, 0.1, 0.05, 2, 8, 3.0, 0.5, 0.6, 1.5, 30, 0, 8, 6.0, 2.0, 5.0, 0.6, 0.5, 0.4, 1.0, 45, 2.0, 0.3, 0.1, 1.0, 1.0, 0, 0, 0, 8, 0, 0),
+ (1201205, 1201, 2, 5, 'Shotgun S1+5', 512, 180, 0.1, 0.05, 2, 8, 3.0, 0.5, 0.6, 1.5, 30, 0, 8, 6.0, 2.0, 5.0, 0.6, 0.5, 0.4, 1.0, 45, 2.0, 0.3, 0.1, 1.0, 1.0, 0, 0, 0, 8, 0, 0);
+INSERT INTO WeaponPromote VALUES
+ (1101102, 1101, 1, 2, 'Rifle R1+2', 2, 0.005, 0.002, 0.1, 0.2, -0.02, 0.005, -0.005),
+ (1101103, 1101, 1, 3, 'Rifle R1+3', 2, 0.005, 0.002, 0.1, 0.2, -0.02, 0.005, -0.005),
+ (1101104, 1101, 1, 4, 'Rifle R1+4', 2, 0.005, 0.002, 0.1, 0.2, -0.02, 0.005, -0.005),
+ (1101105, 1101, 1, 5, 'Rifle R1+5', 2, 0.005, 0.002, 0.1, 0.2, -0.02, 0.005, -0.005),
+ (1201201, 1201, 2, 1, 'Shotgun S1+1', 5, 0.005, 0.002, 0.02, 0, -0.03, 0.005, -0.005),
+ (1201202, 1201, 2, 2, 'Shotgun S1+2', 5, 0.005, 0.002, 0.02, 0, -0.03, 0.005, -0.005),
+ (1201203, 1201, 2, 3, 'Shotgun S1+3', 5, 0.005, 0.002, 0.02, 0, -0.03, 0.005, -0.005),
+ (1201204, 1201, 2, 4, 'Shotgun S1+4', 5, 0.005, 0.002, 0.02, 0, -0.03, 0.005, -0.005),
+ (1201205, 1201, 2, 5, 'Shotgun S1+5', 5, 0.005, 0.002, 0.02, 0, -0.03, 0.005, -0.005);
+INSERT INTO Shop VALUES (141, 4, 'Gold pack', 1, '', -1, 'UI/Texture/Frame/frame_1', 'UI/Texture/Item/gold', '10000 gold', 0, 9, -1, '', 0);
+INSERT INTO Shop VALUES (142, 5, 'Diamond pack', 1, '', -1, 'UI/Texture/Frame/frame_1', 'UI/Texture/Item/diamond', '600 diamonds', 0, 26, -1, '', 0);
+INSERT INTO Goods VALUES (143, 3, 'Scout', 'Hire the hero Scout for 5500 gold?', 1, 2, 5500, 0, 0, 'P143', 36);
+INSERT INTO Shop VALUES (143, 1, 'Scout', 2, '1150', -1, 'UI/Texture/Frame/frame_2', 'UI/Texture/Hero/hero_2', 'Fast and light.', 2, 143, -1, '', 1150);
+INSERT INTO DropConfig VALUES (1201, 'Shotgun parts drop', 4, 2201, 10, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
