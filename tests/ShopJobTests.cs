@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -90,5 +91,60 @@ public class ShopJobTests : IDisposable
         // then it fills the heavy slot and adds its 123 combat to the 1280 shown before.
         Assert.Matches("type_two\n +sub_item \\(inactive\\)(.|\n)*type_two\n +sub_item\n +lbl_name label=\"Shotgun S1\"", dump);
         Assert.Contains("Label label=\"1403\"", dump);
+    }
+
+    [Fact]
+    public void TheRifleLevelledToSixAndPromotedTwiceShowsEachStepAndStartsAgain()
+    {
+        string[] levelUp = { "click Storage/info/underInfo/afterBuy/levelup/Ubtn_noob", "wait 10" };
+        string[] promote = { "click Storage/info/underInfo/afterBuy/advance/Abtn_noob", "wait 10",
+            "dump Storage/succ/attrBG", "click Storage/succ/mask", "wait 10" };
+        string dump = TestGame.Play(persistent, new[] {
+            "click MainMenu/base/btn_shop", "wait 30",
+            "click Shop/left_tool/btn_item", "wait 5",
+            "click Shop/right_tab/scroll/Grid/702/btn_dress", "wait 10",
+            "click Buy/Container/btn_yes", "wait 10",
+            "click Shop/top/return", "wait 1300",
+            "click MainMenu/base/btn_weapon", "wait 30" }
+            .Concat(Enumerable.Repeat(levelUp, 5).SelectMany(a => a)).Concat(new[] { "dump Storage/show_item/lbl_levelup" })
+            .Concat(promote).Concat(promote).ToArray());
+
+        // Five level-ups (100+150+200+300+400 gold), then two promotes of 10 cores each: the panel
+        // shows the combat before and after each one.
+        Assert.Contains("lbl_levelup label=\"Lv.6\"", dump);
+        Assert.Matches("attrFore\n +a0\n +num label=\"256\"(.|\n)*attrAfter\n +a0\n +num label=\"294\"", dump);
+        Assert.Matches("attrFore\n +a0\n +num label=\"294\"(.|\n)*attrAfter\n +a0\n +num label=\"332\"", dump);
+
+        // The next start loads the saved gun: the menu's combat is the hero's 1100 and the rifle's 332.
+        string again = TestGame.Play(persistent, "dump MainMenu/fight", "click MainMenu/base/btn_weapon", "wait 30",
+            "dump Storage/show_item/lbl_levelup");
+        Assert.Contains("Label label=\"1432\"", again);
+        Assert.Contains("lbl_levelup label=\"Lv.6\"", again);
+    }
+
+    [Fact]
+    public void ShotgunPartsWonInLevelsCraftTheShotgun()
+    {
+        string[] story = { "click MainMenu/Container/btn_story", "wait 60", "click Level/LevelInfo/btnBattle", "wait 900",
+            "click LevelClearance/success/btns/exit", "wait 300" };
+        // Levels 110101-110103 in turn, then 110102 again through the shotgun's parts window:
+        // 10 shotgun parts from each of the last three.
+        string dump = TestGame.Play(persistent, story.Concat(story).Concat(story).Concat(new[] {
+            "click MainMenu/base/btn_weapon", "wait 30",
+            "click Storage/down_scrollview/down_grid/1201", "wait 5",
+            "click Storage/info/underInfo/upMat/btn_add", "wait 30",
+            "click Pieces/scroll/grid/110102/btn_goto", "wait 60",
+            "click Level/LevelInfo/btnBattle", "wait 900",
+            "click LevelClearance/success/btns/exit", "wait 1300",
+            "click MainMenu/base/btn_weapon", "wait 30",
+            "click Storage/down_scrollview/down_grid/1201", "wait 5",
+            "click Storage/info/underInfo/btn_create", "wait 10",
+            "dump Storage/succ/title", "click Storage/top/return", "wait 1300",
+            "click MainMenu/base/btn_equipment", "wait 30",
+            "click Weapon/up_grid/3", "wait 5",
+            "dump Weapon/down_scrollview/down_grid" }).ToArray());
+
+        Assert.Contains("Label label=\"Shotgun S1\"", dump);
+        Assert.Matches("down_grid\n(.|\n)*\n  2\n(.|\n)*lbl_name label=\"Shotgun S1\"", dump);
     }
 }
