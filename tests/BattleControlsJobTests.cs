@@ -7,11 +7,16 @@ using Xunit;
 /// <summary>
 /// The battle screen's hand controls in level 110101 with auto-fire off: the move rocker held and
 /// dragged, the medkit and the grenade buttons. Played by the player program in a process of its
-/// own on a fresh persistent folder (the seeded account: 5000 gold, one medkit).
+/// own on a fresh persistent folder past the tutorial (the seeded account: 5000 gold, one medkit).
 /// </summary>
 public class BattleControlsJobTests : IDisposable
 {
     readonly string persistent = TestGame.TempFolder("controlsjob");
+
+    public BattleControlsJobTests()
+    {
+        TestGame.PastTutorial(persistent);
+    }
 
     public void Dispose()
     {

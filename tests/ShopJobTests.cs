@@ -125,6 +125,7 @@ public class ShopJobTests : IDisposable
     [Fact]
     public void ShotgunPartsWonInLevelsCraftTheShotgun()
     {
+        TestGame.PastTutorial(persistent);
         string[] story = { "click MainMenu/Container/btn_story", "wait 60", "click Level/LevelInfo/btnBattle", "wait 900",
             "click LevelClearance/success/btns/exit", "wait 300" };
         // Levels 110101-110103 in turn, then 110102 again through the shotgun's parts window:

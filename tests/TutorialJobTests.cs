@@ -20,12 +20,14 @@ public class TutorialJobTests : IDisposable
         // The guide lifts the button it points at onto its mask, so the click goes to Guide/bg/...
         string first = TestGame.Play(persistent, "dump Guide/tip", "dump Guide/bg",
             "click Guide/bg/btn_story", "wait 60", "dump Guide/tip",
-            "click Guide/bg/btnBattle", "wait 300", "dump Guide/tip");
+            "click Guide/bg/btnBattle", "wait 300", "dump Guide/tip",
+            "hold Battle/RockerMove", "move Battle/RockerMove 0 80", "wait 60", "lift Battle/RockerMove", "dump Guide/tip");
 
         Assert.Contains("tiplabel label=\"Tap here to start the story.\"", first);
         Assert.Matches("bg sprite=guide_mask\n +btn_story", first);
         Assert.Contains("tiplabel label=\"Tap to fight.\"", first);
         Assert.Contains("tiplabel label=\"Drag the left stick to walk to the marker.\"", first);
+        Assert.Contains("tiplabel label=\"Hold the fire button to shoot the enemy.\"", first);
 
         string second = TestGame.Play(persistent, "dump Guide", "dump MainMenu/Container");
 
