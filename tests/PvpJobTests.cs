@@ -207,9 +207,9 @@ public class PvpJobTests : PvpAccountTests
         Assert.Equal(new[] { "Gold*500", "Medkit*2", "Diamonds*100" }, new[] { "1", "2", "3" }.Select(id => TestGame.Label(shop, "scroll/grid/" + id + "/name")));
 
         // The medkits (100 honour) are sold; the diamonds (1000) are refused.
-        int medkits = ItemMgr.Instance.GetItemNum(1002);
+        int medkits = ItemMgr.Instance.GetItemNum(1001);
         UICamera.Click(shop.transform.Find("scroll/grid/2/btn_buy").gameObject);
-        TestGame.RunUntil(() => ItemMgr.Instance.GetItemNum(1002) == medkits + 2);
+        TestGame.RunUntil(() => ItemMgr.Instance.GetItemNum(1001) == medkits + 2);
         Assert.Equal((score - 100).ToString(), shop.myHonorNum.text);
         float diamonds = (float)CurrencyMgr.Instance.Diamond;
         UICamera.Click(shop.transform.Find("scroll/grid/3/btn_buy").gameObject);
