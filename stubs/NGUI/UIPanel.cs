@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIPanel: groups the widgets below it, with a depth, an alpha and the render
 // queue its draw calls start at. Show/Hide are this project's own additions to the panel (they
-// make it fully visible or invisible).
+// make it fully visible, active with alpha 1, or invisible, alpha 0).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,7 +17,7 @@ public class UIPanel : UIRect
         set { mAlpha = Mathf.Clamp01(value); }
     }
 
-    public void Show() { alpha = 1f; }
+    public void Show() { gameObject.SetActive(true); alpha = 1f; }
 
     public void Hide() { alpha = 0f; }
 

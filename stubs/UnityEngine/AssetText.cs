@@ -138,6 +138,7 @@ namespace UnityEngine
                     if (t == typeof(GameObject)) { SetGameObject(ctx, go, head[1], l); continue; }
                     if (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract) throw Error(ctx, l, head[0] + " is not a component type");
                     Component c = t == typeof(Transform) ? go.transform : go.AddComponentRaw(t);
+                    NewSerializable(c);
                     SetFields(ctx, c, head[1], l);
                     continue;
                 }
@@ -157,6 +158,22 @@ namespace UnityEngine
             }
             foreach (Pending p in ctx.Refs) Assign(p.Target, p.Member, Convert(ctx, p.Value, p.Type));
             return result;
+        }
+
+        /// <summary>
+        /// As Unity's serializer leaves it: a field it saves (public or [SerializeField]) of a
+        /// [Serializable] plain class is never null.
+        /// </summary>
+        static void NewSerializable(object target)
+        {
+            foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                Type ft = f.FieldType;
+                if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                if (!ft.IsClass || ft.IsAbstract || (ft.Attributes & TypeAttributes.Serializable) == 0 || typeof(Object).IsAssignableFrom(ft) || typeof(IEnumerable).IsAssignableFrom(ft)
+                    || typeof(Delegate).IsAssignableFrom(ft) || ft.GetConstructor(Type.EmptyTypes) == null) continue;
+                if (f.GetValue(target) == null) f.SetValue(target, Activator.CreateInstance(ft));
+            }
         }
 
         static Exception Error(Context ctx, Line l, string msg)
