@@ -18,7 +18,8 @@ public class ComponentEnemy : MonoBehaviour
     {
         Owner.SensorsComponent.AddSensor(SensorType.EyesAi, true);
         Owner.AddGOAPAction(GOAPActionType.WeaponReload);
-        Owner.AddGOAPAction(GOAPActionType.FireAI);
+        // A fighter with skills (a SkillLauncher, as a boss has) casts them where the others fire.
+        Owner.AddGOAPAction(GetComponent<SkillLauncher>() != null ? GOAPActionType.ReleaseSkill : GOAPActionType.FireAI);
         Owner.AddGOAPAction(GOAPActionType.LookAtTarget);
         Owner.AddGOAPAction(GOAPActionType.CheckLostEnemy);
         Owner.AddGOAPAction(GOAPActionType.CheckEvent);

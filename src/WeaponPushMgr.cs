@@ -38,6 +38,11 @@ public class WeaponPushMgr
 
     public void init(int levelid)
     {
+        // Step 2 is the hero being hurt: once step 1 is taken, the hero of each level watches for it.
+        if (PushGunStepValue == 1)
+        {
+            LevelSys.Instance.GetHero().gameObject.AddComponent<AgentInjurePushWeapon>();
+        }
     }
 
     public void LoadUI()

@@ -259,6 +259,30 @@ INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDat
  (110105, 1, 1, 1, 'Level_1', 'level_110105', 'Command post', 'UI/Texture/Level/icon_110105', 300, 1, 'Storm the command post.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 90, 1101, 110104, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0),
  (110201, 1, 1, 2, 'Level_1', 'level_110201', 'Outpost (hard)', 'UI/Texture/Level/icon_110201', 300, 1, 'Clear the outpost again, against more riflemen.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 400, 100, 1101, 110105, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110202, 0, 0),
  (110202, 1, 1, 2, 'Level_1', 'level_110202', 'Bridge (hard)', 'UI/Texture/Level/icon_110202', 300, 1, 'Hold the bridge against a stronger push.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 440, 110, 1101, 110201, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110203, 0, 0),
- (110203, 1, 1, 2, 'Level_1', 'level_110203', 'Depot (hard)', 'UI/Texture/Level/icon_110203', 300, 1, 'Take the depot from its reinforced guard.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 480, 120, 1101, 110202, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110204, 0, 0),
+ (110203, 1, 1, 2, 'Level_1', 'level_110203', 'Depot (hard)', 'UI/Texture/Level/icon_110203', 300, 1, 'Take the depot from its reinforced guard.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 480, 120, 1101, 110202, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'TriggerFinish', '1102031', '', 'Reach the depot door', '1102031', 110204, 0, 0),
  (110204, 1, 1, 2, 'Level_1', 'level_110204', 'Warehouse (hard)', 'UI/Texture/Level/icon_110204', 300, 1, 'Search the warehouse under fire.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 520, 130, 1101, 110203, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 110205, 0, 0),
  (110205, 1, 1, 2, 'Level_1', 'level_110205', 'Command post (hard)', 'UI/Texture/Level/icon_110205', 300, 1, 'Storm the command post for good.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 560, 140, 1101, 110204, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
+-- Level features: the gun offer (PushGunConfig, its id the step: 1 the switch in 110103, 2 the
+-- hero hurt in a later level, 3 the switch in 110202; gunid as the shop writes gun ids), the scene
+-- switches (SwitchAttr, their id the level file's RoleID; 110203 is won at its depot door), the
+-- target tips of 110102 (started by the switch at its birth point, ticked off at the first kill)
+-- and the boss of 110205 (model 202) with skill 2001 (its graph ConfigSkill/BossShell).
+INSERT INTO PushGunConfig (id, step, gunid, describe, level, batch) VALUES
+ (1, 1, 1201200, 'A shotgun for the depot: tap to take it for this fight.', 110103, 1),
+ (2, 2, 1101101, 'Hurt? Take the better rifle for this fight.', 0, 1),
+ (3, 3, 1201200, 'The bridge needs a shotgun: tap to take it for this fight.', 110202, 1);
+INSERT INTO SwitchAttr (id, model, active, notifyId, notifyManner, param1, param2) VALUES
+ (1101021, 'SwitchTarget', 1, 0, '', '', ''),
+ (1101031, 'SwitchPushGun', 1, 0, '', '', ''),
+ (1102021, 'SwitchPushGun', 1, 0, '', '', ''),
+ (1102031, 'SwitchTarget', 1, 0, '', '', '');
+INSERT INTO LevelTarget (id, levelID, triggerType, triggerParam1, triggerParam2, behaviorType, behaviorParam1, behaviorParam2) VALUES
+ (1, 110102, 'TriggerFinish', '1101021', '', 'ShowFrameTip', 'Clear the riflemen off the bridge.', '0'),
+ (2, 110102, 'TriggerFinish', '1101021', '', 'DelayHideFrameTip', '5', ''),
+ (3, 110102, 'KillApointEnemy', '200001', '', 'ShowTargetFinish', 'First rifleman down', ''),
+ (4, 110102, 'KillApointEnemy', '200001', '', 'DelayHideTargetFinish', '3', '');
+INSERT INTO ModelRes VALUES (202, 'Enemy_Boss', 'Prefabs/Actor/Enemy/Enemy_Boss');
+INSERT INTO EnemyAttr VALUES (200205, 202, 1, 'Commander', 1, 5, 800, 10, 3.0, 1.5, '1101001', 1, 0, 0, 0, 0, 50, 0, 10, 50, 'UI/Texture/Enemy/enemy_1', 1);
+INSERT INTO SkillSeq (id, skills, seq, delay, des) VALUES (1, '2001', '2001', '0', 'The commander''s shell, whenever it is cooled');
+INSERT INTO SkillItem (id, graphData, des, impactType, impactValue, raiseCondition, weight, cd) VALUES
+ (2001, 'BossShell', 'A shell on the target''s spot after a warning circle', 0, -150, '', 10, 6);
