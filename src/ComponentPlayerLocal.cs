@@ -23,6 +23,11 @@ public class ComponentPlayerLocal : ComponentPlayer
     protected override void Awake()
     {
         base.Awake();
+        // A hero without a camera rig (CameraBehaviour's first-person node) sees from its eyes.
+        if (Owner.CameraFPPNode == null)
+        {
+            Owner.CameraFPPNode = Owner.TransformEye;
+        }
         Controls = new PlayerControlStates(Owner);
         Controls.Start();
         Controls.EnableMouse(false);

@@ -149,7 +149,7 @@ public class UIBattle : UIBase
 
         itemBombNumLabel = UIHelper.SubComponentGet<UILabel>(transform, "inputpanel/btn_bomb/Label");
         itemBombNumLabel.text = ItemMgr.Instance.GetItemNum(1002).ToString();
-        directLabel = direct.GetComponentInChildren<UILabel>();
+        directLabel = direct.GetComponentInChildren<UILabel>(true);
 
         UIHelper.AddClickCallbackSelf(BtnShowTask.transform, HideTask);
 

@@ -282,7 +282,7 @@ INSERT INTO LevelTarget (id, levelID, triggerType, triggerParam1, triggerParam2,
  (3, 110102, 'KillApointEnemy', '200001', '', 'ShowTargetFinish', 'First rifleman down', ''),
  (4, 110102, 'KillApointEnemy', '200001', '', 'DelayHideTargetFinish', '3', '');
 INSERT INTO ModelRes VALUES (202, 'Enemy_Boss', 'Prefabs/Actor/Enemy/Enemy_Boss');
-INSERT INTO EnemyAttr VALUES (200205, 202, 1, 'Commander', 1, 5, 800, 10, 3.0, 1.5, '1101001', 1, 0, 0, 0, 0, 50, 0, 10, 50, 'UI/Texture/Enemy/enemy_1', 1);
+INSERT INTO EnemyAttr VALUES (200205, 202, 1, 'Commander', 1, 5, 20000, 20, 3.0, 1.5, '1101001', 1, 0, 0, 0, 0, 50, 0, 10, 50, 'UI/Texture/Enemy/enemy_1', 1);
 INSERT INTO SkillSeq (id, skills, seq, delay, des) VALUES (1, '2001', '2001', '0', 'The commander''s shell, whenever it is cooled');
 INSERT INTO SkillItem (id, graphData, des, impactType, impactValue, raiseCondition, weight, cd) VALUES
  (2001, 'BossShell', 'A shell on the target''s spot after a warning circle', 0, -150, '', 10, 6);
