@@ -265,7 +265,7 @@ INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDat
 -- Level features: the gun offer (PushGunConfig, its id the step: 1 the switch in 110103, 2 the
 -- hero hurt in a later level, 3 the switch in 110202; gunid as the shop writes gun ids), the scene
 -- switches (SwitchAttr, their id the level file's RoleID; 110203 is won at its depot door), the
--- target tips of 110102 (started by the switch at its birth point, ticked off at the first kill)
+-- target tips of 110102 (started by the switch at its birth point, ticked off when all are down)
 -- and the boss of 110205 (model 202) with skill 2001 (its graph ConfigSkill/BossShell).
 INSERT INTO PushGunConfig (id, step, gunid, describe, level, batch) VALUES
  (1, 1, 1201200, 'A shotgun for the depot: tap to take it for this fight.', 110103, 1),
@@ -279,8 +279,8 @@ INSERT INTO SwitchAttr (id, model, active, notifyId, notifyManner, param1, param
 INSERT INTO LevelTarget (id, levelID, triggerType, triggerParam1, triggerParam2, behaviorType, behaviorParam1, behaviorParam2) VALUES
  (1, 110102, 'TriggerFinish', '1101021', '', 'ShowFrameTip', 'Clear the riflemen off the bridge.', '0'),
  (2, 110102, 'TriggerFinish', '1101021', '', 'DelayHideFrameTip', '5', ''),
- (3, 110102, 'KillApointEnemy', '200001', '', 'ShowTargetFinish', 'First rifleman down', ''),
- (4, 110102, 'KillApointEnemy', '200001', '', 'DelayHideTargetFinish', '3', '');
+ (3, 110102, 'KillAllEnemy', '', '', 'ShowTargetFinish', 'The bridge is clear', ''),
+ (4, 110102, 'KillAllEnemy', '', '', 'DelayHideTargetFinish', '3', '');
 INSERT INTO ModelRes VALUES (202, 'Enemy_Boss', 'Prefabs/Actor/Enemy/Enemy_Boss');
 INSERT INTO EnemyAttr VALUES (200205, 202, 1, 'Commander', 1, 5, 20000, 20, 3.0, 1.5, '1101001', 1, 0, 0, 0, 0, 50, 0, 10, 50, 'UI/Texture/Enemy/enemy_1', 1);
 INSERT INTO SkillSeq (id, skills, seq, delay, des) VALUES (1, '2001', '2001', '0', 'The commander''s shell, whenever it is cooled');
