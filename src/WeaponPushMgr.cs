@@ -38,8 +38,9 @@ public class WeaponPushMgr
 
     public void init(int levelid)
     {
-        // Step 2 is the hero being hurt: once step 1 is taken, the hero of each level watches for it.
-        if (PushGunStepValue == 1)
+        // Step 2 is the hero being hurt: once step 1 is taken, the hero of each story level watches
+        // for it.
+        if (PushGunStepValue == 1 && LevelSys.Instance.GetLevelType() == LevelType.Level_Normal_Type)
         {
             LevelSys.Instance.GetHero().gameObject.AddComponent<AgentInjurePushWeapon>();
         }
