@@ -6,13 +6,18 @@ using Xunit;
 
 /// <summary>
 /// The level features of chapter 1, played in order by the player program in a process of its own
-/// on a fresh persistent folder: the gun offer's three steps, the switch that wins 110203, the
-/// target tips of 110102 and the boss of 110205. The hero fights with auto-fire, and walks to a
-/// switch on the held move rocker.
+/// on a fresh persistent folder past the tutorial: the gun offer's three steps, the switch that
+/// wins 110203, the target tips of 110102 and the boss of 110205. The hero fights with auto-fire,
+/// and walks to a switch on the held move rocker.
 /// </summary>
 public class LevelFeatureJobTests : IDisposable
 {
     readonly string persistent = TestGame.TempFolder("featurejob");
+
+    public LevelFeatureJobTests()
+    {
+        TestGame.PastTutorial(persistent);
+    }
 
 
     public void Dispose()
