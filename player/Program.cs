@@ -160,7 +160,7 @@ static class Program
         return null;
     }
 
-    /// <summary>One line a node: name, "(inactive)", the label's text, the sprite's name.</summary>
+    /// <summary>One line a node: name, "(inactive)", the label's text, the sprite's name, the slider's value.</summary>
     static void Dump(Transform t, int depth, StringBuilder sb)
     {
         sb.Append(' ', depth * 2).Append(Plain(t.name));
@@ -169,6 +169,8 @@ static class Program
         if (label != null) sb.Append(" label=\"").Append(label.text).Append('"');
         UISprite sprite = t.GetComponent<UISprite>();
         if (sprite != null) sb.Append(" sprite=").Append(sprite.spriteName);
+        UISlider slider = t.GetComponent<UISlider>();
+        if (slider != null) sb.Append(" value=").Append(slider.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
         sb.Append('\n');
         for (int i = 0; i < t.childCount; i++) Dump(t.GetChild(i), depth + 1, sb);
     }

@@ -174,6 +174,7 @@ public class AgentOther : Agent
         if (a.Type == AgentActionFactory.Type.Death)
         {
             AgentActionDeath ad = a as AgentActionDeath;
+            EndGoto(false);
             CombatEffectsManager.Instance.PlayDeathEffect(DeathFX, Position, (ad.Impulse * -1f).normalized);
         }
         else if (a.Type == AgentActionFactory.Type.Suicide)
@@ -181,6 +182,37 @@ public class AgentOther : Agent
             KillOneSelf();
             a.SetSuccess();
         }
+        else if (a.Type == AgentActionFactory.Type.Goto)
+        {
+            gotoAction = a as AgentActionGoTo;
+            if (NavMeshAgent == null)
+            {
+                EndGoto(false);
+                return;
+            }
+            NavMeshAgent.enabled = true;
+            NavMeshAgent.speed = gotoAction.Motion == MotionEnumType.Walk ? BlackBoard.RealMaxWalkSpeed : BlackBoard.RealMaxRunSpeed;
+            NavMeshAgent.destination = gotoAction.FinalPosition;
+        }
+    }
+
+    private AgentActionGoTo gotoAction;
+
+    /// <summary>
+    /// The Goto under way ends at its FinalPosition (within its MinDistance, once the GOAP update
+    /// has seen it there) or when it is no longer active; the NavMeshAgent stops with it.
+    /// </summary>
+    private void EndGoto(bool arrived)
+    {
+        if (gotoAction == null)
+            return;
+        if (!arrived && gotoAction.IsActive())
+            gotoAction.SetFailed();
+        else if (arrived)
+            gotoAction.SetSuccess();
+        gotoAction = null;
+        if (NavMeshAgent != null)
+            NavMeshAgent.enabled = false;
     }
 
     protected virtual void KillOneSelf()
@@ -213,5 +245,9 @@ public class AgentOther : Agent
         }
 
         UpdateAgent();
+        if (gotoAction != null && (!gotoAction.IsActive() || NavMeshAgent.remainingDistance < gotoAction.MinDistance))
+        {
+            EndGoto(gotoAction.IsActive());
+        }
     }	
 }

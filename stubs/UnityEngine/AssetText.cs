@@ -10,7 +10,8 @@
 //   + Transform localPosition=(0,1,0)                the node's transform
 //
 //   Type: a class name (short or full) looked up over every loaded assembly.
-//   Field: a field or property of that name, any visibility, in the class or its bases.
+//   Field: a field or property of that name, any visibility, in the class or its bases;
+//     a.b names field b of the object held in field a.
 //   Values: numbers, true/false, "strings" (\" and \\ escapes), enum names (A|B for flags),
 //     vectors and quaternions (x,y[,z[,w]]), colours (r,g,b[,a]) or #RRGGBB[AA], arrays and
 //     lists [v, v, ...], null, and references:
@@ -189,10 +190,20 @@ namespace UnityEngine
 
         static void SetFields(Context ctx, object target, string fields, Line l)
         {
+            object owner = target;
             foreach (var kv in Pairs(fields, ctx, l))
             {
-                MemberInfo m = FindMember(target.GetType(), kv.Key);
-                if (m == null) throw Error(ctx, l, target.GetType().Name + " has no field " + kv.Key);
+                // a.b: field b of the serializable object in field a (as Unity's nested classes)
+                string key = kv.Key;
+                target = owner;
+                for (int dot = key.IndexOf('.'); dot > 0 && target != null; dot = key.IndexOf('.'))
+                {
+                    MemberInfo outer = FindMember(target.GetType(), key.Substring(0, dot));
+                    target = outer is FieldInfo ? ((FieldInfo)outer).GetValue(target) : outer is PropertyInfo ? ((PropertyInfo)outer).GetValue(target) : null;
+                    key = key.Substring(dot + 1);
+                }
+                MemberInfo m = target != null ? FindMember(target.GetType(), key) : null;
+                if (m == null) throw Error(ctx, l, owner.GetType().Name + " has no field " + kv.Key);
                 Type mt = m is FieldInfo ? ((FieldInfo)m).FieldType : ((PropertyInfo)m).PropertyType;
                 if (kv.Value.Contains("@") && !kv.Value.StartsWith("\""))
                 {

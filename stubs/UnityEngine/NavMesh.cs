@@ -49,7 +49,9 @@ namespace UnityEngine
         public float stoppingDistance { get; set; }
         public bool updateRotation { get; set; } = true;
         public int areaMask { get; set; } = NavMesh.AllAreas;
-        public Vector3 velocity { get; set; }
+        Vector3 m_Velocity;
+        /// <summary>Zero while the agent is disabled (it does not move then).</summary>
+        public Vector3 velocity { get { return enabled ? m_Velocity : Vector3.zero; } set { m_Velocity = value; } }
         /// <summary>Paths are straight, so one is never pending.</summary>
         public bool pathPending { get { return false; } }
 
