@@ -127,6 +127,8 @@ public class ComponentVehiclerMPOwner : ComponentVehicler {
 			Owner.BlackBoard.Desires.Rotation.eulerAngles += d_rot;
 			ClipRotation();
 		}
+		// The gun aims where the view looks.
+		Owner.BlackBoard.Desires.FireTargetPlace = Owner.BlackBoard.Desires.FireShotPos + Owner.BlackBoard.Desires.Rotation * Vector3.forward * 1000f;
 		
 		// Deltas are cleared each frame, so each input applies only once.
 		Controls.Move.ZeroInput();

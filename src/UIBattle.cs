@@ -435,7 +435,7 @@ public class UIBattle : UIBase
                 }
             }
             ShowEnterVehiclerBtn(false);
-            ShowExitVehiclerBtn(false);
+            ShowExitVehiclerBtn(true);
             BtnFire.gameObject.SetActive(!CVar.GetSafeCvar("EnableAutoFire",true).Boolean);
             Sight.SetSightType(MuzzleSight.SightType.VehiclerBigGun);
             Weapon_Selection.ForBidClick(true);
@@ -448,6 +448,7 @@ public class UIBattle : UIBase
             {
                 inputPanelBtn[i].gameObject.SetActive(true);
             }
+            ShowExitVehiclerBtn(false);
             BtnFire.gameObject.SetActive(!CVar.GetSafeCvar("EnableAutoFire", true).Boolean);
             Sight.SetSightType(MuzzleSight.SightType.Circle);
             Weapon_Selection.ForBidClick(false);

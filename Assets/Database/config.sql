@@ -223,7 +223,7 @@ INSERT INTO Goods VALUES (703, 2, 'Shotgun S1', 'Buy the shotgun S1 for 100 diam
 INSERT INTO Shop VALUES (704, 2, 'Shotgun S1', 2, '800', -1, 'UI/Texture/Weapon/pic_1201', 'UI/Texture/Weapon/pic_1201', 'Short range, wide spread.', 1201, 703, -1, '', 800);
 INSERT INTO Goods VALUES (15, 1, 'One-key upgrade', 'Upgrade this gun to the top level?', -1, 8, 12, 12, 12, 'P015', 0);
 INSERT INTO Goods VALUES (16, 1, 'One-key promote', 'Promote this gun to the top grade?', -1, 8, 12, 12, 12, 'P016', 0);
-INSERT INTO Items VALUES (1101, 2, 'Rifle R1', 'Where the rifle''s parts drop.', '110101,120101', 'UI/Texture/Weapon/pic_1101', '0', 0);
+INSERT INTO Items VALUES (1101, 2, 'Rifle R1', 'Where the rifle''s parts drop.', '110101,120101,120102', 'UI/Texture/Weapon/pic_1101', '0', 0);
 INSERT INTO Items VALUES (1201, 2, 'Shotgun S1', 'Where the shotgun''s parts drop.', '110102,110103', 'UI/Texture/Weapon/pic_1201', '0', 0);
 
 -- PVP: the team match's robots for every score (weapon and model ids with their weights).
@@ -316,20 +316,23 @@ INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, 
  (5, 100, 1, 'Game', '', 'Immediately', '', 0, '', 0, 0, 0, '', 0, '', '', '', '', 0, '', '', '', 0, '', 2, '400,120', 'You are hurt: tap the medkit to heal.', 0),
  (6, 101, 1, 'Game', '', 'Immediately', '', 0, '', 0, 0, 0, '', 0, '', '', '', '', 0, '', '', '', 0, '', 2, '400,120', 'Tap the vehicle button to get in.', 0);
 -- Level features 2: chapter 2's convoy (levelType 4) and crossing (levelType 5, the prologue's cut
--- scenes), off chapter 1's count; the convoy unlocks with 110101 and is reached from the rifle's
--- parts (Items 1101, the story map's level), the crossing follows it (nextLevel). The supply truck
--- (its AI: stops at patrol points 1 and 2, one second at the first) and the tank the hero drives,
--- with their models, and the crossing's cut scenes: one when the hero arrives (flock 0), two
--- when he comes back on foot after the riflemen (flock 1), the last ending the level.
+-- scenes), off chapter 1's count; both unlock with 110101 (the two types record no stars) and are
+-- reached from the rifle's parts (Items 1101: the story map opens on the level), the crossing also
+-- after the convoy (nextLevel). The supply truck (its AI: stops at patrol points 1 and 2, one
+-- second at the first) and the tank the hero drives (its gun: the rifle's model at 200 damage a
+-- shot, at body height), with their models, and the crossing's cut scenes: one when the hero
+-- arrives (flock 0), two when he comes back on foot after the riflemen (flock 1), the last ending
+-- the level.
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
  (120101, 4, 2, 1, 'Level_1', 'level_120101', 'Convoy', 'UI/Texture/Level/icon_120101', 120, 1, 'Escort the supply truck to the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 1101, 110101, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 120102, 0, 0),
- (120102, 5, 2, 1, 'Level_1', 'level_120102', 'Crossing', 'UI/Texture/Level/icon_120102', 300, 1, 'Cross the river in the tank.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 1101, 120101, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
+ (120102, 5, 2, 1, 'Level_1', 'level_120102', 'Crossing', 'UI/Texture/Level/icon_120102', 300, 1, 'Cross the river in the tank.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 1101, 110101, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
 INSERT INTO ModelRes VALUES (202, 'Truck_1', 'Prefabs/Actor/Vehicle/Truck_1');
 INSERT INTO ModelRes VALUES (203, 'Tank_1', 'Prefabs/Actor/Vehicle/Tank_1');
 INSERT INTO EnemyAttr VALUES (200120, 202, 1, 'Supply truck', 0, 1, 300, 10, 2.0, 2.0, '1101001', 2, 0, 0, 0, 0, 0, 0, 0, 0, 'UI/Texture/Enemy/enemy_1', 0);
-INSERT INTO EnemyAttr VALUES (200121, 203, 1, 'Tank', 0, 1, 2000, 50, 3.0, 3.0, '1101001', 0, 0, 0, 0, 0, 0, 0, 0, 0, 'UI/Texture/Enemy/enemy_1', 0);
+INSERT INTO EnemyAttr VALUES (200121, 203, 1, 'Tank', 0, 1, 2000, 50, 3.0, 3.0, '1101002', 0, 0, 0, 0, 0, 0, 0, 0, 0, 'UI/Texture/Enemy/enemy_1', 0);
 INSERT INTO EnemyAi VALUES (2, 0, 0, 0, '', '', 0, '1,2', '1,0', 0);
+INSERT INTO WeaponDataEnemy VALUES (1101002, 1101, 2, 0, 200, 0, 0, 2, 20, 2.0, 1.0, 0.3, 0, 0, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 1, 0, 0, 0, 0);
 INSERT INTO CutSceneAttr (id, levelId, name, groupId, flockId, time, isLevelOver, bgrMusic) VALUES
- (1201021, 120102, 'Prefabs/CutScene/CutScene_1', 1, 0, 3, 0, ''),
+ (1201021, 120102, 'Prefabs/CutScene/CutScene_1', 1, 0, 10, 0, ''),
  (1201022, 120102, 'Prefabs/CutScene/CutScene_2', 1, 1, 3, 0, ''),
  (1201023, 120102, 'Prefabs/CutScene/CutScene_3', 1, 1, 2, 1, '');

@@ -111,7 +111,8 @@ namespace UnityEngine
         internal override Vector3 LocalSize { get { return size; } }
     }
 
-    /// <summary>An upright capsule; Move moves the transform (no collision response, so no flags).</summary>
+    /// <summary>An upright capsule; Move moves the transform, and a downward move stops on the top of
+    /// a solid collider under its middle (Below); there is no other collision response.</summary>
     public class CharacterController : Collider
     {
         public float radius { get; set; } = 0.5f;
@@ -122,8 +123,24 @@ namespace UnityEngine
 
         public CollisionFlags Move(Vector3 motion)
         {
+            CollisionFlags flags = CollisionFlags.None;
+            if (motion.y < 0)
+            {
+                Bounds b = bounds;
+                foreach (Collider c in Object.FindObjectsOfType<Collider>())
+                {
+                    if (!c.Active || c.isTrigger || c.transform.IsChildOf(transform)) continue;
+                    Bounds o = c.bounds;
+                    bool under = o.min.x < b.max.x && o.max.x > b.min.x && o.min.z < b.max.z && o.max.z > b.min.z;
+                    if (under && o.max.y <= b.center.y && o.max.y > b.min.y + motion.y)
+                    {
+                        motion.y = o.max.y - b.min.y;
+                        flags = CollisionFlags.Below;
+                    }
+                }
+            }
             transform.position = transform.position + motion;
-            return CollisionFlags.None;
+            return flags;
         }
     }
 
@@ -320,7 +337,7 @@ namespace UnityEngine
         /// Called once a frame by the frame loop. A pair counts when one collider is a trigger and one
         /// of the two moves (has a Rigidbody or is a CharacterController), as in Unity. Both objects
         /// get OnTriggerEnter when their bounds start overlapping, OnTriggerStay while they do, and
-        /// OnTriggerExit when they stop or one is disabled or destroyed.
+        /// OnTriggerExit when they stop while both are still enabled.
         /// </summary>
         internal static void StepTriggers()
         {
@@ -336,8 +353,9 @@ namespace UnityEngine
                     if (a.gameObject == b.gameObject || (!Moves(a) && !Moves(b))) continue;
                     if (Overlap(a.bounds, b.bounds)) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
+            // As in Unity, a collider disabled, deactivated or destroyed inside a trigger sends no exit.
             foreach (var p in new List<(Collider, Collider)>(s_Touching))
-                if (!now.Contains(p)) Send(p, "OnTriggerExit");
+                if (!now.Contains(p) && p.Item1 != null && p.Item2 != null && p.Item1.Active && p.Item2.Active) Send(p, "OnTriggerExit");
             foreach (var p in now)
                 Send(p, s_Touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
             s_Touching = now;
