@@ -94,7 +94,7 @@ public class LevelFeatureJobTests : IDisposable
         string dump = Play(ToTheHardDepot().Concat(Won(1)).Concat(new[] { new[] { "wait 30", "dump Battle/bossBlood" }.Concat(watch)
             .Concat(new[] { "wait 1500", "dump LevelClearance/success/rewardcontainer/reward" }).ToArray() }).ToArray());
 
-        Assert.Contains("bossBlood\n  name label=\"Commander\"\n  num label=\"X5\"", dump);
+        Assert.Matches("bossBlood value=[0-9.]+\n  name label=\"Commander\"\n  num label=\"X5\"", dump);
         // The shell's warning circle shows, and its blast takes 150 at once (a rifleman's shot takes 25).
         Assert.Contains("EarlyWarningManager\n  Circle\n", dump);
         int[] hp = Regex.Matches(dump, "label_HP label=\"([0-9]+)\"").Select(m => int.Parse(m.Groups[1].Value)).ToArray();

@@ -358,10 +358,10 @@ INSERT INTO GuideAttr (id, guideStep, guideSubStep, startMode, activeCondition, 
 INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDataName, name, sceneIcon, lifeTimeInS, reviveMaxCount, levelDescription, loadingPic, bgMscName, rewardGold, rewardExp, randomReward, unlock1, unlock2, mission1, mission1Parm, mission1explain, mission2, mission2Parm, mission2explain, mission3, mission3Parm, mission3explain, victoryCondition, victoryParm1, victoryParm2, levelTrigger, triggerID, nextLevel, showWaveTips, guideIndex) VALUES
  (120101, 4, 2, 1, 'Level_1', 'level_120101', 'Convoy', 'UI/Texture/Level/icon_120101', 120, 1, 'Escort the supply truck to the depot.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 1101, 110101, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 120102, 0, 0),
  (120102, 5, 2, 1, 'Level_1', 'level_120102', 'Crossing', 'UI/Texture/Level/icon_120102', 300, 1, 'Cross the river in the tank.', 'UI/Texture/Loading/bg_1', 'Audio/Music/BG_battle', 300, 80, 1101, 110101, -1, 9, '1', 'Pass the level', 1, '0.5', 'Keep 50% health', 3, '1', 'One head shot', 'KillAllEnemy', '', '', '', '', 0, 0, 0);
-INSERT INTO ModelRes VALUES (202, 'Truck_1', 'Prefabs/Actor/Vehicle/Truck_1');
-INSERT INTO ModelRes VALUES (203, 'Tank_1', 'Prefabs/Actor/Vehicle/Tank_1');
-INSERT INTO EnemyAttr VALUES (200120, 202, 1, 'Supply truck', 0, 1, 300, 10, 2.0, 2.0, '1101001', 2, 0, 0, 0, 0, 0, 0, 0, 0, 'UI/Texture/Enemy/enemy_1', 0);
-INSERT INTO EnemyAttr VALUES (200121, 203, 1, 'Tank', 0, 1, 2000, 50, 3.0, 3.0, '1101002', 0, 0, 0, 0, 0, 0, 0, 0, 0, 'UI/Texture/Enemy/enemy_1', 0);
+INSERT INTO ModelRes VALUES (211, 'Truck_1', 'Prefabs/Actor/Vehicle/Truck_1');
+INSERT INTO ModelRes VALUES (212, 'Tank_1', 'Prefabs/Actor/Vehicle/Tank_1');
+INSERT INTO EnemyAttr VALUES (200120, 211, 1, 'Supply truck', 0, 1, 300, 10, 2.0, 2.0, '1101001', 2, 0, 0, 0, 0, 0, 0, 0, 0, 'UI/Texture/Enemy/enemy_1', 0);
+INSERT INTO EnemyAttr VALUES (200121, 212, 1, 'Tank', 0, 1, 2000, 50, 3.0, 3.0, '1101002', 0, 0, 0, 0, 0, 0, 0, 0, 0, 'UI/Texture/Enemy/enemy_1', 0);
 INSERT INTO EnemyAi VALUES (2, 0, 0, 0, '', '', 0, '1,2', '1,0', 0);
 INSERT INTO WeaponDataEnemy VALUES (1101002, 1101, 2, 0, 200, 0, 0, 2, 20, 2.0, 1.0, 0.3, 0, 0, 0, 1, 2.0, 1.0, 3.0, 0.3, 0.5, 0.2, 1.0, 40, 1.0, 0.1, 0.1, 1.0, 1.0, 1, 0, 0, 0, 0);
 INSERT INTO CutSceneAttr (id, levelId, name, groupId, flockId, time, isLevelOver, bgrMusic) VALUES
