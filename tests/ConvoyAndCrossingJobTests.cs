@@ -10,11 +10,11 @@ using Xunit;
 /// played by the player program in a process of its own on an account past the tutorial with
 /// level 110101 passed.
 /// </summary>
-public class LevelFeaturesJobTests : IDisposable
+public class ConvoyAndCrossingJobTests : IDisposable
 {
-    readonly string persistent = TestGame.TempFolder("levelfeatures");
+    readonly string persistent = TestGame.TempFolder("convoycrossing");
 
-    public LevelFeaturesJobTests()
+    public ConvoyAndCrossingJobTests()
     {
         TestGame.PastTutorial(persistent);
         var levels = new StorageLevelModel();
