@@ -1,6 +1,5 @@
 extern alias server;
 using System;
-using System.Reflection;
 using Net;
 using rallario;
 using UnityEngine;
@@ -18,7 +17,7 @@ public class ChallengeJobTests : IDisposable
 
     public ChallengeJobTests()
     {
-        ForgetAccount();
+        TestGame.ForgetAccount();
         gameServer = TestGame.StartServer();
     }
 
@@ -27,24 +26,8 @@ public class ChallengeJobTests : IDisposable
         Headless.Quit();
         gameServer.Stop();
         PlayerPrefs.DeleteAll();
-        ForgetAccount();
+        TestGame.ForgetAccount();
         TestGame.Remove(persistent);
-    }
-
-    /// <summary>
-    /// The account's singletons outlive Headless.Init, and a start on a fresh folder seeds the
-    /// account into them again: they are dropped (and, at the end, the stored account), so that a
-    /// start loads its own folder as a new process does.
-    /// </summary>
-    static void ForgetAccount()
-    {
-        foreach (Type t in new[] { typeof(LocalStorageMgr), typeof(CurrencyMgr), typeof(GunMgr), typeof(ItemMgr), typeof(RoleMgr), typeof(ExpLevelMgr), typeof(LevelPatternMgr), typeof(UserMgr) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            {
-                if (f.FieldType == t) f.SetValue(null, null);
-            }
-        }
     }
 
     /// <summary>A first start that stores the story levels as passed or as only unlocked.</summary>

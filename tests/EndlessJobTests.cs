@@ -1,6 +1,5 @@
 extern alias server;
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +14,7 @@ public class EndlessJobTests : IDisposable
 
     public EndlessJobTests()
     {
-        ForgetAccount();
+        TestGame.ForgetAccount(typeof(EndlessMgr));
         gameServer = TestGame.StartServer();
     }
 
@@ -24,20 +23,8 @@ public class EndlessJobTests : IDisposable
         Headless.Quit();
         gameServer.Stop();
         PlayerPrefs.DeleteAll();
-        ForgetAccount();
+        TestGame.ForgetAccount(typeof(EndlessMgr));
         TestGame.Remove(persistent);
-    }
-
-    /// <summary>The account's singletons outlive Headless.Init (see ChallengeJobTests), and so does the endless screen's, which the run leaves open.</summary>
-    static void ForgetAccount()
-    {
-        foreach (Type t in new[] { typeof(LocalStorageMgr), typeof(CurrencyMgr), typeof(GunMgr), typeof(ItemMgr), typeof(RoleMgr), typeof(ExpLevelMgr), typeof(LevelPatternMgr), typeof(UserMgr), typeof(EndlessMgr) })
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-            {
-                if (f.FieldType == t) f.SetValue(null, null);
-            }
-        }
     }
 
     static Transform Ui(string path)
@@ -63,7 +50,7 @@ public class EndlessJobTests : IDisposable
         LevelPatternMgr.Instance.UnLockLevelByLevelID(110103);
         LevelPatternMgr.Instance.SetLevelData(110103, 1, 0, 0, 1);
         Headless.Quit();
-        ForgetAccount();
+        TestGame.ForgetAccount(typeof(EndlessMgr));
         TestGame.Boot(persistent);
         UserMgr.Instance.SetUID(0);
         Click("MainMenu/Container/btn_athletics");

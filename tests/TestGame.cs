@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using Net;
 using rallario;
 using UnityEngine;
@@ -57,6 +58,22 @@ static class TestGame
         guide.Load(GoodsFactory.Types.TFire_GuideData.ToString());
         guide.AddLocalData((int)GuideRecordSaveTypes.GuideStep, 2);
         PlayerPrefs.Save();
+    }
+
+    /// <summary>
+    /// The account's singletons outlive Headless.Init, and a start on a fresh folder seeds the
+    /// account into them again: they are dropped (with any other singletons given), so that a
+    /// start loads its own folder as a new process does.
+    /// </summary>
+    public static void ForgetAccount(params Type[] others)
+    {
+        foreach (Type t in new[] { typeof(LocalStorageMgr), typeof(CurrencyMgr), typeof(GunMgr), typeof(ItemMgr), typeof(RoleMgr), typeof(ExpLevelMgr), typeof(LevelPatternMgr), typeof(UserMgr) }.Concat(others))
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                if (f.FieldType == t) f.SetValue(null, null);
+            }
+        }
     }
 
     /// <summary>The player program on the persistent folder, in a process of its own.</summary>
