@@ -52,12 +52,6 @@ public class CutSceneComp : ModeCompBase
 
     private void StartActionForCutScene()
     {
-        if (uiSkip != null)
-        {
-            uiSkip.Close(20f);
-            uiSkip = null;
-        }
-
         if (!string.IsNullOrEmpty(strBgrMisc)) 
         {
             SoundMgr.Instance.Stop ();
@@ -96,6 +90,11 @@ public class CutSceneComp : ModeCompBase
 	private void ProcCutsceneOver(int count, bool bOver)
 	{
 		cutSceneAttr.RemoveRange (0, count);
+        if (uiSkip != null)
+        {
+            uiSkip.Close(20f);
+            uiSkip = null;
+        }
         if (bOver)
         {
             SoundMgr.Instance.Stop();

@@ -76,7 +76,7 @@ public class ConvoyAndCrossingJobTests : IDisposable
             "dump LevelObjectMgr/SceneFlocksRoot", "pos Tank_1",
             "hold Battle/RockerMove", "move Battle/RockerMove 0 80", "wait 60", "lift Battle/RockerMove", "pos Tank_1",
             "dump Hero_1", "click Battle/BtnExitVehicler", "wait 1", "pos Hero_1", "dump Battle/BtnExitVehicler", "wait 600", "dump LevelClearance/success",
-            "click LevelClearance/success/btns/exit", "wait 400", "dump Level/ChapterInfo");
+            "dump Client/UI Root", "click LevelClearance/success/btns/exit", "wait 400", "dump Level/ChapterInfo", "dump Client/UI Root");
 
         Assert.Contains("BtnEnterVehicler\n", dump);
         Assert.Contains("BtnExitVehicler\n", dump);
@@ -89,5 +89,7 @@ public class ConvoyAndCrossingJobTests : IDisposable
         Assert.Contains("Hero_1 (2.0, 3.0, 8.4)\nBtnExitVehicler (inactive)", dump);
         Assert.Matches("\nsuccess\n(  .*\n)*  btns", dump);
         Assert.Contains("ChapterInfo\n  lblChapter label=", dump);
+        // The last cut scenes' Skip view is closed with them: not over the clearance, nor the story map.
+        Assert.DoesNotContain("\n  Skip\n", dump);
     }
 }

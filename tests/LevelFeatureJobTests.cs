@@ -58,11 +58,14 @@ public class LevelFeatureJobTests : IDisposable
     public void TheGunOfferComesAtTheDepotSwitchThenWhenHurtThenAtTheHardBridgeSwitchAndGivesItsGun()
     {
         string[] take = { "dump PushGun", "click PushGun/blackbg", "wait 10", "dump Battle/weapon/weaponBG", "wait 1500" };
-        string dump = Play(Won(2).Concat(new[] { new[] { "wait 90" }.Concat(Walk(60)).Concat(take).ToArray(), new[] { "wait 600" }.Concat(take).ToArray() })
+        string[] hurt = { "wait 600", "dump PushGun", "click PushGun/blackbg", "wait 10", "dump Hero_1", "dump Battle/weapon/weaponBG", "wait 600", "dump Battle/weapon/weaponBG", "wait 900" };
+        string dump = Play(Won(2).Concat(new[] { new[] { "wait 90" }.Concat(Walk(60)).Concat(take).ToArray(), hurt })
             .Concat(Won(2)).Concat(new[] { new[] { "wait 90" }.Concat(Walk(60)).Concat(take).ToArray() }).ToArray());
 
+        // Step 2's shotgun is one the hero does not carry: it goes into his hand and its magazine runs down as he fires.
         Assert.Matches("(?s)discript label=\"A shotgun for the depot.*lbl_gun_name label=\"Shotgun S1\""
-            + ".*discript label=\"Hurt\\? Take the better rifle.*lbl_gun_name label=\"Rifle R1\""
+            + ".*discript label=\"Hurt\\? Take the better shotgun.*Gun_1101 \\(inactive\\).*Gun_1201\n"
+            + ".*lbl_bullet label=\"8/8\"\n *lbl_gun_name label=\"Shotgun S1\".*lbl_bullet label=\"[0-7]/8\"\n *lbl_gun_name label=\"Shotgun S1\""
             + ".*discript label=\"The bridge needs a shotgun.*lbl_gun_name label=\"Shotgun S1\"", dump);
     }
 

@@ -277,7 +277,7 @@ INSERT INTO LevelAttr (id, levelType, chapter, difficultyId, sceneName, levelDat
 -- and the boss of 110205 (model 202) with skill 2001 (its graph ConfigSkill/BossShell).
 INSERT INTO PushGunConfig (id, step, gunid, describe, level, batch) VALUES
  (1, 1, 1201200, 'A shotgun for the depot: tap to take it for this fight.', 110103, 1),
- (2, 2, 1101101, 'Hurt? Take the better rifle for this fight.', 0, 1),
+ (2, 2, 1201201, 'Hurt? Take the better shotgun for this fight.', 0, 1),
  (3, 3, 1201200, 'The bridge needs a shotgun: tap to take it for this fight.', 110202, 1);
 INSERT INTO SwitchAttr (id, model, active, notifyId, notifyManner, param1, param2) VALUES
  (1101021, 'SwitchTarget', 1, 0, '', '', ''),
