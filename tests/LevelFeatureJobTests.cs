@@ -57,9 +57,8 @@ public class LevelFeatureJobTests : IDisposable
     [Fact]
     public void TheGunOfferComesAtTheDepotSwitchThenWhenHurtThenAtTheHardBridgeSwitchAndGivesItsGun()
     {
-        string[] take = { "dump PushGun", "click PushGun/blackbg", "wait 10", "dump Battle/weapon/weaponBG", "wait 1500" };
-        string[] hurt = { "wait 600", "dump PushGun", "click PushGun/blackbg", "wait 10", "dump Hero_1", "dump Battle/weapon/weaponBG", "wait 600", "dump Battle/weapon/weaponBG", "wait 900" };
-        string dump = Play(Won(2).Concat(new[] { new[] { "wait 90" }.Concat(Walk(60)).Concat(take).ToArray(), hurt })
+        string[] take = { "dump PushGun", "click PushGun/blackbg", "wait 10", "dump Hero_1", "dump Battle/weapon/weaponBG", "wait 600", "dump Battle/weapon/weaponBG", "wait 900" };
+        string dump = Play(Won(2).Concat(new[] { new[] { "wait 90" }.Concat(Walk(60)).Concat(take).ToArray(), new[] { "wait 600" }.Concat(take).ToArray() })
             .Concat(Won(2)).Concat(new[] { new[] { "wait 90" }.Concat(Walk(60)).Concat(take).ToArray() }).ToArray());
 
         // Step 2's shotgun is one the hero does not carry: it goes into his hand and its magazine runs down as he fires.
