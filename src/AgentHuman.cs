@@ -48,19 +48,14 @@ public class AgentHuman : Agent
     }
 
     /// <summary>
-    /// Two sides fight: the enemies and objects against the player and those with the player.
+    /// Agents of the same Team are friends, as for AgentOther.
     /// </summary>
     public override bool IsFriend(Agent agent)
     {
         if (agent == null)
             return false;
 
-        return IsEnemySide(this) == IsEnemySide(agent);
-    }
-
-    private static bool IsEnemySide(Agent agent)
-    {
-        return agent.AgentType == EAgentType.Enemies || agent.AgentType == EAgentType.Objects;
+        return Team == agent.Team;
     }
 
     public override Transform GetTransformTarget()

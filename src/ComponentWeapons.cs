@@ -42,14 +42,15 @@ public class ComponentWeapons : MonoBehaviour
 
     /// <summary>
     /// Sent when the agent is spawned or revived: an agent without weapons gets those of its model
-    /// data (RoleAttr.defaultWeapons), the first one in hand.
+    /// data (RoleAttr.defaultWeapons), the last one in hand; of two guns of one id the later one
+    /// counts (an arena robot's own, appended after its model's shared gun).
     /// </summary>
     void Activate()
     {
         RoleAttr model = Owner.BlackBoard.ModelData;
         if (Weapons.Count == 0 && model != null)
         {
-            for (int i = 0; i < model.defaultWeapons.Count; i++)
+            for (int i = model.defaultWeapons.Count - 1; i >= 0; i--)
             {
                 AddWeapon(model.defaultWeapons[i]);
             }

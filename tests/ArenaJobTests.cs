@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using rallario;
 using UnityEngine;
@@ -66,6 +67,8 @@ public class ArenaJobTests : PvpAccountTests
         StorageAthleticsData team = LocalStorageMgr.Instance.GetLocalData<StorageAthleticsModel>(GoodsFactory.Types.TFire_Athletics)
             .GetLocalData(StorageAthleticsModel.AthleticsMode.TeamMode);
         int battlesBefore = (int)team.TotalBattle;
+        GunData riflemen = RoleAttr.Create(200001, false).defaultWeapons[0];
+        float riflemenDamage = riflemen.curAttr.firePower;
         UICamera.Click(lobby.transform.Find("LeftContain/btnTeam").gameObject);
         UICamera.Click(lobby.transform.Find("CenterContain/Dynamic/mapTen").gameObject);
         UICamera.Click(lobby.transform.Find("CenterContain/btnBattle").gameObject);
@@ -94,6 +97,17 @@ public class ArenaJobTests : PvpAccountTests
         Assert.Equal(fight.totalBanditKill.ToString(), end.lblBanditKill.text);
         Assert.Equal(fight.IsOwnWin, end.goSuccess.activeSelf);
         Assert.Equal(battlesBefore + 1, (int)team.TotalBattle);
+
+        // The sides hold: no teammate kills the player, and robots kill robots of the other side.
+        List<PVPBattleData> mine = fight.IsPolice(fight.ownerBattleData.agent) ? fight.polices : fight.bandits;
+        Assert.DoesNotContain(fight.ownerBattleData.deadEntry, k => mine.Any(p => p.agent == k.attack));
+        Assert.Contains(fight.polices.Concat(fight.bandits).SelectMany(p => p.attackEntry),
+            k => !k.attack.IsOwner && !k.dead.IsOwner && fight.IsPolice(k.attack) != fight.IsPolice(k.dead));
+        // Each robot, reborn or not, fires its own gun with its own damage; the riflemen's gun is left as it was.
+        var robots = fight.polices.Concat(fight.bandits).Where(p => !p.matchData.IsOwner).ToList();
+        Assert.All(robots, r => Assert.Equal(r.matchData.Damage, r.agent.WeaponComponent.GetCurrentWeapon().WeaponData.curAttr.firePower));
+        Assert.True(robots.Select(r => r.matchData.Damage).Distinct().Count() > 1);
+        Assert.Equal(riflemenDamage, (float)riflemen.curAttr.firePower);
         // The stopped robots stay quiet.
         Headless.RunFrames(60);
         Assert.DoesNotContain(Headless.Log, line => line.StartsWith("Exception"));

@@ -34,12 +34,12 @@ public class BattleTests : IDisposable
             "    + BoxCollider size=(0.5,0.5,0.5)\n    + HitZone HitBodyPart=Head\n");
         File.WriteAllText(Path.Combine(res, "Enemy.prefab"),
             "Enemy\n  + AudioSource\n  + Animation " + Clips + "\n  + AnimSet\n" +
-            "  + AgentHuman AgentType=Enemies TransformEye=@Head TransformTarget=@Head\n" +
+            "  + AgentHuman AgentType=Enemies Team=Bad TransformEye=@Head TransformTarget=@Head\n" +
             "  Head\n    + Transform localPosition=(0,1.6,0)\n    + BoxCollider size=(0.5,0.5,0.5)\n    + HitZone HitBodyPart=Head\n");
         // The same enemy with its AI: eyes, GOAP and a gun.
         File.WriteAllText(Path.Combine(res, "Gunner.prefab"),
             "Gunner\n  + AudioSource\n  + Animation " + Clips + "\n  + AnimSet\n" +
-            "  + AgentHuman AgentType=Enemies TransformEye=@Head TransformTarget=@Head\n" +
+            "  + AgentHuman AgentType=Enemies Team=Bad TransformEye=@Head TransformTarget=@Head\n" +
             "  + ComponentWeapons\n  + ComponentSensors\n  + ComponentEnemy\n  + ComponentBody\n" +
             "  Head\n    + Transform localPosition=(0,1.6,0)\n    + BoxCollider size=(0.5,0.5,0.5)\n    + HitZone HitBodyPart=Head\n");
         Directory.CreateDirectory(Path.Combine(root, "data"));
