@@ -68,7 +68,7 @@ public class AssetFile {
     }
 
 	public void Dispose() {
-		if(bundle == null) {
+		if(count <= 0) {
 			return;
 		}
 
