@@ -15,11 +15,11 @@ public static class AssetPath
 
 
 	/// <summary>
-	/// Returns the same string as GetLocalPath; this one is handed to WWW, the other to
+	/// Returns the GetLocalPath location as a file URL; this one is handed to WWW, the other to
 	/// File.Exists.
 	/// </summary>
 	public static string GetLocalURL(string path) {
-		return string.Format("{0}/{1}/{2}", pstDataPath, LuaConst.osDir, path);
+		return string.Format("file://{0}/{1}/{2}", pstDataPath, LuaConst.osDir, path);
 	}
 
 	public static string GetLocalPath(string path) {
