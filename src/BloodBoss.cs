@@ -120,7 +120,7 @@ public class BloodBoss : MonoBehaviour {
                 sliderColorful[i+1].gameObject.SetActive(false);
             }
         }
-        else if (CurHP <= perSliderValue)
+        if (CurHP <= perSliderValue)
         {
             sliderColorful[1].gameObject.SetActive(false);
             sliderColorful[2].gameObject.SetActive(false);
