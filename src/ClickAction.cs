@@ -9,6 +9,7 @@ public class ClickAction : GuideBaseAction
     private GameObject clickObject;
     private GameObject fire;
     private Transform fireParent;
+    private List<GameObject> clickObjects = new List<GameObject>();
     private UIEventListener.VoidDelegate  CallBack;
     public override void InitGuideAttr(GuideAttr attr)
     {
@@ -21,6 +22,7 @@ public class ClickAction : GuideBaseAction
         if (param.Contains(","))
         {
             string[] widgetNames = param.Split(new char[] { ',' });
+            clickObjects.Clear();
             for (int i = 0; i < widgetNames.Length;i++)
             {
                 string clickName = "Client/UI Root/" + widgetNames[i];
@@ -28,11 +30,13 @@ public class ClickAction : GuideBaseAction
                 {
                     clickObject = GameObject.Find(clickName);
                     UIEventListener.Get(clickObject).onClick += ClickListener;
+                    clickObjects.Add(clickObject);
                 }
                 else
                 {
                     GameObject go = GameObject.Find(clickName);
                     UIEventListener.Get(go).onClick += ClickListener;
+                    clickObjects.Add(go);
                 }
             }
         }
@@ -92,6 +96,14 @@ public class ClickAction : GuideBaseAction
     public void ClickListener(GameObject go)
     {
         UIEventListener.Get(go).onClick -= ClickListener;
+        foreach (GameObject widget in clickObjects)
+        {
+            if (widget != null)
+            {
+                UIEventListener.Get(widget).onClick -= ClickListener;
+            }
+        }
+        clickObjects.Clear();
         GuideActionMgr.Instance.DealPostAction(guideAttr);
         int type = guideAttr.maskType;
         if (type == 1 && clickObject != null)
