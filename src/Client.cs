@@ -363,7 +363,7 @@ public class Client : LuaClient {
         if (func != null) {
             func.BeginPCall();
             func.Push(paused);
-            func.Call();
+            func.PCall();
             func.EndPCall();   
             func.Dispose();
             func = null;
