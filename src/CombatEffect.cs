@@ -107,7 +107,7 @@ public class CombatEffect
         inUse.Add(data);
         data.gameObject.SetActive(true);
         data.transform.position = pos;
-        Quaternion rot = new Quaternion();
+        Quaternion rot = Quaternion.identity;
         if (dir.magnitude > 0)
             rot.SetLookRotation(dir, Vector3.up);
         data.transform.rotation = rot;
