@@ -10,6 +10,7 @@ public class ComponentBattery : MonoBehaviour
     private EnemyAi enemyAI;
     private bool bActive = false;
     private NavMeshAgent navMesh = null;
+    private bool bNavStopped = false;
     private class FireData
     {
         public float minTime;
@@ -134,6 +135,8 @@ public class ComponentBattery : MonoBehaviour
     {
         if (navMesh != null)
         {
+            if (navMesh.enabled)
+                bNavStopped = true;
             navMesh.enabled = false;
             Owner.BlackBoard.Desires.MoveDirection = Vector3.zero;
         }
@@ -158,7 +161,7 @@ public class ComponentBattery : MonoBehaviour
         {
             if (IsInGuardDist() || LevelSys.Instance.GetEnemysTarget() != null)
             {
-                if (navMesh != null && navMesh.enabled && navMesh.stoppingDistance < 0.1f)
+                if (navMesh != null && (navMesh.enabled || bNavStopped) && navMesh.stoppingDistance < 0.1f)
                 {
                     LookAtTarget();
                     Vector3 vecTragetPos = Utility_GameObject.AdjustPosition(agentTarget.Transform.position);
