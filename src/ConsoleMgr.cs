@@ -302,7 +302,7 @@ public class ConsoleMgr : ICmd
             for (int j = 0; j < rends[i].sharedMaterials.Length; j++)
             {
                 Material m = rends[i].sharedMaterials[j];
-                if (m != null && m.hideFlags != HideFlags.None && !mats.Contains(m))
+                if (m != null && m.hideFlags == HideFlags.None && !mats.Contains(m))
                 {
                     mats.Add(m);
                 }
@@ -371,7 +371,7 @@ public class ConsoleMgr : ICmd
             }
             else
             {
-                int index = System.Array.FindIndex(all, p => p.name.ToLower().Contains(args[2]));
+                int index = System.Array.FindIndex(all, p => p.name.ToLower().Contains(args[2].ToLower()));
                 if (index != -1)
                 {
 
@@ -406,7 +406,7 @@ public class ConsoleMgr : ICmd
             }
             else
             {
-                int index = System.Array.FindIndex(all, p => p.name.ToLower() == args[2]);
+                int index = System.Array.FindIndex(all, p => p.name.ToLower() == args[2].ToLower());
                 if (index != -1)
                 {
                     Debugger.Log("{0} is exists in {1}", args[2], index);
@@ -433,7 +433,7 @@ public class ConsoleMgr : ICmd
             }
             else
             {
-                int index = System.Array.FindIndex(all, p => p.name.ToLower().Contains(args[2]));
+                int index = System.Array.FindIndex(all, p => p.name.ToLower().Contains(args[2].ToLower()));
                 if (index != -1)
                 {
                     Debugger.Log("{0} is exists in {1}", all[index].name, index);
@@ -490,7 +490,7 @@ public class ConsoleMgr : ICmd
         sb.AppendLine("Language: " + Application.systemLanguage);
         sb.AppendLine("System memory: " + SystemInfo.systemMemorySize);
         sb.AppendLine("Graphics memory: " + SystemInfo.graphicsMemorySize);
-        sb.AppendFormat("Resolution: {0}x{1}{2}", Screen.width, Screen.height, System.Environment.CommandLine);
+        sb.AppendFormat("Resolution: {0}x{1}\n{2}\n", Screen.width, Screen.height, System.Environment.CommandLine);
         sb.AppendLine(string.Format("Level: {0} [{1}]", UnGfx.loadedLevelName, UnGfx.loadedLevel));
         sb.AppendLine("Data Path: " + Application.dataPath);
         sb.AppendLine("Cache Path: " + Application.temporaryCachePath);
