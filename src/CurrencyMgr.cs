@@ -48,7 +48,7 @@ public class CurrencyMgr
     public void AddDiamond(float addNumber)
     {
         DataStatistics.moneyType = MoneyType.Diamon;
-        DataStatistics.StatisticsMoneyChange(int.Parse(addNumber.ToString()));
+        DataStatistics.StatisticsMoneyChange(Mathf.RoundToInt(addNumber));
         Diamond += addNumber;
         LocalDiamondModel.SaveValue = Diamond.ToString();      
         LocalDiamondModel.Save();   //保存本地数据
@@ -58,7 +58,7 @@ public class CurrencyMgr
     public void AddGold(float addNumber)
     {
         DataStatistics.moneyType = MoneyType.Gold;
-        DataStatistics.StatisticsMoneyChange(int.Parse(addNumber.ToString()));
+        DataStatistics.StatisticsMoneyChange(Mathf.RoundToInt(addNumber));
         Gold += addNumber;
         LocalGoldModel.SaveValue = Gold.ToString();
         LocalGoldModel.Save();   //保存本地数据
@@ -95,7 +95,7 @@ public class CurrencyMgr
         if ((float)Diamond >= useNumber)
         {
             DataStatistics.moneyType = MoneyType.Diamon;
-            DataStatistics.StatisticsMoneyChange(int.Parse((-useNumber).ToString()));
+            DataStatistics.StatisticsMoneyChange(Mathf.RoundToInt(-useNumber));
             Diamond -= useNumber;
             LocalDiamondModel.SaveValue = Diamond.ToString();
             LocalDiamondModel.Save();   //保存本地数据
@@ -110,7 +110,7 @@ public class CurrencyMgr
         if ((float)Gold >= useNumber)
         {
             DataStatistics.moneyType = MoneyType.Gold;
-            DataStatistics.StatisticsMoneyChange(int.Parse((-useNumber).ToString()));
+            DataStatistics.StatisticsMoneyChange(Mathf.RoundToInt(-useNumber));
             Gold -= useNumber;
             LocalGoldModel.SaveValue = Gold.ToString();
             LocalGoldModel.Save();   //保存本地数据
