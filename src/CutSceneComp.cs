@@ -118,7 +118,7 @@ public class CutSceneComp : ModeCompBase
                 curCutsceneGo = null;
                 if (nEffectCount > 0)
                 {
-                    ProcCutsceneOver(nEffectCount, curAttr.isLevelOver == 1);
+                    ProcCutsceneOver(nEffectCount, cutSceneAttr[nEffectCount - 1].isLevelOver == 1);
                 }
                 yield break;
 			}
@@ -166,13 +166,13 @@ public class CutSceneComp : ModeCompBase
 		for(; nCutsceneOverCount < cutSceneAttr.Count; ++nCutsceneOverCount)
 		{
 			CutSceneAttr attr = cutSceneAttr[nCutsceneOverCount];
+			if(attr.flockId != curLevelFlock || attr.groupId != curLevelGroup)
+			{
+				break;
+			}
 			if(attr.isLevelOver == 1)
 			{
 				bLevelOver = true;
-				break;
-			}
-			if(attr.flockId != curLevelFlock || attr.groupId != curLevelGroup)
-			{
 				break;
 			}
 		}
