@@ -46,7 +46,7 @@ public class DamgeNum : MonoBehaviour
         this.mySquence = DOTween.Sequence();
         this.mySquence.Append(base.transform.DOScale(new Vector3(1f, 0.8f, 1.2f), 0.15f).SetEase(Ease.InCubic)).Append(base.transform.DOScale(new Vector3(0.6f, 0.4f, 0.6f), 0.25f).SetEase(Ease.InCubic)).Insert(0.25f, base.transform.DOMove(base.transform.position + base.transform.up * 8f, 0.3f, false).SetEase(Ease.InCubic)).InsertCallback(0.4f, delegate
         {
-            this.colorTween = DOTween.To(() => this.tempColor, delegate (Color tempColor)
+            this.colorTween = DOTween.To(() => this.txtMesh.color, delegate (Color tempColor)
             {
                 this.txtMesh.color = tempColor;
             }, this.displayColor, 0.3f).OnComplete(delegate
