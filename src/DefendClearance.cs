@@ -66,6 +66,8 @@ public class DefendClearance : ModeCompBase
         }
         else
         {
+            AISystem.Instance.StopAllAI();
+            StopTimer();
             Client.StartMonoCoroutine(PlayFailAnim(false));
         }
     }
