@@ -25,6 +25,12 @@ public class EarlyWarningNode : MonoBehaviour {
         }
     }
 
+    private void OnDestroy()
+    {
+        if (Owner != null)
+            Owner.BlackBoard.ActionHandler -= HandleAction;
+    }
+
     private void InvokeAfter()
     {
         earlyWarningNode.gameObject.SetActive(false);
