@@ -110,6 +110,7 @@ public class EndlessClearanceComp : ModeCompBase
     public void onMSG_PLAYER_DEATH(Agent player, AgentActionDeath damage)
     {
         DataStatistics.StatisticsEndlessEnter(ChapterState.Failure);
+        StopTimer();
 
         if(maxReliveTime > reliveTime)
             reliveTime++;
