@@ -278,7 +278,7 @@ public class EndlessComp : ModeCompBase
 				goldTwoDimensional [index].transform.localScale = Vector3.one;
 				// The enemy's world position goes to screen space, then into the UI camera's world
 				// space.
-				goldTwoDimensional [index].transform.localPosition = UICamera.currentCamera.ScreenToWorldPoint (GameCamera.Instance.MainCamera.WorldToScreenPoint (pos));
+				goldTwoDimensional [index].transform.position = UICamera.currentCamera.ScreenToWorldPoint (GameCamera.Instance.MainCamera.WorldToScreenPoint (pos));
 				goldTwoDimensional [index].SetActive (true);
 				//播放动画特效
 				goldTwoDimensional [index].transform.Find ("ef_jinbi_huishou/ef_Gold_collect").GetComponent<UnityEngine.Animation> ().Play ();
