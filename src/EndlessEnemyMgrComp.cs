@@ -166,11 +166,11 @@ public class EndlessEnemyMgrComp : ModeCompBase
         for ( ; i < waveLessConfigs.Count; ++i)
         {
             LevelEndless endlessConfig = waveLessConfigs[i];
-            if (endlessConfig.wave > curWave || ((endlessConfig.round > curRound && endlessConfig.enemyNumber < roundCount[curRound] && i != 0) || bNextWave))
+            if (endlessConfig.wave > curWave || ((endlessConfig.round > curRound && endlessConfig.enemyNumber < GetRoundCount(curRound) && i != 0) || bNextWave))
             {
                 break;
             }
-            if (endlessConfig.enemyNumber < roundCount[curRound - 1])
+            if (endlessConfig.enemyNumber < GetRoundCount(curRound - 1))
             {
                 break;
             }
@@ -212,6 +212,12 @@ public class EndlessEnemyMgrComp : ModeCompBase
 
     }
 
+    private int GetRoundCount(int round)
+    {
+        int count;
+        return roundCount.TryGetValue(round, out count) ? count : 0;
+    }
+
     private IEnumerator GenerateOneEnemy(int enemyId, int pointIdx, float time)
     {
         yield return new WaitForSeconds(time);
@@ -237,7 +243,7 @@ public class EndlessEnemyMgrComp : ModeCompBase
             {
                 pointIdx = UnityEngine.Random.Range(0, birthPoints.Count);
                 Vector3 heroPos = levelSys.GetHero().Transform.localPosition;
-                if (Vector3.Distance(heroPos, RandomPos(birthPoints[pointIdx].Position)) >= MinDist)
+                if (Vector3.Distance(heroPos, birthPoints[pointIdx].Position) >= MinDist)
                 {
                     break;
                 }
