@@ -19,6 +19,8 @@ public class EnterVehiclerAction : GuideBaseAction
 
     public override void FreeAction()
     {
+        if (enterVehiclerCall == (EnterVehiclerCall)AimedFinishListener)
+            enterVehiclerCall = null;
         base.FreeAction();
     }
 
