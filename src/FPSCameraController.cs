@@ -135,7 +135,7 @@ public class FPSCameraController : MonoBehaviour
     IEnumerator Shake(float _value)
     {
         float shakeX = Random.Range(m_dowmValue, m_upValue);
-        float shakeY = Random.Range(m_OrignAngle.y - m_shakeValue, m_OrignAngle.y + m_shakeValue);
+        float shakeY = Random.Range(-m_shakeValue, m_shakeValue);
         // Converts the rotation to signed degrees, the same as AngleReset.
         if (m_transform.localEulerAngles.x > 180)
             m_CurAngle.x = m_transform.localEulerAngles.x - 360;
@@ -149,10 +149,9 @@ public class FPSCameraController : MonoBehaviour
             m_CurAngle.y = m_transform.localEulerAngles.y + 360;
         else m_CurAngle.y = m_transform.localEulerAngles.y;
 
-        // Once the pitch has drifted from the original by more than |m_OrignAngle.x - m_MaxupValue
-        // * m_recoil|, the upward kick is dropped. For example, an origin of 0, a max of 3 and a
-        // recoil of 1 cap it at 3 degrees.
-        if (Mathf.Abs(Mathf.Abs(m_CurAngle.x - m_OrignAngle.x)) > Mathf.Abs(m_OrignAngle.x - m_MaxupValue * m_recoil))
+        // Once the pitch has drifted from the original by more than |m_MaxupValue * m_recoil|, the
+        // upward kick is dropped. For example, a max of 3 and a recoil of 1 cap it at 3 degrees.
+        if (Mathf.Abs(Mathf.Abs(m_CurAngle.x - m_OrignAngle.x)) > Mathf.Abs(m_MaxupValue * m_recoil))
         {
             shakeX = 0;
             m_IsBackToNormal = false;
@@ -256,20 +255,20 @@ public class FPSCameraController : MonoBehaviour
 
             if (m_CurAngle.x - m_OrignAngle.x > minValue)
             {
-                m_transform.localEulerAngles = new Vector3(m_transform.localEulerAngles.x - v, m_transform.localEulerAngles.y, 0);
+                m_transform.localEulerAngles = new Vector3(m_transform.localEulerAngles.x - Mathf.Min(v, m_CurAngle.x - m_OrignAngle.x), m_transform.localEulerAngles.y, 0);
             }
             if (m_CurAngle.x - m_OrignAngle.x < -minValue)
             {
-                m_transform.localEulerAngles = new Vector3(m_transform.localEulerAngles.x + v, m_transform.localEulerAngles.y, 0);
+                m_transform.localEulerAngles = new Vector3(m_transform.localEulerAngles.x + Mathf.Min(v, m_OrignAngle.x - m_CurAngle.x), m_transform.localEulerAngles.y, 0);
             }
 
             if (m_CurAngle.y - m_OrignAngle.y > minValue)
             {
-                m_transform.localEulerAngles = new Vector3(m_transform.localEulerAngles.x, m_transform.localEulerAngles.y - v, 0);
+                m_transform.localEulerAngles = new Vector3(m_transform.localEulerAngles.x, m_transform.localEulerAngles.y - Mathf.Min(v, m_CurAngle.y - m_OrignAngle.y), 0);
             }
             if (m_CurAngle.y - m_OrignAngle.y < -minValue)
             {
-                m_transform.localEulerAngles = new Vector3(m_transform.localEulerAngles.x, m_transform.localEulerAngles.y + v, 0);
+                m_transform.localEulerAngles = new Vector3(m_transform.localEulerAngles.x, m_transform.localEulerAngles.y + Mathf.Min(v, m_OrignAngle.y - m_CurAngle.y), 0);
             }
 
             if (Mathf.Abs(m_CurAngle.y - m_OrignAngle.y) < minValue && Mathf.Abs(m_CurAngle.x - m_OrignAngle.x) < minValue)
@@ -301,7 +300,7 @@ public class FPSCameraController : MonoBehaviour
                 m_moveper_value.y = 0;
                 m_moveper_value.z = 0;
             }
-            if (m_TargetPosition.x > 0)
+            if (m_TargetPosition.x > m_transform.localPosition.x)
             {
                 m_transform.localPosition += m_moveper_value;
             }
