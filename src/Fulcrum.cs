@@ -347,8 +347,8 @@ public class Fulcrum : MonoBehaviour
         DeepTest();
 
         Gizmos.DrawLine(v1, v2);
-        Gizmos.DrawLine(v2, v4);
-        Gizmos.DrawLine(v1, v3);
+        Gizmos.DrawLine(v2, v3);
+        Gizmos.DrawLine(v1, v4);
         Gizmos.DrawLine(v3, v4);
 
         Gizmos.DrawLine(v1, v1_end);
