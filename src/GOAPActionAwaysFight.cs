@@ -35,7 +35,7 @@ public class GOAPActionAwaysFight : GOAPAction
             else
                 this.FreeMoveAction();
             WorldStateProperty property = this.Owner.WorldState.GetProperty(PropertyKey.InWeaponRange);
-            if (property != null && property.GetBool() && this.Owner.BlackBoard.VisibleTarget != null)
+            if (property != null && this.Owner.BlackBoard.VisibleTarget != null)
             {
                 if (this.Owner.WorldState.GetProperty(PropertyKey.InWeaponRange).GetBool())
                 {
