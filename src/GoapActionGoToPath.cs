@@ -65,7 +65,12 @@ public class GOAPActionGoToPath : GOAPAction
     public override bool IsActionComplete()
     {
         if (Action != null && Action.IsSuccess())
+        {
+            nextPathWaitTime = GetStayTime(curIndexPath);
+            curIndexPath++;
+            nextPathRecalcTime = Time.timeSinceLevelLoad + nextPathWaitTime;
             return true;
+        }
 
         if (Owner.NavMeshAgent == null ||
             !Owner.NavMeshAgent.enabled)
