@@ -62,7 +62,7 @@ public class GOAPActionGoToPatrol : GOAPAction
 
         // The move also ends on a disabled nav agent (checked above) or when a threat appears
         // (checked below), so the planner can switch.
-        if (Owner.NavMeshAgent.remainingDistance < action.MinDistance)
+        if (!Owner.NavMeshAgent.pathPending && Owner.NavMeshAgent.remainingDistance < action.MinDistance)
         {
             return true;
         }
