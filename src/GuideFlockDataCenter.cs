@@ -91,9 +91,7 @@ public class GuideFlockDataCenter
             if (tempCondition.Contains(flockStr))
             {
                 int beginIndex = tempCondition.IndexOf(flockStr);
-                // The prefix must start the string: for "boxcollider_3" the start is 12 and the
-                // length is 13 - 12 = 1, giving "3".
-                int flockID = int.Parse(tempCondition.Substring(beginIndex + flockStr.Length, tempCondition.Length - flockStr.Length));
+                int flockID = int.Parse(tempCondition.Substring(beginIndex + flockStr.Length, tempCondition.Length - beginIndex - flockStr.Length));
                 CreateFlockTrigger(flockID, attr.guideStep, attr.guideSubStep);
             }
             // triggerFinish must not be null once condition is set. A condition and a
@@ -104,13 +102,13 @@ public class GuideFlockDataCenter
                 if (tempEvent.Contains("14")) //先14 遇到
                 {
                     int beginIndex = tempEvent.IndexOf(flockStr);
-                    int flockID = int.Parse(tempEvent.Substring(beginIndex + flockStr.Length, tempEvent.Length - flockStr.Length));
+                    int flockID = int.Parse(tempEvent.Substring(beginIndex + flockStr.Length, tempEvent.Length - beginIndex - flockStr.Length));
                     CreateFlockTrigger(flockID, attr.guideStep, attr.guideSubStep);
                 } 
                 else
                 {
                     int beginIndex = tempEvent.IndexOf(flockStr);
-                    int flockID = int.Parse(tempEvent.Substring(beginIndex + flockStr.Length, tempEvent.Length - flockStr.Length));
+                    int flockID = int.Parse(tempEvent.Substring(beginIndex + flockStr.Length, tempEvent.Length - beginIndex - flockStr.Length));
                     CreateFlockTrigger(flockID, attr.guideStep, attr.guideSubStep);
                 }
             }
