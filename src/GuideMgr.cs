@@ -279,6 +279,7 @@ public class GuideMgr
             {
                 //创建监听器
                 guideSubStep = tempSubStep;
+                nowRegisterName = tempAttrList[0].condition;
                 Messenger.AddListener<string>(tempAttrList[0].condition, OnLoadUiFinish);
             }
             else if (tempAttrList[0].condition != null && tempAttrList[0].condition.Contains("boxcollider"))
@@ -429,7 +430,7 @@ public class GuideMgr
                 if (triggerFinish.Contains(flockStr))
                 {
                     int beginIndex = triggerFinish.IndexOf(flockStr);
-                    int flockID = int.Parse(triggerFinish.Substring(beginIndex + flockStr.Length, triggerFinish.Length - flockStr.Length));
+                    int flockID = int.Parse(triggerFinish.Substring(beginIndex + flockStr.Length, triggerFinish.Length - beginIndex - flockStr.Length));
                     // This trigger goes on sub-step 1, the default.
                     guideFlockDataCenter.CreateFlockTrigger(flockID, guideStep);
                 }
@@ -439,7 +440,7 @@ public class GuideMgr
                 //flock 触发
                 string condition = attr.condition;
                 int beginIndex = condition.IndexOf(flockStr);
-                int flockID = int.Parse(condition.Substring(beginIndex + flockStr.Length, condition.Length - flockStr.Length));
+                int flockID = int.Parse(condition.Substring(beginIndex + flockStr.Length, condition.Length - beginIndex - flockStr.Length));
                 guideFlockDataCenter.CreateFlockTrigger(flockID, guideStep); ;
                 //创建guideflcokTrigger
             }
@@ -450,7 +451,7 @@ public class GuideMgr
                 if (triggerFinish != null && (triggerFinish.Contains(flockStr)))
                 {
                     int beginIndex = triggerFinish.IndexOf(flockStr);
-                    int flockID = int.Parse(triggerFinish.Substring(beginIndex + flockStr.Length, triggerFinish.Length - flockStr.Length));
+                    int flockID = int.Parse(triggerFinish.Substring(beginIndex + flockStr.Length, triggerFinish.Length - beginIndex - flockStr.Length));
                     guideFlockDataCenter.CreateFlockTrigger(flockID, guideStep);
                 }
                 //处理界面出来没
