@@ -334,7 +334,7 @@ public class GunMgr
             DataStatistics.StatisticsUpstartGun(gun.WeaponConfig.weaponName, gun.WeaponMaxQualityGrade, StrenghtType.OneKeyRmb);
             GuideRecordMgr.Instance.AddRisingGunTimes(1);
             LocalModel.SetLocalData(uniqueID, gun.WeaponLv, gun.WeaponQuality, gun.WeaponMaxQualityGrade);
-            Messenger.Broadcast<int, GunData, int>("MSG_STRENGTHEN_WEAPON", 2, gun, 40 - gun.WeaponQuality);
+            Messenger.Broadcast<int, GunData, int>("MSG_STRENGTHEN_WEAPON", 2, gun, gun.WeaponMaxQualityGrade - gun.WeaponQualityGrade);
             gun.Init(gun.WeaponID, gun.WeaponLv, gun.WeaponQuality, gun.WeaponMaxQualityGrade);
         }
     }
