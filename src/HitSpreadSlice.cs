@@ -46,7 +46,7 @@ public class HitSpreadSlice : MonoBehaviour {
         float temp = Mathf.Abs(distant / leftup.transform.localPosition.y);
 
         tweenScale.from = transform.localScale;
-        tweenScale.to = new Vector3(temp, temp, temp);
+        tweenScale.to = new Vector3(1 + temp, 1 + temp, 1 + temp);
         tweenScale.duration = 0.2f;
         tweenScale.SetOnFinished(TweenFinish);
         tweenScale.enabled = true;
