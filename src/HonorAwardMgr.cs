@@ -51,6 +51,10 @@ public class HonorAwardMgr
 
         if (isExist)
         {
+            if (award == null)
+            {
+                return;
+            }
             award.gameObject.SetActive(true);
             // The get button is refreshed only when is_receive is true. Otherwise it keeps its
             // current state.
