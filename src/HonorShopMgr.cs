@@ -29,6 +29,10 @@ public class HonorShopMgr
         honorData = dataRes;
         if (isExist)
         {
+            if (honor == null)
+            {
+                return;
+            }
             honor.gameObject.SetActive(true);
             honor.SetShopItem(PVPShop);
             //补充设置玩家荣誉值
