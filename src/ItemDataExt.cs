@@ -160,6 +160,7 @@ public class ItemMgr
                 if (item.Number <= 0)
                 {
                     ItemBag.Remove(itemID);
+                    ItemEquip.Remove(item);
                 }
                 return true;
             }
