@@ -18,7 +18,7 @@ public class KeyEvent : IInputEvent
 
     public override string ToString()
     {
-        return Utility.Format("KeyEvent(Code={0}, State={1}", code, state);
+        return Utility.Format("KeyEvent(Code={0}, State={1})", code, state);
     }
 
     #endregion
