@@ -150,7 +150,7 @@ public class LevelBatch
         LevelFlock curFlock = m_flockList[m_CurBatchTriggerIndex];
         LevelFlock nextFlock = null;
         int nextTriggerIndex = GetNextTrigger(out nextFlock);
-        if (nextTriggerIndex > 0)
+        if (nextTriggerIndex >= 0)
         {
             if (curFlock.Trigger.Birth == TriggerBirth.ENEMY_ELAPSE_SEC)
             {
@@ -363,7 +363,7 @@ public class LevelBatch
         {
             return false;
         }
-        float fPercent = (float)GetCurFlockEnemyCount() / (float)m_curBatchEnemyCount;
+        float fPercent = m_curBatchEnemyCount > 0 ? (float)GetCurFlockEnemyCount() / (float)m_curBatchEnemyCount : 0f;
         if (percent == 1.0f)
         {
             if (GetCurFlockEnemyCount() == 0)
@@ -397,7 +397,7 @@ public class LevelBatch
         {
             return true;
         }
-        return (m_NextBatchTriggerIndex > 0) ? true : false;
+        return (m_NextBatchTriggerIndex >= 0) ? true : false;
     }
 
     private bool HasCurBatchTriggerExsit()
