@@ -515,6 +515,7 @@ public class LevelEnemy2
         ret.normalAttr = normalAttr;
         ret.patrolPointCount = patrolPointCount;
         ret.patrolPoints = patrolPoints;
+        ret.patrolRadius = patrolRadius;
         return ret;
     }
 }
@@ -741,6 +742,7 @@ public class LevelEditDataAttr : MonoBehaviour
             case EditType.SceneEnemy:
                 return "SceneEnemy_";
             case EditType.SceneFlock:
+            case EditType.SceneBlock:
                 return "SceneBlock_";
             case EditType.SceneFlockGroup:
                 return "SceneFlockGroup_";
