@@ -97,8 +97,7 @@ public class LevelEnemy
         cloneEnemy.normalAttr = this.normalAttr;
 
         cloneEnemy.patrolPointCount = patrolPointCount;
-        cloneEnemy.patrolPoints = new Vector3[1];
-        cloneEnemy.patrolPoints[0] = new Vector3();
+        cloneEnemy.patrolPoints = patrolPoints != null ? (Vector3[])patrolPoints.Clone() : null;
 
         cloneEnemy.patrolRadius = this.patrolRadius;
 
