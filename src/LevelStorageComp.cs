@@ -105,26 +105,26 @@ public class LevelStorageComp : ModeCompBase
         sumWeight += dropConfig.weight4;
         sumWeight += dropConfig.weight5;
         GoodsFactory.GoodsStandard goods = new GoodsFactory.GoodsStandard();
-        int random = UnityEngine.Random.Range(1, sumWeight);        
+        int random = UnityEngine.Random.Range(1, sumWeight + 1);        
         if (random <= dropConfig.weight1)
         {
             goods.GoodsID = dropConfig.id1;
             goods.GoodsType = (GoodsFactory.Types)dropConfig.type1;
             goods.Number = dropConfig.num1;
         }
-        else if (random <= dropConfig.weight2)
+        else if (random <= dropConfig.weight1 + dropConfig.weight2)
         {
             goods.GoodsID = dropConfig.id2;
             goods.GoodsType = (GoodsFactory.Types)dropConfig.type2;
             goods.Number = dropConfig.num2;    
         }
-        else if (random <= dropConfig.weight3)
+        else if (random <= dropConfig.weight1 + dropConfig.weight2 + dropConfig.weight3)
         {
             goods.GoodsID = dropConfig.id3;
             goods.GoodsType = (GoodsFactory.Types)dropConfig.type3;
             goods.Number = dropConfig.num3;   
         }
-        else if (random <= dropConfig.weight4)
+        else if (random <= dropConfig.weight1 + dropConfig.weight2 + dropConfig.weight3 + dropConfig.weight4)
         {
             goods.GoodsID = dropConfig.id4;
             goods.GoodsType = (GoodsFactory.Types)dropConfig.type4;
