@@ -107,10 +107,11 @@ public class MessageBox : UIBase
     {
         if (lblElapse != null)
         {
-            lblElapse.gameObject.SetActive(true);
+            lblElapse.gameObject.SetActive(false);
         }  
 		
         lblElapse = btns[btnIdx].lblElapse;
+        lblElapse.gameObject.SetActive(true);
         btnElapseIdx = btnIdx;
         timeElapse.Begin(timeSec, lblElapse, OnTimerOver, false, true);
     }
