@@ -59,7 +59,7 @@ public class MoveAction : GuideBaseAction {
         string name = guideAttr.triggerFinish;
         string substr = "boxcollider_";
         int index = name.IndexOf(substr);
-        int num = int.Parse(name.Substring(index + substr.Length, name.Length - substr.Length));
+        int num = int.Parse(name.Substring(index + substr.Length, name.Length - index - substr.Length));
         GuideFlockDataCenter guideFlockDataCenter = GuideMgr.Instance.GetGuideFlockDataCenter();
         LevelFlock flock = guideFlockDataCenter.GetLevelGuideFlock(num - 1);
         GameObject root = guideFlockDataCenter.GetGuideRootGameObject();
@@ -72,13 +72,13 @@ public class MoveAction : GuideBaseAction {
         Utility_GameObject.AdjustCharacterToLand(markObject);
 
         moveRocker = GameObject.Find("Client/UI Root/Battle/RockerMove").transform;
+        moveCenter = moveRocker.transform.Find("Bg/Center");
         if (guideAttr.maskType == 1)
         {
             bg = GuideMgr.Instance.uiGuide.bgObject.transform;
 
             originParent = moveRocker.transform.parent;
             moveRocker.transform.parent = bg;
-            moveCenter = moveRocker.transform.Find("Bg/Center");
             moveRocker.gameObject.SetActive(false);
             moveRocker.gameObject.SetActive(true);
         }
