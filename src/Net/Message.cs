@@ -46,9 +46,9 @@ namespace Net
             {
                 ret = Deserialize<T>(Org.BouncyCastle.Utilities.Encoders.Base64.Decode(pkg.Body));
             }
-            catch
+            catch (System.Exception e)
             {
-
+                LuaInterface.Debugger.LogWarning("Parse Body Fail!!! " + e.Message);
             }
             return ret;
         }
