@@ -545,6 +545,8 @@ using Net;
         /// </summary>
         public void ClickExit()
         {
+            elapse.End();
+            isGameOver = true;
             UIManager.Instance.LoadUI("UI/Prefab/PVPClearance", ExiteLoadFinish);
         }
         public void ExiteLoadFinish(UIBase obj)
