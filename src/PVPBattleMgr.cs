@@ -88,7 +88,7 @@ public class PVPBattleMgr
         PVPMatchData temp = null;
         for (int i = 0; i < joins.Count; i++)
         {
-            randomIndex = random.Next(0, joins.Count - 1);
+            randomIndex = random.Next(0, joins.Count);
             if (randomIndex != i)
             {
                 temp = joins[i];
@@ -216,9 +216,9 @@ public class PVPBattleMgr
             }
             return -x.attackEntry.Count.CompareTo(y.attackEntry.Count);
         });
-        for (int i = 1; i < sortList.Count; i++)
+        for (int i = 1; i <= sortList.Count; i++)
         {
-            if (sortList[i - 1].attackEntry.Count > sortList[i].attackEntry.Count)
+            if (i == sortList.Count || sortList[i - 1].attackEntry.Count > sortList[i].attackEntry.Count)
             {
                 sortList[i - 1].isMVP = true;
                 break;
