@@ -183,7 +183,7 @@ public class PVPMatchingMgr
         PVPMatchData temp = null;
         for (int i = 0; i < joinList.Count; i++)
         {
-            randomIndex = random.Next(0, joinList.Count - 1);
+            randomIndex = random.Next(i, joinList.Count);
             if (randomIndex != i)
             {
                 temp = joinList[i];
