@@ -54,6 +54,10 @@ public class PieceMgr
         curGun = gun;
         if (isExist)
         {
+            if (piece == null)
+            {
+                return;
+            }
             piece.gameObject.SetActive(true);
             piece.SetCurGunData(gun);
             return;
@@ -64,7 +68,13 @@ public class PieceMgr
 
     private void LoadPiece(UIBase obj)
     {
-        piece = obj as UIPiece;
+        UIPiece loaded = obj as UIPiece;
+        if (!isExist || piece != null)
+        {
+            loaded.Close(20f);
+            return;
+        }
+        piece = loaded;
         piece.SetCurGunData(curGun);
     }
 
