@@ -130,8 +130,9 @@ public class ProjectileManager : MonoBehaviour {
 			CacheOfProjectiles.Add(id, cache);
 		}
 		
-		// cache.Count grows inside the loop, so the bound is re-read on every pass.
-		for (int i = 0; i < count - cache.Count; i++)
+		// cache.Count grows inside the loop, so the number to add is taken once before it.
+		int toAdd = count - cache.Count;
+		for (int i = 0; i < toAdd; i++)
 		{
 			GameObject go = Instantiate(parent) as GameObject;
 			Projectile pj = go.GetComponent<Projectile>();
