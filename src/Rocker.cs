@@ -135,7 +135,7 @@ public class Rocker : UIWidgetContainer
 
     bool CalculateInBox()
     {
-        if (UICamera.currentTouch.pressed != UICamera.currentTouch.current)
+        if (UICamera.currentTouch.current != null && UICamera.currentTouch.pressed != UICamera.currentTouch.current)
         {
             var widget = UICamera.currentTouch.current.GetComponent<UIWidget>();
             if (widget && widget.depth < depth)
