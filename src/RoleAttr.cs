@@ -387,7 +387,7 @@ public class ExpLevelMgr
             //每一次增加经验后，都存下当前角色等级，用于与增加经验后的等级作比较
             SetPreLevel(heroLevel);
 
-            if (selectedItem != null && int.Parse(Exp.ToString()) >= selectedItem.exp)
+            if (selectedItem != null && selectedItem.exp > 0 && int.Parse(Exp.ToString()) >= selectedItem.exp)
             {
                 Exp = (float)Exp - selectedItem.exp;
                 AddLevel(1);
