@@ -13,6 +13,12 @@ public class RollEffectTemp : MonoBehaviour
 		Owner.BlackBoard.ActionHandler += HandleAction;
 	}
 
+	void OnDestroy ()
+	{
+		if(Owner != null)
+			Owner.BlackBoard.ActionHandler -= HandleAction;
+	}
+
 	void HandleAction(AgentAction action)
 	{
 		if(action.Type == AgentActionFactory.Type.Roll)
