@@ -45,7 +45,7 @@ public class SensorEyesPlayer : SensorBase
         for (int i = 0, len = enemies.Count; i < len; i++)
         {
             Agent enemy = enemies[i];
-            if (enemy.IsAlive && enemy.IsFriend(Owner))
+            if (enemy.IsAlive && !enemy.IsFriend(Owner))
             {
                 if ((Owner.Position - enemy.Position).sqrMagnitude < sqrEyeRange)
                 {
