@@ -29,9 +29,9 @@ public class SensorPosition : SensorBase
                     if (Owner.BlackBoard.DangerousEnemy != null && Owner.BlackBoard.AiRecon.Positions[posIndex].Distance > 0)
                     {
                         bool visible = true;
-                        Vector3 temp = navMeshHit.position + 1.5f * Vector3.up - Owner.BlackBoard.DangerousEnemy.TransformTarget.position;
+                        Vector3 temp = Owner.BlackBoard.DangerousEnemy.TransformTarget.position - (navMeshHit.position + 1.5f * Vector3.up);
                         Ray ray = new Ray(navMeshHit.position + 1.5f * Vector3.up, temp.normalized);
-                        RaycastHit[] hits = Physics.RaycastAll(ray, Owner.BlackBoard.AiRecon.Positions[posIndex].Distance, ObjectLayerMask.SensorMask);
+                        RaycastHit[] hits = Physics.RaycastAll(ray, temp.magnitude, ObjectLayerMask.SensorMask);
                         for (int i = 0; i < hits.Length; i++) 
                         {
                             if (!hits[i].collider.isTrigger && hits[i].collider != Owner.Transform.GetComponent<Collider>()) 
