@@ -68,9 +68,11 @@ namespace Skill
                 if (passFadeInTime <= 0f)
                 {
                     currSpeedAdden = 0f;
-                    return;
                 }
-                currSpeedAdden = Mathf.Lerp(currSpeedAdden, 0f, Time.deltaTime / passFadeInTime);
+                else
+                {
+                    currSpeedAdden = Mathf.Lerp(currSpeedAdden, 0f, Time.deltaTime / passFadeInTime);
+                }
                 if (passTime >= FadeTime)
                 {
                     End();
