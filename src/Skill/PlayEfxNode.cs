@@ -90,6 +90,7 @@ namespace Skill
                 if (_delayTime <= 0f)
                 {
                     End();
+                    return;
                 }
             }
             else
@@ -113,6 +114,7 @@ namespace Skill
                         //更新位置
                         efxInstance.transform.position = UnGfx.rayHits[0].point;
                         End();
+                        return;
                     }
                 }
                 _lastPos = efxInstance.transform.position;
