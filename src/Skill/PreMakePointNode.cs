@@ -65,7 +65,11 @@ namespace Skill
             else
             {
                 stdDir = (target - pos).normalized;
-                stdDir = Vector3.ProjectOnPlane(stdDir, Vector3.up);
+                stdDir = Vector3.ProjectOnPlane(stdDir, Vector3.up).normalized;
+                if (stdDir == Vector3.zero)
+                {
+                    stdDir = Owner.Forward;
+                }
             }
 
             float randomAngle = UnityEngine.Random.Range(0f, 179f);
@@ -104,14 +108,14 @@ namespace Skill
                         break;
 
                     case MakeWay.Up:
-                        sizeVec = new Vector3(0, stdDir.z, -stdDir.y);
+                        sizeVec = Vector3.up;
                         p1 = target + sizeVec.normalized * Range;
                         target = p1;
                         points.Add(target);
                         break;
 
                     case MakeWay.Down:
-                        sizeVec = new Vector3(0, -stdDir.z, stdDir.y);
+                        sizeVec = Vector3.down;
                         p1 = target + sizeVec.normalized * Range;
                         target = p1;
                         points.Add(target);
@@ -126,14 +130,14 @@ namespace Skill
                         else
                         {
                             //range点位置,固定某个角度转一圈
-                            int maxPoint = (int)(Range / MinDistfForCircle);
+                            int maxPoint = MinDistfForCircle > 0 ? Mathf.Max(1, (int)(Range / MinDistfForCircle)) : outPointNum;
                             VectorInt2 randomPos;
                             do
                             {
                                 randomPos.x = UnityEngine.Random.Range(-maxPoint, maxPoint + 1);
                                 randomPos.y = UnityEngine.Random.Range(-maxPoint, maxPoint + 1);
                             }
-                            while (vecStd.Contains(randomPos));
+                            while (vecStd.Contains(randomPos) && vecStd.Count < (long)(2 * maxPoint + 1) * (2 * maxPoint + 1));
                             vecStd.Add(randomPos);
 
                             float offsetx = 0;
