@@ -45,6 +45,9 @@ public class SwitchReadLine : BaseSwitch
     public override void OnTriggerExit(Collider other)
     {
         base.OnTriggerExit(other);
+        Agent exitAgent = other.gameObject.GetComponent<Agent>();
+        if (exitAgent == null || !exitAgent.IsOwner)
+            return;
         if (timeGo != null)
         {
             timeGo.SetActive(false);
