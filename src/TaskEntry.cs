@@ -87,7 +87,7 @@ public class TaskEntry
                 //取得本地已解锁的最高关卡ID
                 if (LevelPatternMgr.Instance.GetHighestUnlockLevel(LevelType.Level_Normal_Type, LevelDiffculty.Level_Normal) != null)
                     currID = LevelPatternMgr.Instance.GetHighestUnlockLevel(LevelType.Level_Normal_Type, LevelDiffculty.Level_Normal).id;
-                if (currID > unlockID || unlockID == 0)
+                if (currID >= unlockID || unlockID == 0)
                 {
                     state = TaskState.Doing;
                     SetTaskState(state);
@@ -204,7 +204,7 @@ public class TaskEntry
                 //取得本地已解锁的最高关卡ID
                 if (LevelPatternMgr.Instance.GetHighestUnlockLevel(LevelType.Level_Normal_Type, LevelDiffculty.Level_Normal) != null)
                     currID = LevelPatternMgr.Instance.GetHighestUnlockLevel(LevelType.Level_Normal_Type, LevelDiffculty.Level_Normal).id;
-                if (currID > unlockID || unlockID == 0)
+                if (currID >= unlockID || unlockID == 0)
                 {
                     state = TaskState.Doing;
                     SetTaskState(TaskState.Doing);
