@@ -73,9 +73,9 @@ public class TaskMgr
 
             if (taskType == TaskType.Daily)
             {
-                 Dictionary<int, TaskEntry> entrySet = new Dictionary<int, TaskEntry>();
+                 Dictionary<int, TaskEntry> entrySet = Alist.ContainsKey(type) ? Alist[type] : new Dictionary<int, TaskEntry>();
                  entrySet.Add(entry.taskId, entry);
-                 Alist.Add(type,entrySet);
+                 Alist[type] = entrySet;
             }
             else
             {
@@ -390,7 +390,6 @@ public class TaskMgr
             if (config.inactive > oldValue && config.inactive <= ActiveValue)
             {
                 GetActiveReward(config);
-                break;
             }
         }
 
