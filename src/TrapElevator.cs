@@ -67,7 +67,7 @@ public class TrapElevator : MonoBehaviour
     {
         if (LevelSys.Instance.IsAllEnemyDied())
         {
-            if (!isTrigger && IsHeroEnter(other))
+            if (!isTrigger && Step < 2 && IsHeroEnter(other))
             {
                 isTrigger = true;
                 tween.enabled = true;
