@@ -43,6 +43,7 @@ public class UIBagItem : MonoBehaviour {
             SetDressState(dress);
             SetIcon(tmp.GetPlayerConfigAttr().pic);
             sprLevel.gameObject.SetActive(false);
+            sprType.gameObject.SetActive(false);
         }
         else if (Data is GunData)
         {
@@ -97,6 +98,7 @@ public class UIBagItem : MonoBehaviour {
                 UIHelper.SetTexture(txtSelf, "UI/Texture/dikuang3", false);
             }
 
+            sprType.gameObject.SetActive(true);
             if (tmp.WeaponConfig.weaponType == 1)
             {
                 sprType.spriteName = "tu";
@@ -131,6 +133,7 @@ public class UIBagItem : MonoBehaviour {
             SetDressState(dress);
             SetIcon(tmp.DataConfig.pic);
             sprLevel.gameObject.SetActive(false);
+            sprType.gameObject.SetActive(false);
             lblFight.gameObject.SetActive(false);
             fight.gameObject.SetActive(false);
         }
