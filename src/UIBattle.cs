@@ -278,6 +278,11 @@ public class UIBattle : UIBase
         AppearLensMgr.toFinishCall -= branch.Show;
         Branch.Finish -= OnBranchFinish;
         earlyWarnings.Clear();
+        if (tweener != null)
+        {
+            tweener.Kill();
+            tweener = null;
+        }
     }
     void OnBuyGoods()
     {
