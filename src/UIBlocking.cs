@@ -21,6 +21,10 @@ public class UIBlocking
     {
         go = ui.gameObject;
         go.SetActive(count != 0);
+        if (count != 0)
+        {
+            UIManager.Instance.BlockInput(true);
+        }
     }
 
     public void Init()
