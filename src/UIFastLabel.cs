@@ -285,13 +285,12 @@ public class UIFastLabel : MonoBehaviour
             }
         }
 
-        if (lineStart < nextChar) 
+        if (lineStart < nextChar || _builder.Length > (hasColor ? color.Length : 0)) 
         {
             _builder.Append(text, lineStart, nextChar - lineStart);
             LabelData.textCache.Add(_builder.ToString());
-
-            _builder.Clear();
         }
+        _builder.Clear();
     }
 
     void CaclCache()
