@@ -144,7 +144,7 @@ public class UIGuide : UIBase
             if (positions[0].Contains("-") || positions[1].Contains("-"))
             {
                 string[] hps = null;
-                if (positions[0].Contains("-"))
+                if (positions[0].Contains("-") && !positions[0].Substring(0, 1).Equals("-"))
                 {
                     hps = positions[0].Split('-');
                 }
@@ -233,7 +233,7 @@ public class UIGuide : UIBase
         {
             string tempa = attr.guideContentPosition;
             int intposition = tempa.IndexOf(strFlag);
-            string pathname = tempa.Substring(intposition + strFlag.Length, tempa.Length - strFlag.Length);
+            string pathname = tempa.Substring(intposition + strFlag.Length, tempa.Length - intposition - strFlag.Length);
 
             GameObject guideTarget = GameObject.Find(pathname);
 
@@ -258,7 +258,7 @@ public class UIGuide : UIBase
                 UIWidget widget = guideTarget.GetComponent<UIWidget>();
                 targetWidth = widget.width;
                 targetHeight = widget.height;
-                if (widget.pivotOffset.x == -1)
+                if (widget.pivotOffset.x == 0)
                 {
                     pivotOffsetX = widget.width / 2;
                 }
@@ -266,7 +266,7 @@ public class UIGuide : UIBase
                 {
                     pivotOffsetX = -widget.width / 2;
                 }
-                if (widget.pivotOffset.y == -1)
+                if (widget.pivotOffset.y == 0)
                 {
                     pivotOffsetY = widget.height / 2;
                 }
@@ -401,9 +401,12 @@ GuideAttr attr 属性类
 
             manHead.transform.localPosition = new Vector3(-contentSprite.width / 2, -contentSprite.height / 2, 0);
 
+            remindSerial++;
             Client.StartMonoCoroutine(AutoHideRemind(3));
         }
     }
+
+    private int remindSerial = 0;
 
 
     /// <summary>
@@ -411,8 +414,14 @@ GuideAttr attr 属性类
     /// </summary>
     IEnumerator AutoHideRemind(int time)
     {
+        int serial = remindSerial;
 
         yield return new WaitForSeconds(time);
+
+        if (serial != remindSerial)
+        {
+            yield break;
+        }
 
         contentObject.SetActive(false);
         noticeObject.SetActive(false);
