@@ -23,6 +23,9 @@ public class UIHUDRoot : MonoBehaviour
     System.Object bossTakeDamage;
     System.Object doorTakeDamage;
     System.Object takeDamage;
+    AgentHuman bossTarget;
+    Agent doorTarget;
+    Agent tankTarget;
 
     bool isPlayCombo;
     bool first = true;
@@ -47,7 +50,7 @@ public class UIHUDRoot : MonoBehaviour
 
             GameObject sobj = GameObject.Instantiate(scoreObj);
             TextMesh sNum = sobj.GetComponent<TextMesh>();
-            num.fontSize = 100;
+            sNum.fontSize = 100;
             sNum.gameObject.SetActive(false);
             scoreList.Add(sNum);
         }
@@ -179,11 +182,12 @@ public class UIHUDRoot : MonoBehaviour
                 BossOn = true;
                 AgentHuman tg = target as AgentHuman;
                 tg.Renderer.material.SetColor("_RimColor", new Color32(255, 0, 0, 8));
+                bossTarget = tg;
                 if (bossTakeDamage == null)
                     bossTakeDamage = Timer.Instance.Add(0.5f, 1, () =>
                     {
                         BossOn = false;
-                        tg.Renderer.material.SetColor("_RimColor", new Color32(0, 0, 0, 8));
+                        bossTarget.Renderer.material.SetColor("_RimColor", new Color32(0, 0, 0, 8));
                     });
                 else
                     Timer.Instance.Reset(bossTakeDamage, 0.5f, 1);
@@ -195,11 +199,12 @@ public class UIHUDRoot : MonoBehaviour
             {
                 DoorOn = true;
                 target.GetComponentInChildren<Renderer>().material.SetColor("_RimColor", new Color32(255, 0, 0, 8));
+                doorTarget = target;
                 if (doorTakeDamage == null)
                     doorTakeDamage = Timer.Instance.Add(0.5f, 1, () =>
                     {
                         DoorOn = false;
-                        target.GetComponentInChildren<Renderer>().material.SetColor("_RimColor", new Color32(0, 0, 0, 8));
+                        doorTarget.GetComponentInChildren<Renderer>().material.SetColor("_RimColor", new Color32(0, 0, 0, 8));
                     });
                 else
                     Timer.Instance.Reset(doorTakeDamage, 0.5f, 1);
@@ -235,13 +240,14 @@ public class UIHUDRoot : MonoBehaviour
             {
                 IsOn = true;
                 target.GetComponentInChildren<Renderer>().material.SetColor("_RimColor", new Color32(255, 0, 0, 8));
+                tankTarget = target;
                 if (takeDamage == null)
                     takeDamage = Timer.Instance.Add(0.5f, 1, () =>
                     {
-                        if (target != null)
+                        if (tankTarget != null)
                         {
                             IsOn = false;
-                            target.GetComponentInChildren<Renderer>().material.SetColor("_RimColor", new Color32(0, 0, 0, 8));
+                            tankTarget.GetComponentInChildren<Renderer>().material.SetColor("_RimColor", new Color32(0, 0, 0, 8));
                         }
                     });
                 else
