@@ -208,6 +208,7 @@ public class UIHonorAward : UIBase
         {
             itemList[i].gameObject.SetActive(false);
         }
+        grid.Reposition();
     }
 
     private void UpTxtInfo(PVPGradReward gradReward)
