@@ -82,6 +82,7 @@ public class UIHonorShop : UIBase
         {
             itemList[i].gameObject.SetActive(false);
         }
+        grid.Reposition();
     }
 
     /// <summary>
