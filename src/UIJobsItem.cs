@@ -147,6 +147,7 @@ public class UIJobsItem : MonoBehaviour
 		// number become empty. With none, both do.
 		sprRewardTwo.spriteName = reds.Length <= 1 ? string.Empty : sprRewardTwo.spriteName;
         lblRewardTwo.text = reds.Length <= 1 ? string.Empty : lblRewardTwo.text;
+        if (reds.Length <= 1) txtRewardTwo.gameObject.SetActive(false);
 
         if (btnUnfinish.activeSelf)
         {
