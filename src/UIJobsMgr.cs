@@ -141,6 +141,7 @@ public class UIJobsMgr
         for (int i = 0; i < mainEntrys.Count; i++)
         {
             // Rows follow the dictionary's enumeration order.
+            mainListItemList[i].gameObject.SetActive(true);
             mainListItemList[i].RefresUI(mainEntrys[i]);
             mainListItemList[i].GetRewardCall = OnGetReward;
             mainListItemList[i].doTaskCall = OnDoTask;
@@ -185,6 +186,7 @@ public class UIJobsMgr
 
         for (int i = 0; i < dailyEntrys.Count; i++)
         {
+            dayListItemList[i].gameObject.SetActive(true);
             dayListItemList[i].RefresUI(dailyEntrys[i]);
             dayListItemList[i].GetRewardCall = OnGetReward;
             dayListItemList[i].doTaskCall = OnDoTask;
