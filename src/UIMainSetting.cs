@@ -128,6 +128,7 @@ public class UIMainSetting : UIBase
         }
         else
         {
+            UIBlocking.Instance.Close();
             return;
         }
 
