@@ -77,6 +77,6 @@ public class UIMatching : UIBase
     {
         // The timer starts at Awake and only advances while this component is enabled.
         useTime += Time.deltaTime;
-        lblTime.text = ((int)(useTime / 60)).ToString("00") + ":" + ((int)(useTime)).ToString("00");
+        lblTime.text = ((int)(useTime / 60)).ToString("00") + ":" + ((int)(useTime) % 60).ToString("00");
     }
 }
