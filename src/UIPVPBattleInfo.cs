@@ -279,7 +279,7 @@ public class UIPVPBattleInfo : UIBase {
 				ComboLines [i].gameObject.SetActive (false);
 			}
 			for (int i = 0; i < ComboNumber; i++) {
-				if (ComboNumber < ComboLines.Length) {
+				if (i < ComboLines.Length) {
 					ComboLines [i].gameObject.SetActive (true);
 				}   
 			}
