@@ -53,6 +53,8 @@ public class UIReward : UIBase
     System.Collections.IEnumerator WaitAnimEnd()
     {
         yield return new WaitForSeconds(2.5f);
+        if (this == null || !gameObject.activeSelf)
+            yield break;
         if (animCallback != null)
             animCallback();
         box.SetActive(false);
