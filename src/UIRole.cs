@@ -166,6 +166,7 @@ public class UIRole : UIBase
         }
         // This runs after the rebuild because the rebuild shows the first entry's model, and the
         // equipped hero must end up shown.
+        playerName = obj.transform.parent.name;
         ChangeModel(RoleMgr.Instance.GetRole(id));
     }
 
