@@ -109,14 +109,14 @@ public class UISetting : UIBase
     void OnClickMinus(GameObject go)
     {
         // Each click moves the value by 1, which is 0.01 on the slider.
-        sensitivity.Floating -= 1;
+        sensitivity.Floating = Mathf.Clamp(sensitivity.Floating - 1, 0f, 100f);
         float sliderValue = sensitivity.Floating / 100f; 
         sldSensitivity.Set(sliderValue, true);
     }
 
     void OnClickAdd(GameObject go)
     {
-        sensitivity.Floating += 1;
+        sensitivity.Floating = Mathf.Clamp(sensitivity.Floating + 1, 0f, 100f);
         float sliderValue = sensitivity.Floating / 100f; 
         sldSensitivity.Set(sliderValue, true);
     }
