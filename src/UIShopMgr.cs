@@ -96,6 +96,7 @@ public class UIShopMgr
         uiShopItemList = new List<UIShopItem>();
         uiSubItemList = new List<UISubtypeItem>();
         curShopType = ShopType.Gift;
+        curShopSubType = 0;
         uishop.tr_btnGift.Set(true, true);
         ShowSubTypeListView(curShopType);
         ShowSubTypeSellGoods(curShopType, curShopSubType);
