@@ -504,6 +504,7 @@ public class UIStorage : UIBase
             itemList[i].transform.Find("lbl_name").GetComponent<UILabel>().text = weapon[i].weaponName;
 
             UISprite icon_level = itemList[i].transform.Find("spr_level").GetComponent<UISprite>();
+            icon_level.gameObject.SetActive(true);
             if (weapon[i].weaponOrder == 1)
             {
                 icon_level.spriteName = "c";
@@ -528,6 +529,7 @@ public class UIStorage : UIBase
             SetGunQualityTexture(itemList[i].transform.GetComponent<UITexture>(), (int)GunMgr.Instance.GetGunById(weapon[i].id).WeaponQualityGrade);
 
             UISprite icon_type = itemList[i].transform.Find("spr_type").GetComponent<UISprite>();
+            icon_type.gameObject.SetActive(true);
             if (weapon[i].weaponType == 1)
             {
                 icon_type.spriteName = "tu";
@@ -623,6 +625,7 @@ public class UIStorage : UIBase
         }
 
         forbid = false;
+        DressWeaponName = string.Empty;
     }
 
     private void OnClickShow(GameObject go)
@@ -644,6 +647,7 @@ public class UIStorage : UIBase
             curGunRenderer = uiGun.CurGunModel.GetComponentInChildren<Renderer>();
         }
 
+        showLevel.gameObject.SetActive(true);
         if (data.weaponOrder == 1)
         {
             showLevel.spriteName = "c";
