@@ -329,6 +329,7 @@ public class UIStoryLevelMgr
             // Only the first item of the drop config is shown as the random reward.
             items = ConfigDataHelper.GetConfigDataById<Items>(Items.tableName, dropConfig.id1);
             StoryLevel.lblRandomRewardName.text = items.name;
+            StoryLevel.txtReandomReward.gameObject.SetActive(true);
             UIHelper.SetTexture(StoryLevel.txtReandomReward, items.pic, false);
         }
         else
