@@ -85,6 +85,7 @@ public class WeaponInfo : MonoBehaviour
 
         weaponName.text = curGun.WeaponConfig.weaponName;
         UIHelper.SetTexture(weaponTxt, curGun.WeaponConfig.weaponPic, true);
+        weaponOrder.gameObject.SetActive(true);
         
         if (curGun.WeaponConfig.weaponOrder == 1)
         {
