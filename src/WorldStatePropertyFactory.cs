@@ -72,6 +72,7 @@ public static class WorldStatePropertyFactory
         }
         prop.Time = Time.timeSinceLevelLoad;
         prop.Type = PropertyType.Float;
+        prop.Key = key;
 
         return prop;
     }
