@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml ;
+using System.Globalization ;
 
 public class XMLHelper {
 
@@ -53,12 +54,12 @@ public class XMLHelper {
     }
 
     /// <summary>
-    /// float.TryParse follows the current culture, so the decimal separator depends on the device
+    /// float.TryParse uses the invariant culture, so the decimal separator is '.' whatever the device
     /// locale.
     /// </summary>
     public static float GetValueWithFloat( string floatString ){
         float floatTemp ;
-        if( ! float.TryParse( floatString , out floatTemp ) )floatTemp = 0.0f ;
+        if( ! float.TryParse( floatString , NumberStyles.Float | NumberStyles.AllowThousands , CultureInfo.InvariantCulture , out floatTemp ) )floatTemp = 0.0f ;
         return floatTemp ;
     }
 
