@@ -87,6 +87,10 @@ public class XXTea
         }
         else
         {
+            if (uint_data_len > reuseUintArray.Length)
+            {
+                reuseUintArray = new uint[uint_data_len];
+            }
             uint_data = reuseUintArray;
             ret_len = uint_data_len;
         }
@@ -144,7 +148,6 @@ public class XXTea
         stream = MemoryStreamPool.AcquireMemoryStream();
         stream.SetLength(n);
         byte_data = stream.GetBuffer();
-        MemoryStreamPool.ReleaseMemoryStream(stream);
         for (i = 0; i < n; i++)
         {
             byte_data[i] = (byte)(data[i >> 2] >> (int)((i & 3) << 3) & 0xff);
