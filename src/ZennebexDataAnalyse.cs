@@ -23,8 +23,10 @@ public class ZennebexDataAnalyse
         {
             return;
         }
-        AndroidJavaObject hashMap = dicToMap(dictionary);
-        jo.Call("custom", eventId, hashMap);
+        using (AndroidJavaObject hashMap = dicToMap(dictionary))
+        {
+            jo.Call("custom", eventId, hashMap);
+        }
     }
 
     public static void pay(string pointid, string price, string result, string returnCode, string payMethod)
