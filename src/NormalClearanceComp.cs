@@ -141,6 +141,7 @@ public class NormalClearanceComp : ModeCompBase
             return;
         }
         DataStatistics.StatisticsChapterState(ChapterState.Failure, LevelSys.Instance.GetCurLevelID());
+        this.StopTimer();
         Client.StartMonoCoroutine(PlayFailAnim(false));
     }
 
