@@ -116,6 +116,7 @@ public class RotateAction : GuideBaseAction {
     public override void FreeAction()
     {
         base.FreeAction();
+        aimeShotCall = null;
         if (line != null)
         {
             line.SetActive(false);
