@@ -51,6 +51,8 @@ public class SwitchWeaponAction : GuideBaseAction
     public override void FreeAction()
     {
         base.FreeAction();
+        if (clickObject != null)
+            UIEventListener.Get(clickObject).onClick -= ClickListener;
     }
     public void ClickListener(GameObject go)
     {
