@@ -61,6 +61,26 @@ public class ArenaJobTests : PvpAccountTests
     }
 
     [Fact]
+    public void QuittingATeamMatchIsNotCountedAgainWhenItsTimeRunsOutBehindTheClearance()
+    {
+        UIPVPRank lobby = Lobby();
+        StorageAthleticsData team = LocalStorageMgr.Instance.GetLocalData<StorageAthleticsModel>(GoodsFactory.Types.TFire_Athletics)
+            .GetLocalData(StorageAthleticsModel.AthleticsMode.TeamMode);
+        UICamera.Click(lobby.transform.Find("LeftContain/btnTeam").gameObject);
+        UICamera.Click(lobby.transform.Find("CenterContain/Dynamic/mapTen").gameObject);
+        UICamera.Click(lobby.transform.Find("CenterContain/btnBattle").gameObject);
+        for (int i = 0; i < 3000 && Shown<UIPVPBattleInfo>() == null; i++) Headless.Step();
+        TestGame.RunUntil(() => Shown<UIPVPBattleInfo>());
+
+        UICamera.Click(Shown<UIBattle>().transform.Find("btn_setting").gameObject);
+        UICamera.Click(TestGame.RunUntil(() => Shown<UISetting>()).transform.Find("Container/btn_quit").gameObject);
+        TestGame.RunUntil(() => Shown<UIPVPClearance>());
+        int battles = (int)team.TotalBattle;
+        Headless.RunFrames(181 * 60);
+        Assert.Equal(battles, (int)team.TotalBattle);
+    }
+
+    [Fact]
     public void TeamModeFightsTheRobotsInTheArenaUntilTheClearanceCountsTheKills()
     {
         UIPVPRank lobby = Lobby();

@@ -59,6 +59,24 @@ public class BattleControlsJobTests : IDisposable
     }
 
     [Fact]
+    public void AMedkitUsedUpAndBoughtAgainIsOneRowInTheBackpack()
+    {
+        string dump = Play(new string[0], "click Battle/inputpanel/btn_props2", "wait 5",
+            "click Battle/btn_setting", "wait 10", "click Setting/Container/btn_quit", "wait 300",
+            "click MainMenu/base/btn_shop", "wait 30", "click Shop/left_tool/btn_item", "wait 5",
+            "click Shop/right_tab/scroll/Grid/701/btn_dress", "wait 10", "click Buy/Container/btn_yes", "wait 10",
+            "click Shop/top/return", "wait 1300",
+            "click MainMenu/base/btn_equipment", "wait 30", "click Weapon/btns_left/btn_item", "wait 5",
+            "dump Weapon/down_scrollview/down_grid");
+
+        // The used-up medkit leaves the backpack; the row of the bought one shows no gun's type icon.
+        string rows = dump.Substring(dump.IndexOf("\n  0\n"));
+        Assert.Contains("lbl_name label=\"Medkit * 1\"", rows);
+        Assert.DoesNotContain("Medkit * 0", rows);
+        Assert.DoesNotContain("spr_type sprite", rows);
+    }
+
+    [Fact]
     public void AGrenadeBoughtInTheShopBurstsOnAnEnemy()
     {
         string dump = Play(new[] { "click MainMenu/base/btn_shop", "wait 30", "click Shop/left_tool/btn_item", "wait 5",

@@ -43,8 +43,8 @@ public class EndlessJobTests : IDisposable
         Assert.True(UICamera.Click(Ui(path).gameObject));
     }
 
-    [Fact]
-    public void StartRunsWavesWhoseKillsScoreAndQuittingUploadsTheRunToTheRanking()
+    /// <summary>A start with 110103 passed, a name taken from the server, up to the endless screen.</summary>
+    void OpenEndless()
     {
         TestGame.Boot(persistent);
         LevelPatternMgr.Instance.UnLockLevelByLevelID(110103);
@@ -59,6 +59,12 @@ public class EndlessJobTests : IDisposable
         TestGame.RunUntil(() => !UserMgr.Instance.IsNewUser());
         Click("MainMenu/Container/btn_athletics");
         TestGame.RunUntil(() => Ui("Endless") != null);
+    }
+
+    [Fact]
+    public void StartRunsWavesWhoseKillsScoreAndQuittingUploadsTheRunToTheRanking()
+    {
+        OpenEndless();
         float gold = CurrencyMgr.Instance.Gold;
 
         // Wave 1's two raiders fall to the hero's fire, each dropping 20 gold, then wave 2 comes.
@@ -86,5 +92,26 @@ public class EndlessJobTests : IDisposable
         Assert.Equal((string)UserMgr.Instance.GetNickName(), Label("Endless/Rank/rank/rank1/name"));
         Assert.Equal("1", Label("Endless/Rank/rank/rank1/wave"));
         Assert.Equal(score, Label("Endless/Rank/rank/rank1/score"));
+    }
+
+    [Fact]
+    public void TheRunEndsOnceWhenTheHeroFallsBeforeTheWavesTimeRunsOut()
+    {
+        OpenEndless();
+        int ends = 0;
+        Callback ended = () => ends++;
+        Messenger.AddListener("MSG_ENDLESS_BATTLE_FINISH", ended);
+        Click("Endless/Rank/btn_start");
+        TestGame.RunUntil(() => Ui("Battle/view_option") != null);
+        Click("Battle/view_option");
+        for (int i = 0; i < 6000 && Ui("LevelClearance/success/score/Label") == null; i++) Headless.Step();
+        TestGame.RunUntil(() => Ui("LevelClearance/success/score/Label") != null);
+        // The hero has fallen to the raiders; the wave's 180 s run out behind the end screen.
+        Headless.RunFrames(181 * 60);
+        Messenger.RemoveListener("MSG_ENDLESS_BATTLE_FINISH", ended);
+        CVar.GetSafeCvar(GameSet.EnableAutoFire, true).Boolean = true;
+        Click("LevelClearance/success/btns/exit");
+        TestGame.RunUntil(() => Ui("Endless") != null);
+        Assert.Equal(1, ends);
     }
 }

@@ -1,6 +1,7 @@
 extern alias server;
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -236,6 +237,18 @@ public class HallJobTests : IDisposable
         string cvars = File.ReadAllText(Path.Combine(persistent, "CVar.xml"));
         Assert.Matches("EnableAutoFire</name>\\s*<value>False", cvars);
         Assert.Matches("EnableAimAssit</name>\\s*<value>False", cvars);
+    }
+
+    [Fact]
+    public void TheSensitivityStopsAtItsTopAndTheMinusButtonBringsItDown()
+    {
+        TestGame.PastTutorial(persistent);
+        string dump = TestGame.Play(persistent, new[] { "click MainMenu/Container/btn_story", "wait 60",
+            "click Level/LevelInfo/btnBattle", "wait 90", "click Battle/btn_setting", "wait 10" }
+            .Concat(Enumerable.Repeat("click Setting/Container/slider/add", 30))
+            .Concat(new[] { "click Setting/Container/slider/minus", "dump Setting/Container/slider/slider" }).ToArray());
+
+        Assert.Contains("slider value=0.99", dump);
     }
 
     [Fact]

@@ -37,6 +37,21 @@ public class ShopJobTests : IDisposable
     }
 
     [Fact]
+    public void TheShopOpensAgainAfterAWeaponTypeWasChosen()
+    {
+        string dump = TestGame.Play(persistent,
+            "click MainMenu/base/btn_shop", "wait 30",
+            "click Shop/left_tool/btn_weapon", "wait 5",
+            "click Shop/grid/2", "wait 5",
+            "click Shop/top/return", "wait 1300",
+            "click MainMenu/base/btn_shop", "wait 30",
+            "click Shop/left_tool/btn_item", "wait 5",
+            "dump Shop/right_tab/scroll/Grid/701");
+
+        Assert.Contains("lbl_name label=\"Medkit\"", dump);
+    }
+
+    [Fact]
     public void APaidGiftGoesToTheSdkAndStaysUnbought()
     {
         string dump = TestGame.Play(persistent,
