@@ -6,7 +6,6 @@ public class KillAction : GuideBaseAction
     private GameObject shootObject;
     private GameObject parent;
     private GameObject fire;
-    private bool listeningDeath;
     public override void InitGuideAttr(GuideAttr attr)
     {
         guideAttr = attr;
@@ -46,14 +45,12 @@ public class KillAction : GuideBaseAction
         fire.transform.localRotation = q;
         fire.SetActive(true);
         Messenger.AddListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", KillEnemy);
-        listeningDeath = true;
     }
 
     private void KillEnemy(Agent target, AgentActionDeath deathInfo)
     {
         GuideActionMgr.Instance.DealPostAction(guideAttr);
         Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", KillEnemy);
-        listeningDeath = false;
         GuideMgr.Instance.on_Trigger_SubStep_Finish(guideAttr.guideStep, guideAttr.guideSubStep);
     }
 
@@ -62,11 +59,7 @@ public class KillAction : GuideBaseAction
         base.FreeAction();
         Rocker.RockerEvent += PlayerControlsMobile.OnRockerEvent;
         Rocker.RockerEvent -= FireDectOnRockerEvent;
-        if (listeningDeath)
-        {
-            listeningDeath = false;
-            Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", KillEnemy);
-        }
+        Messenger.RemoveListener<Agent, AgentActionDeath>("MSG_ENEMY_DEATH", KillEnemy);
         int type = guideAttr.maskType;
         fire.SetActive(false);
         if (type == 1)
