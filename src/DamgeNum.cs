@@ -7,7 +7,6 @@ public class DamgeNum : MonoBehaviour
     private TextMesh txtMesh;
     private Color32 initColor;
     private Color32 displayColor;
-    private Color32 tempColor;
 
     private Tween colorTween;
     private Sequence mySquence;

@@ -21,7 +21,6 @@ public class EndlessEnemyMgrComp : ModeCompBase
     private bool bNextWave;
     private int maxWave;
     private int curWaveIndex;
-    private float randomRange = 3;
     private List<NormalAttr> birthPoints = new List<NormalAttr>();
     private TimeElapse elapse = new TimeElapse();
     private List<Coroutine> routines = new List<Coroutine>();
@@ -224,17 +223,6 @@ public class EndlessEnemyMgrComp : ModeCompBase
         CreateEnemy(enemyId, pointIdx);
     }
 
-    private Vector3 RandomPos(Vector3 pos)
-    {
-        float rotValue = UnityEngine.Random.Range(0, 360) - 90;
-        Quaternion quat = Quaternion.Euler(0, rotValue, 0);
-        Vector3 dir = pos;
-        dir.Normalize();
-        dir = quat * dir;
-        dir *= randomRange;
-        pos += dir;
-        return pos;
-    }
     private void CreateEnemy(int enemyId, int pointIdx)
     {
         if (pointIdx == -1)
