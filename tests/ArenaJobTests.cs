@@ -36,6 +36,17 @@ public class ArenaJobTests : PvpAccountTests
         return TestGame.RunUntil(() => Shown<UIPVPRank>());
     }
 
+    /// <summary>Team mode on the first map from the lobby, through the match, up to the battle's view.</summary>
+    UIPVPBattleInfo TeamMatch(UIPVPRank lobby)
+    {
+        UICamera.Click(lobby.transform.Find("LeftContain/btnTeam").gameObject);
+        UICamera.Click(lobby.transform.Find("CenterContain/Dynamic/mapTen").gameObject);
+        UICamera.Click(lobby.transform.Find("CenterContain/btnBattle").gameObject);
+        TestGame.RunUntil(() => Shown<UIMatching>());
+        for (int i = 0; i < 3000 && Shown<UIPVPBattleInfo>() == null; i++) Headless.Step();
+        return TestGame.RunUntil(() => Shown<UIPVPBattleInfo>());
+    }
+
     [Fact]
     public void AScoreMatchFightsTheServersFightersToItsScoreAndTheGradeUpWindow()
     {
@@ -66,11 +77,7 @@ public class ArenaJobTests : PvpAccountTests
         UIPVPRank lobby = Lobby();
         StorageAthleticsData team = LocalStorageMgr.Instance.GetLocalData<StorageAthleticsModel>(GoodsFactory.Types.TFire_Athletics)
             .GetLocalData(StorageAthleticsModel.AthleticsMode.TeamMode);
-        UICamera.Click(lobby.transform.Find("LeftContain/btnTeam").gameObject);
-        UICamera.Click(lobby.transform.Find("CenterContain/Dynamic/mapTen").gameObject);
-        UICamera.Click(lobby.transform.Find("CenterContain/btnBattle").gameObject);
-        for (int i = 0; i < 3000 && Shown<UIPVPBattleInfo>() == null; i++) Headless.Step();
-        TestGame.RunUntil(() => Shown<UIPVPBattleInfo>());
+        TeamMatch(lobby);
 
         UICamera.Click(Shown<UIBattle>().transform.Find("btn_setting").gameObject);
         UICamera.Click(TestGame.RunUntil(() => Shown<UISetting>()).transform.Find("Container/btn_quit").gameObject);
@@ -89,14 +96,8 @@ public class ArenaJobTests : PvpAccountTests
         int battlesBefore = (int)team.TotalBattle;
         GunData riflemen = RoleAttr.Create(200001, false).defaultWeapons[0];
         float riflemenDamage = riflemen.curAttr.firePower;
-        UICamera.Click(lobby.transform.Find("LeftContain/btnTeam").gameObject);
-        UICamera.Click(lobby.transform.Find("CenterContain/Dynamic/mapTen").gameObject);
-        UICamera.Click(lobby.transform.Find("CenterContain/btnBattle").gameObject);
-        TestGame.RunUntil(() => Shown<UIMatching>());
-
         // The match seats the player and nine robots, then the arena opens with the team battle's view.
-        for (int i = 0; i < 3000 && Shown<UIPVPBattleInfo>() == null; i++) Headless.Step();
-        UIPVPBattleInfo battle = TestGame.RunUntil(() => Shown<UIPVPBattleInfo>());
+        UIPVPBattleInfo battle = TeamMatch(lobby);
         PVPBattleMgr fight = PVPBattleMgr.Instance;
         Assert.Equal("Level_3", SceneManager.GetActiveScene().name);
         Assert.Equal(10, fight.polices.Count + fight.bandits.Count);
