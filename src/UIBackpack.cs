@@ -185,6 +185,11 @@ public class UIBackpack : UIBase
         }
         else
         {
+            if (curBagItem != null)
+            {
+                curBagItem.GetComponent<UIToggle>().Set(false, true);
+                curBagItem = null;
+            }
             GunData data = BackpackMgr.Instance.GetEquipDataByCurSubType() as GunData;
             if (data != null)
             {
@@ -200,7 +205,10 @@ public class UIBackpack : UIBase
 
             bagWeapons.gameObject.SetActive(true);
             roleInfo.SetActive(false);
-            curBagItem.GetComponent<UIToggle>().Set(true, true);
+            if (curBagItem != null)
+            {
+                curBagItem.GetComponent<UIToggle>().Set(true, true);
+            }
         }
     }
 

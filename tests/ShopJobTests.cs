@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -106,6 +107,36 @@ public class ShopJobTests : IDisposable
         // then it fills the heavy slot and adds its 123 combat to the 1280 shown before.
         Assert.Matches("type_two\n +sub_item \\(inactive\\)(.|\n)*type_two\n +sub_item\n +lbl_name label=\"Shotgun S1\"", dump);
         Assert.Contains("Label label=\"1403\"", dump);
+    }
+
+    /// <summary>In-process, where a card's selection can be read (a dump does not show it).</summary>
+    [Fact]
+    public void AWeaponTypeWithNoGunCarriedHasNoCardSelected()
+    {
+        TestGame.ForgetAccount();
+        try
+        {
+            TestGame.Boot(persistent);
+            Transform root = UIRoot.list[0].transform;
+            foreach (string path in new[] { "MainMenu/base/btn_shop", "Shop/left_tool/btn_weapon", "Shop/right_tab/scroll/Grid/704/btn_dress",
+                "Buy/Container/btn_yes", "Buy/Container/btn_no", "Shop/top/return", "MainMenu/base/btn_equipment", "Weapon/up_grid/3" })
+            {
+                Assert.True(UICamera.Click(root.Find(path).gameObject), path);
+                Headless.RunFrames(1300);
+            }
+
+            // The bought shotgun is the heavy type's only gun and is not carried; the rifle's card
+            // (the type "all" selected it) now shows the shotgun.
+            Transform card = root.Find("Weapon/down_scrollview/down_grid/2");
+            Assert.Equal("Shotgun S1", TestGame.Label(card, "lbl_name"));
+            Assert.False(card.GetComponent<UIToggle>().value);
+        }
+        finally
+        {
+            Headless.Quit();
+            PlayerPrefs.DeleteAll();
+            TestGame.ForgetAccount(typeof(SignMgr));
+        }
     }
 
     [Fact]
