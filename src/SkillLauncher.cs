@@ -163,9 +163,9 @@ public class SkillLauncher : MonoBehaviour
                     SkillNodeGraph tempSkillGraph = Resources.Load<SkillNodeGraph>("ConfigSkill/" + data.graphData);
                     if (tempSkillGraph != null)
                     {
+                        tempSkillGraph.SkillConfig = data;
                         skills[action] = tempSkillGraph;
                         skills[action].Execute(this);
-                        tempSkillGraph.SkillConfig = data;
                         if(skillId >= 10000)
                         {
                             skillGraphs = new List<SkillNodeGraph>();
