@@ -153,14 +153,14 @@ public class MessageBox : UIBase
         {
             if (ite.Value.go == go)
             {
-                // The callback runs before Hide, so a box reopened from inside the callback is
-                // hidden again right after.
+                // Hide runs before the callback, so a box reopened from inside the callback stays
+                // shown.
+                Hide();
+
                 if (callBack != null)
                 {
                     callBack(ite.Key, customData);
                 }
-
-                Hide();
 
                 break;
             }
