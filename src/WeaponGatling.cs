@@ -44,11 +44,11 @@ public class WeaponGatling : WeaponBase
 	{
 		base.Update();
 
-		if (!isFiring)
+		if (GatGuan != null && rotSpeed > 0.05f)
 		{
-			if (GatGuan != null && rotSpeed > 0.05f)
+			GatGuan.Rotate(0, rotSpeed, 0);
+			if (!isFiring)
 			{
-				GatGuan.Rotate(0, rotSpeed, 0);
 				rotSpeed = Mathf.Lerp(rotSpeed, 0, rotOutA * Time.deltaTime);
 			}
 		}
