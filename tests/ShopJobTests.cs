@@ -7,6 +7,7 @@ using Xunit;
 /// The main menu's shop, weapon and equipment buttons, played by the player program (player/) in
 /// a process of its own on a fresh persistent folder, so the account is the seeded one (5000 gold,
 /// 200 diamonds, the rifle R1 at level 1) and the game's singletons of this process stay untouched.
+/// The one job played in-process (to read a card's selection) forgets the account it loaded.
 /// A closed window lingers 20 s before it is destroyed, hence the long waits before a path is used
 /// again.
 /// </summary>
@@ -109,7 +110,6 @@ public class ShopJobTests : IDisposable
         Assert.Contains("Label label=\"1403\"", dump);
     }
 
-    /// <summary>In-process, where a card's selection can be read (a dump does not show it).</summary>
     [Fact]
     public void AWeaponTypeWithNoGunCarriedHasNoCardSelected()
     {
